@@ -1,5 +1,6 @@
 using UnityEngine;
 using CodeStage.AntiCheat.ObscuredTypes;
+using Advance.StateMachine;
 using UnionAssets.FLE;
 using UnityEngine.UI;
 using System.Collections.Generic;

@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections;
+using Advance.StateMachine;
 
 /// <summary>
 /// Sends every event to both GameAnalytics and Google Analytics. Event names are colon-separated

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using Holoville.HOTween;
 
 /// <summary>
 /// Boss eye singleton: the pupil and tentacles follow the player, and it laughs when the player

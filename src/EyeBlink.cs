@@ -1,5 +1,4 @@
 using UnityEngine;
-using Holoville.HOTween;
 using System;
 
 [RequireComponent(typeof(GoTweenSimpleFloatProperty))]

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
+using Instantiating;
 
 /// <summary>
 /// Moves this object around the pivot's start position through phases, changing angle and radius

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
+using Instantiating;
 
 /// <summary>
 /// Same phase cycle as Value2DPivotRotation, but it drives a uniform localScale from one

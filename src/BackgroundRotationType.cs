@@ -1,0 +1,6 @@
+public enum BackgroundRotationType {
+	FixedAngle,
+	ConstantVelocity,
+	AngleCurve,
+	VelocityCurve
+}

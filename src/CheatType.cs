@@ -1,0 +1,8 @@
+// Names are sent to analytics and logged.
+public enum CheatType {
+	ObscuredTypes,
+	ObscuredPrefs,
+	Injection,
+	WallHack,
+	LevelIDs
+}

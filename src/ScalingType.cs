@@ -1,0 +1,6 @@
+public enum ScalingType {
+	FixedValue,
+	FixedIncreaseRate,
+	CurveValue,
+	CurveIncreaseRate
+}

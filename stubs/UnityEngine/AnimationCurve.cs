@@ -1,0 +1,68 @@
+// Engine stand-in: Unity's AnimationCurve and Keyframe (Hermite between keys, clamped outside them).
+using System;
+
+namespace UnityEngine {
+	[Serializable]
+	public struct Keyframe {
+		public float time, value, inTangent, outTangent;
+
+		public Keyframe(float time, float value) : this(time, value, 0f, 0f) { }
+		public Keyframe(float time, float value, float inTangent, float outTangent) {
+			this.time = time; this.value = value; this.inTangent = inTangent; this.outTangent = outTangent;
+		}
+	}
+
+	[Serializable]
+	public class AnimationCurve {
+		[SerializeField] Keyframe[] m_Keys = new Keyframe[0];
+
+		public AnimationCurve() { }
+		public AnimationCurve(params Keyframe[] keys) { this.keys = keys; }
+
+		public Keyframe[] keys {
+			get { return (Keyframe[])m_Keys.Clone(); }
+			set {
+				m_Keys = value == null ? new Keyframe[0] : (Keyframe[])value.Clone();
+				Array.Sort(m_Keys, (p, q) => p.time.CompareTo(q.time));
+			}
+		}
+		public int length { get { return m_Keys.Length; } }
+
+		// Returns the new key's index, or -1 when a key already sits at that time. Smooth tangent from the neighbours.
+		public int AddKey(float time, float value) {
+			int i = 0;
+			while (i < m_Keys.Length && m_Keys[i].time < time) i++;
+			if (i < m_Keys.Length && m_Keys[i].time == time) return -1;
+			Keyframe[] k = new Keyframe[m_Keys.Length + 1];
+			Array.Copy(m_Keys, 0, k, 0, i);
+			Array.Copy(m_Keys, i, k, i + 1, m_Keys.Length - i);
+			float tan = 0f;
+			if (i > 0 && i < m_Keys.Length) tan = (m_Keys[i].value - m_Keys[i - 1].value) / (m_Keys[i].time - m_Keys[i - 1].time);
+			k[i] = new Keyframe(time, value, tan, tan);
+			m_Keys = k;
+			return i;
+		}
+
+		public float Evaluate(float t) {
+			int n = m_Keys.Length;
+			if (n == 0) return 0f;
+			if (t <= m_Keys[0].time) return m_Keys[0].value;
+			if (t >= m_Keys[n - 1].time) return m_Keys[n - 1].value;
+			int i = 1;
+			while (m_Keys[i].time < t) i++;
+			Keyframe a = m_Keys[i - 1], b = m_Keys[i];
+			float dt = b.time - a.time, s = (t - a.time) / dt, s2 = s * s, s3 = s2 * s;
+			return (2f * s3 - 3f * s2 + 1f) * a.value + (s3 - 2f * s2 + s) * dt * a.outTangent
+				+ (-2f * s3 + 3f * s2) * b.value + (s3 - s2) * dt * b.inTangent;
+		}
+
+		public static AnimationCurve Linear(float t0, float v0, float t1, float v1) {
+			float tan = (v1 - v0) / (t1 - t0);
+			return new AnimationCurve(new Keyframe(t0, v0, 0f, tan), new Keyframe(t1, v1, tan, 0f));
+		}
+
+		public static AnimationCurve EaseInOut(float t0, float v0, float t1, float v1) {
+			return new AnimationCurve(new Keyframe(t0, v0), new Keyframe(t1, v1));
+		}
+	}
+}
