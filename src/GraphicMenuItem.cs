@@ -59,7 +59,7 @@ public class GraphicMenuItem : AbstractMenuItem
 		});
 
 		// Hiding uses ShowDuration as well, so both fades take the same time.
-		_hideTween = Go.to(GraphicElement, ShowDuration, config);
+		_hideTween = Go.to(this, ShowDuration, config);
 	}
 
     /// <summary>
@@ -94,7 +94,7 @@ public class GraphicMenuItem : AbstractMenuItem
 			_isShowing = false;
 		});
 
-		_showTween = Go.to(GraphicElement, ShowDuration, config);
+		_showTween = Go.to(this, ShowDuration, config);
 	}
 
     /// <summary>

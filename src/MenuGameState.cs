@@ -223,6 +223,8 @@ public class MenuGameState : GameState
 
     public void Awake()
     {
+        ContinueCheckButtonYes.onClick.AddListener(ContinueButtonYes);
+        ContinueCheckButtonNo.onClick.AddListener(ContinueButtonNo);
     }
 
     public override void OnStateStart(AbstractState lastState)
@@ -234,9 +236,6 @@ public class MenuGameState : GameState
 
         PlayDifficultyButtons.SetActive(false);
         SettingToDefault.Show();
-
-        ContinueCheckButtonYes.onClick.AddListener(ContinueButtonYes);
-        ContinueCheckButtonNo.onClick.AddListener(ContinueButtonNo);
     }
 
     public override void OnStateEnd(AbstractState nextState)

@@ -133,6 +133,7 @@ namespace UnityEngine {
 			SetPlatform(RuntimePlatform.Android);
 			SetInternetReachability(NetworkReachability.ReachableViaLocalAreaNetwork);
 			Random.InitState(0);
+			Social.Reset();
 		}
 	}
 }
