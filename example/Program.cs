@@ -1,42 +1,123 @@
 using System;
+using System.IO;
 using UnityEngine;
+using Advance.StateMachine;
 
-// The start: does the engine's part (loads the first scene, runs frames at 60 a second) and nothing more.
+// The start: does the engine's part (loads the first scene, runs frames at 60 a second) and plays
+// the game through as a person would, clicking buttons and steering. Progress is saved to a file
+// beside the program, so a second run finds the unlocks and the interrupted run of the first.
 public static class Program {
+	static GameLogic Game { get { return GameLogic.Instance; } }
+
 	public static int Main() {
 		Engine.Reset();
-		Engine.RegisterScene("Main", BuildMain);
-		Engine.LoadScene("Main");
-		for (int second = 1; second <= 5; second++) {
-			Engine.Run(1f);
-			Console.WriteLine("t=" + Time.time.ToString("0.0") + "s: " + UnityEngine.Object.FindObjectsOfType<TimedDespawn>().Length + " pooled rings live, spinner at " +
-				GameObject.Find("Spinner").transform.eulerAngles.z.ToString("0") + " deg, orbiter at " + GameObject.Find("Orbiter").transform.position);
+		Engine.EchoLogs = true;
+		Engine.PrefsFile = Path.Combine(AppContext.BaseDirectory, "playerprefs.txt");
+		GameScenes.Register();
+		Engine.LoadScene(GameScenes.First);
+		Game.OnStateChanged.AddListener((from, to) => Say("state: " + Name(from) + " -> " + Name(to) + (Application.loadedLevelName != "" ? " (scene " + Application.loadedLevelName + ")" : "")));
+		try {
+			Play();
+		} catch (TimeoutException e) {
+			Console.WriteLine("FAILED: " + e.Message);
+			foreach (var log in Engine.Logs) if (log.Type == LogType.Error || log.Type == LogType.Exception) Console.WriteLine(log);
+			return 1;
 		}
-		return 0;
+		Say("quit: " + Engine.HasQuit);
+		return Engine.HasQuit ? 0 : 1;
 	}
 
-	// The first scene: a camera, a spawner that takes a ring prefab with a generated mesh and a timed despawn from the pool,
-	// and two moving objects.
-	static void BuildMain() {
-		var camera = new GameObject("Main Camera") { tag = "MainCamera" }.AddComponent<Camera>();
-		camera.orthographicSize = 10f;
-
-		var ring = Engine.CreatePrefab("Ring");
-		ring.AddComponent<MeshFilter>();
-		ring.AddComponent<MeshRenderer>();
-		ring.AddComponent<ProceduralMesh2DRing>();
-		ring.AddComponent<TimedDespawn>().TimeToDespawn = 1.5f;
-
-		var spawner = new GameObject("Spawner");
-		spawner.SetActive(false);
-		var timed = spawner.AddComponent<TimedSpawn>();
-		timed.Prefab = ring.transform;
-		timed.TimeToSpawn = 0.5f;
-		spawner.SetActive(true);
-		spawner.AddComponent<ConstantRotate2D>();
-
-		new GameObject("Spinner").AddComponent<Rotate2D>().RotationSpeed = 90f;
-		var orbiter = new GameObject("Orbiter").AddComponent<RadialSineMovement>();
-		orbiter.RadiusBase = 4f;
+	static void Play() {
+		Until("the main menu", () => Game.CurrentState is MenuGameState && Application.loadedLevelName == "MainMenuScene", 10f);
+		Say("unlocked up to " + Game.MaximumUnlockedDifficulty + ", saved run: " + Game.HasInterruptedState());
+		var menu = Game.GetGameState<MenuGameState>();
+		if (Game.HasInterruptedState()) {
+			Say("continuing the saved " + Game.GetPausedDifficultyName() + " run");
+			menu.ContinueButton();
+			PlayLevel(false);
+		} else {
+			ChangeSettings(menu);
+			menu.Play();
+			Say("Easy " + menu.EyeEasy.Button.interactable + ", Normal " + menu.EyeNormal.Button.interactable);
+			menu.TestEasyButton();
+			Until("the tutorial", () => Game.IsInTutorial && Game.CurrentState is PlayingGameState, 5f);
+			Hold("Horizontal", 1f, 1f);
+			Until("the Easy run", () => !Game.IsInTutorial && Game.CurrentState is PlayingGameState, 5f);
+			PlayLevel(true);
+			PlayLevel(false);
+			Until("the end of Easy", () => Game.GetGameState<LevelEndGameState>().NormalModeButtonParent.activeSelf, 30f);
+			Say("end text: " + Game.GetGameState<LevelEndGameState>().LevelEndText.text.Replace(Environment.NewLine, " ") + " / " + Game.GetGameState<LevelEndGameState>().UnlockText.text.Replace(Environment.NewLine, " "));
+			Game.GetGameState<LevelEndGameState>().PlayNextDifficulty((int)GameDifficulty.Medium);
+			Until("the Normal run", () => Game.CurrentState is PlayingGameState && Game.CurrentDifficulty == GameDifficulty.Medium, 5f);
+			Die();
+		}
+		Say("quitting with a saved run: " + Game.HasInterruptedState());
+		Application.Quit();
+		Engine.Step();
 	}
+
+	// Plays the current level to its end: steers, pauses and resumes; with dodging off it stays put
+	// and takes the hits (and returns after a death).
+	static void PlayLevel(bool pauseOnce) {
+		Until("the level to play", () => Game.CurrentState is PlayingGameState && !Game.IsInReturning, 10f);
+		int index = Game.RandomLevelIndex;
+		Say("playing " + Game.CurrentDifficulty + " level " + (index + 1) + " (" + Application.loadedLevelName + ")");
+		if (pauseOnce) {
+			Engine.Run(1f);
+			Press(KeyCode.P);
+			Say("paused: " + (Game.CurrentState is PausedGameState) + ", time scale " + Time.timeScale);
+			Engine.Run(0.5f);
+			Game.GetGameState<PausedGameState>().Resume();
+		}
+		// Keeps circling, away from the bullets aimed at where the player was.
+		Engine.SetAxis("Horizontal", 1f);
+		Until("the level end", () => Game.CurrentState is LevelEndGameState, 30f);
+		Engine.SetAxis("Horizontal", 0f);
+		Say("level done, health " + PlayerActor.Instance.Health);
+	}
+
+	// Stands still in the eye's fire until the player dies, then waits for the return.
+	static void Die() {
+		Until("the death", () => Game.CurrentState is PlayerDeadGameState, 30f);
+		Say("died: " + Game.GetGameState<PlayerDeadGameState>().TimeLengthText.text + " survived");
+		Until("the return", () => Game.CurrentState is PlayingGameState && !Game.IsInReturning, 10f);
+	}
+
+	// Opens the settings, puts a finger on the music dial and turns it up to the top.
+	static void ChangeSettings(MenuGameState menu) {
+		menu.SettingsButton();
+		var dial = Game.GetGameState<SettingsGameState>().MusicVolumeButton;
+		Vector2 knob = Camera.main.WorldToScreenPoint(dial.ClickButton.transform.position);
+		Engine.SetTouches(new Touch { position = knob, phase = TouchPhase.Began });
+		Engine.Step();
+		Engine.SetTouches(new Touch { position = new Vector2(Screen.width / 2f, Screen.height), phase = TouchPhase.Moved });
+		Engine.Step();
+		Engine.SetTouches();
+		Engine.Step();
+		Say("music volume " + Game.MusicVolume.ToString("0.00") + ", effects volume " + Game.EffectsVolume.ToString("0.00"));
+		Game.GetGameState<SettingsGameState>().BackFromSettings();
+	}
+
+	static void Press(KeyCode key) {
+		Engine.SetKey(key, true);
+		Engine.Step();
+		Engine.SetKey(key, false);
+	}
+
+	static void Hold(string axis, float value, float seconds) {
+		Engine.SetAxis(axis, value);
+		Engine.Run(seconds);
+		Engine.SetAxis(axis, 0f);
+	}
+
+	static void Until(string what, Func<bool> condition, float seconds) {
+		for (float t = 0f; !condition(); t += 1f / 60f) {
+			if (t > seconds) throw new TimeoutException("no " + what + " after " + seconds + " s (state " + Name(Game.CurrentState) + ")");
+			Engine.Step();
+		}
+	}
+
+	static string Name(AbstractState state) { return state == null ? "none" : state.GetType().Name; }
+
+	static void Say(string text) { Console.WriteLine("[" + Time.time.ToString("0.00") + "s] " + text); }
 }

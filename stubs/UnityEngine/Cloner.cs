@@ -81,6 +81,24 @@ namespace UnityEngine {
 			}
 		}
 
+		// Scene data never holds null where the serializer writes a value: [Serializable] objects, arrays and lists get empty ones.
+		internal static void FillSerialized(object target, int depth = 0) {
+			for (var t = target.GetType(); t != null && t.Assembly != Engine; t = t.BaseType) {
+				foreach (var f in t.GetFields(Fields)) {
+					if ((f.Attributes & FieldAttributes.NotSerialized) != 0 || f.IsInitOnly || f.IsLiteral || f.GetValue(target) != null) continue;
+					if (!(f.IsPublic || f.IsDefined(typeof(SerializeField), false)) || !Serializable(f.FieldType)) continue;
+					var ft = f.FieldType;
+					if (ft.IsArray) f.SetValue(target, Array.CreateInstance(ft.GetElementType(), 0));
+					else if (ft.IsGenericType) f.SetValue(target, Activator.CreateInstance(ft));
+					else if (ft.IsClass && ft != typeof(string) && !typeof(Object).IsAssignableFrom(ft) && depth < 7) {
+						var value = Create(ft);
+						FillSerialized(value, depth + 1);
+						f.SetValue(target, value);
+					}
+				}
+			}
+		}
+
 		static bool Serializable(Type t) {
 			if (t.IsPrimitive || t.IsEnum || t == typeof(string) || typeof(Object).IsAssignableFrom(t)) return true;
 			if (t.IsArray) return t.GetArrayRank() == 1 && Serializable(t.GetElementType());

@@ -55,6 +55,7 @@ namespace UnityEngine {
 			if (type == typeof(RectTransform) && !(m_Transform is RectTransform)) return m_Transform.ReplaceWith(new RectTransform());
 			var c = (Component)Activator.CreateInstance(type, true);
 			c.m_GameObject = this;
+			if (type.Assembly != typeof(Object).Assembly) Cloner.FillSerialized(c);
 			components.Add(c);
 			World.components.Add(c);
 			if (Live) World.Wake(c);

@@ -28,8 +28,6 @@ namespace UnityEngine {
 			return found;
 		}
 
-		internal static bool Has(Component c, string name) { return Find(c.GetType(), name, null) != null; }
-
 		// Calls the message if the component has it; an exception is logged, as Unity does, and the frame goes on.
 		internal static bool Call(Component c, string name, object value = null) {
 			var m = Find(c.GetType(), name, value);

@@ -3,6 +3,7 @@ using System;
 using UnityEngine.Events;
 
 namespace UnityEngine.UI {
+	[RequireComponent(typeof(RectTransform))]
 	public class Graphic : MonoBehaviour {
 		public Color color { get; set; } = Color.white;
 		public RectTransform rectTransform => GetComponent<RectTransform>();
@@ -18,6 +19,7 @@ namespace UnityEngine.UI {
 		public string text { get; set; } = "";
 	}
 
+	[RequireComponent(typeof(RectTransform))]
 	public class Selectable : MonoBehaviour {
 		public bool interactable { get; set; } = true;
 	}

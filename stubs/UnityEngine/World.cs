@@ -83,7 +83,7 @@ namespace UnityEngine {
 		// Every live component having the message, in creation order; the list is copied, so objects may come and go meanwhile.
 		internal static void Send(string message, Func<Component, bool> filter = null, object value = null) {
 			foreach (var c in components.ToArray())
-				if (!c.destroyed && c.m_GameObject.Live && (filter == null || filter(c)) && Messages.Has(c, message))
+				if (!c.destroyed && c.m_GameObject.Live && (filter == null || filter(c)))
 					Messages.Call(c, message, value);
 		}
 
