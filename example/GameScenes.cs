@@ -53,6 +53,7 @@ public static class GameScenes {
 		var fade = Child<FadeManager>(game, "Fade");
 		fade.Image = fade.gameObject.AddComponent<Image>();
 		BuildAudio(Child<AudioManager>(game, "Audio"));
+		Services.Build(game);
 		game.SetActive(true);
 	}
 
@@ -200,6 +201,7 @@ public static class GameScenes {
 			CompositeData = new BulletRadialOffsetCompositeData { DirectionCount = 3 + 2 * difficulty, BulletsPerDirectionCount = 1, AngleBetweenBullets = 10f, InitialVelocity = 12f + 3f * difficulty }
 		});
 		shooting.EyeRotatePhases.Add(new FloatChangeData { Type = FloatChangeData.FloatChangeTimeType.FixedChange, FixedChange = 20f, Duration = 5f, Affection = FloatChangeData.FloatChangeAffectionType.Additive });
+		LevelContent.Build(index, eye, bullet);
 		eye.gameObject.SetActive(true);
 	}
 
@@ -232,21 +234,21 @@ public static class GameScenes {
 		return camera;
 	}
 
-	static GameObject Inactive(string name, Transform parent) {
+	public static GameObject Inactive(string name, Transform parent) {
 		var go = new GameObject(name);
 		go.SetActive(false);
 		if (parent != null) go.transform.SetParent(parent);
 		return go;
 	}
 
-	static T Child<T>(GameObject parent, string name) where T : Component {
+	public static T Child<T>(GameObject parent, string name) where T : Component {
 		var go = new GameObject(name);
 		go.transform.SetParent(parent.transform);
 		return go.AddComponent<T>();
 	}
 
 	// A tween component that waits to be started, as the UI tweens are set in the editor.
-	static T Tween<T>(GameObject go) where T : GoTweenBaseBehaviour {
+	public static T Tween<T>(GameObject go) where T : GoTweenBaseBehaviour {
 		var tween = go.AddComponent<T>();
 		tween.IsPlayingOnAwake = false;
 		return tween;

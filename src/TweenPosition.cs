@@ -125,11 +125,6 @@ public class TweenPosition : MonoBehaviour
         tweenConfig.loopType = TweenPositionLoopType;
         tweenConfig.iterations = 1;
       
-        if(InitialDelay > 0.000001f)
-        {
-            tweenConfig.setDelay(InitialDelay);
-        }
-      
         GoTween tween = new GoTween(transform, Duration, tweenConfig);
 
         MainChain = new GoTweenChain();

@@ -9,6 +9,7 @@ using Xunit;
 public abstract class EngineTest {
 	protected EngineTest() {
 		Engine.Reset();
+		StandIns.Reset();
 		Engine.EchoLogs = false;
 	}
 
