@@ -76,12 +76,14 @@ public class ProceduralCollidingSpiral : MonoBehaviour
     
     /// <summary>
     /// Steps come in runs: SegmentsPresent drawn, then SegmentsVoid skipped, shifted by
-    /// InitialPresenceOffset. For example, present 2 and void 1 draw steps 0, 1, 3, 4. The two
-    /// counts must add up to more than zero.
+    /// InitialPresenceOffset, whose steps are not drawn. For example, present 2 and void 1 draw
+    /// steps 0, 1, 3, 4. The two counts must add up to more than zero.
     /// </summary>
     bool HasSegment(int i)
     {
         i -= InitialPresenceOffset;
+        if (i < 0)
+            return false;
         i %= SegmentsPresent + SegmentsVoid;
 
         return i < SegmentsPresent;

@@ -12,7 +12,7 @@ public static class StringBuilderJsonExtension
     /// Characters kept by CleanString, written as the body of a regex character class; every other
     /// character is dropped, so quotes and backslashes never reach the output.
     /// </summary>
-    private static ObscuredString SafeCharacters = @"0-9a-zA-Z\.\,\-\_\:\;\{\}\[\]\@\ ";
+    private static ObscuredString SafeCharacters = @"0-9a-zA-Z\.\,\-_\:\;\{\}\[\]\@\ ";
 
     public static void AppendQuoted(this StringBuilder builder, string v)
     {

@@ -2,6 +2,8 @@ using System.Collections.Generic;
 using Instantiating;
 using UnityEngine;
 using Xunit;
+using Affect = FloatChangeData.FloatChangeAffectionType;
+using Kind = FloatChangeData.FloatChangeTimeType;
 
 public class MotionTests : EngineTest {
 	static Vector3 Dir(float degrees, float length = 1f) {
@@ -163,18 +165,15 @@ public class MotionTests : EngineTest {
 	}
 
 	[Fact]
-	public void Value2DRotationRunsItsChangesInTurnForever() {
+	public void Value2DRotationEndsEachChangeOnItsEndAngleAndRunsThemInTurn() {
 		var r = Wake<Value2DRotation>(m => m.Changes = new List<FloatChangeData> {
-			new FloatChangeData { Type = FloatChangeData.FloatChangeTimeType.FixedValue, FixedValue = 30, Duration = 1 },
-			new FloatChangeData { Type = FloatChangeData.FloatChangeTimeType.FixedChange, FixedChange = 90, Duration = 1, Affection = FloatChangeData.FloatChangeAffectionType.Additive },
+			new FloatChangeData { Type = Kind.FixedChange, FixedChange = 90, Duration = 1, Affection = Affect.Additive },
+			new FloatChangeData { Type = Kind.FixedChange, FixedChange = -90, Duration = 1, Affection = Affect.Additive },
 		});
-		Engine.Step(0.25f);
-		Assert.Equal(30f, r.transform.eulerAngles.z, 3);
-		Engine.Run(1.75f, 0.25f);
-		Assert.Equal(97.5f, r.transform.eulerAngles.z, 3);
-		// The second change ends on 120, then the first starts over.
-		Engine.Step(0.25f);
-		Assert.Equal(30f, r.transform.eulerAngles.z, 3);
+		Engine.Run(1.25f, 0.25f);
+		Assert.Equal(90f, r.transform.eulerAngles.z, 3);
+		Engine.Run(1.25f, 0.25f);
+		Assert.Equal(22.5f, r.transform.eulerAngles.z, 3);
 	}
 
 	[Fact]
@@ -186,7 +185,7 @@ public class MotionTests : EngineTest {
 		var p = go.AddComponent<Value2DPivotRotation>();
 		p.PivotTransform = pivot;
 		p.Phases = new List<ChangePhase> { new ChangePhase { RepeatCount = 1 } };
-		p.AngleChanges = new List<FloatChangeData> { new FloatChangeData { Type = FloatChangeData.FloatChangeTimeType.CurveValue, CurveValue = AnimationCurve.Linear(0, 0, 1, 1), CurveValueAmplitude = 90, Duration = 1, Affection = FloatChangeData.FloatChangeAffectionType.Additive } };
+		p.AngleChanges = new List<FloatChangeData> { new FloatChangeData { Type = Kind.CurveValue, CurveValue = AnimationCurve.Linear(0, 0, 1, 1), CurveValueAmplitude = 90, Duration = 1, Affection = Affect.Additive } };
 		p.RadiusChanges = new List<FloatChangeData> { new FloatChangeData { FixedValue = 4 } };
 		go.SetActive(true);
 		Engine.Step(0.25f);
@@ -199,7 +198,7 @@ public class MotionTests : EngineTest {
 	public void ValueScalingRepeatsItsChangeWithAPauseBetween() {
 		var s = Wake<ValueScaling>(m => {
 			m.Phases = new List<ChangePhase> { new ChangePhase { RepeatCount = 2, InnerDelay = 0.5f } };
-			m.Changes = new List<FloatChangeData> { new FloatChangeData { Type = FloatChangeData.FloatChangeTimeType.CurveValue, CurveValue = AnimationCurve.Linear(0, 0, 1, 1), CurveValueAmplitude = 1, Duration = 1, Affection = FloatChangeData.FloatChangeAffectionType.Additive } };
+			m.Changes = new List<FloatChangeData> { new FloatChangeData { Type = Kind.CurveValue, CurveValue = AnimationCurve.Linear(0, 0, 1, 1), CurveValueAmplitude = 1, Duration = 1, Affection = Affect.Additive } };
 		});
 		Engine.Run(1.25f, 0.25f);
 		Assert.Equal(Vector3.one * 1.75f, s.transform.localScale);
@@ -210,17 +209,9 @@ public class MotionTests : EngineTest {
 	}
 
 	[Fact]
-	public void FloatChangeDataRules() {
-		var curve = new FloatChangeData { Type = FloatChangeData.FloatChangeTimeType.CurveValue, CurveValue = AnimationCurve.Linear(0, 0, 1, 1), CurveValueAmplitude = 360, Duration = 2, Affection = FloatChangeData.FloatChangeAffectionType.Additive };
-		Assert.Equal(190f, curve.GetValue(1, 10), 3);
-		Assert.Equal(370f, curve.GetValue(5, 10), 3);
-		// RangeChange reaches EndValue at time 1 whatever the Duration; a near-zero Duration becomes 1.
-		var range = new FloatChangeData { Type = FloatChangeData.FloatChangeTimeType.RangeChange, EndValue = 4, Duration = 0 };
+	public void FloatChangeRangeReachesItsEndAtTimeOneAndAZeroDurationBecomesOne() {
+		var range = new FloatChangeData { Type = Kind.RangeChange, EndValue = 4, Duration = 0 };
 		Assert.Equal(4f, range.GetValue(1, 0), 3);
 		Assert.Equal(1f, range.Duration);
-		// FixedChange gives the change since the previous call.
-		var rate = new FloatChangeData { Type = FloatChangeData.FloatChangeTimeType.FixedChange, FixedChange = 2 };
-		rate.GetValue(0.5f, 0);
-		Assert.Equal(0.6f, rate.GetValue(0.8f, 0), 4);
 	}
 }

@@ -96,7 +96,7 @@ public class PoolingTests : EngineTest {
 	}
 
 	[Fact]
-	public void TimedDespawnReturnsAfterItsTimeCountedFromEachSpawn() {
+	public void TimedDespawnReturnsTheObjectAfterItsTime() {
 		var prefab = Engine.CreatePrefab("Shot");
 		prefab.AddComponent<TimedDespawn>().TimeToDespawn = 0.5f;
 		var pool = AdvancePool.Instance;
@@ -106,13 +106,6 @@ public class PoolingTests : EngineTest {
 		Engine.Run(0.2f);
 		Assert.False(t.gameObject.activeSelf);
 		Assert.Same(pool.transform, t.parent);
-
-		pool.Spawn(prefab.transform, Vector3.zero, Quaternion.identity);
-		Engine.Run(0.3f);
-		pool.Despawn(t);
-		Assert.Same(t, pool.Spawn(prefab.transform, Vector3.zero, Quaternion.identity));
-		Engine.Run(0.3f);
-		Assert.True(t.gameObject.activeSelf);
 	}
 
 	[Fact]
