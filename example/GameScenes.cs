@@ -45,13 +45,17 @@ public static class GameScenes {
 		Fill(State<SplashScreenGameState>(game, "SplashScreen"));
 		BuildMenu(State<MenuGameState>(game, "Menu"));
 		BuildPlaying(State<PlayingGameState>(game, "Playing"));
-		Fill(State<PausedGameState>(game, "Paused"));
+		var paused = Fill(State<PausedGameState>(game, "Paused"));
 		BuildPlayerDead(State<PlayerDeadGameState>(game, "PlayerDead"));
 		BuildLevelEnd(State<LevelEndGameState>(game, "LevelEnd"));
-		BuildSettings(State<SettingsGameState>(game, "Settings"));
+		var settings = BuildSettings(State<SettingsGameState>(game, "Settings"));
+		// The pause panel's settings button calls GameLogic.ChangeState with the settings state.
+		paused.PausedSettingsButton.AddComponent<Button>().onClick.AddListener(() => logic.ChangeState(settings));
 
+		// Fades run between black and clear.
 		var fade = Child<FadeManager>(game, "Fade");
 		fade.Image = fade.gameObject.AddComponent<Image>();
+		fade.FadeInEndColor = fade.FadeOutStartColor = Color.clear;
 		BuildAudio(Child<AudioManager>(game, "Audio"));
 		Services.Build(game);
 		game.SetActive(true);
@@ -70,6 +74,10 @@ public static class GameScenes {
 		}
 		Fill(menu);
 		Child<Text>(menu.LeaderboardSignInShowButton.gameObject, "Label");
+		// The menu canvas finds the menu scene's camera when that scene loads.
+		var getCamera = menu.MainMenuCanvas.AddComponent<GetCamera>();
+		getCamera.CameraCanvas = menu.MainMenuCanvas.AddComponent<Canvas>();
+		getCamera.CameraObjectUniqueName = "Main Camera";
 	}
 
 	static void BuildPlaying(PlayingGameState playing) {
@@ -102,10 +110,12 @@ public static class GameScenes {
 		end.DifficultyEndEyeAnimationClip = new AnimationClip { length = 1f };
 	}
 
-	static void BuildSettings(SettingsGameState settings) {
+	// The dials sit on the settings menu, so they take touches only while it is shown.
+	static SettingsGameState BuildSettings(SettingsGameState settings) {
 		Fill(settings);
-		settings.MusicVolumeButton = Dial(settings.gameObject, "MusicDial", -CameraSize);
-		settings.EffectsVolumeButton = Dial(settings.gameObject, "EffectsDial", CameraSize);
+		settings.MusicVolumeButton = Dial(settings.SettingsMenu, "MusicDial", -CameraSize);
+		settings.EffectsVolumeButton = Dial(settings.SettingsMenu, "EffectsDial", CameraSize);
+		return settings;
 	}
 
 	// A dial left or right of the screen centre; its knob turns between 0 and 270 degrees.

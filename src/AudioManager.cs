@@ -135,9 +135,9 @@ public class AudioManager : MonoBehaviour {
         } else if (newState is PlayerDeadGameState) {
             FadeOutMusic();
             LevelFail();
-        } else if(newState is PausedGameState) {
+        } else if(newState is PausedGameState && !(oldState is SettingsGameState)) {
             // Keeps the level music position so that leaving the pause resumes it. The pause music
-            // itself restarts from where the last pause left it.
+            // itself restarts from where the last pause left it. Back from settings it plays on.
             _sampledLevelMusicTimeBeforePausing = AudioSourceMusic.timeSamples;
             StopMusic();
             PlayPauseMusic(_sampledPausedMusicTime);

@@ -80,6 +80,8 @@ public class PlayerActor : Actor
 		base.Awake();
 		InvulnerabilityTimer = InitialInvulnerableTime;
 		MoveTo(SpawnAngle, LevelSettings.Instance.FixedRadius);
+		// Each level's new player starts without the last one's charges.
+		UpdateShieldDisplay();
 	}
 
 	public override void Update()
