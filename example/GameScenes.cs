@@ -178,7 +178,8 @@ public static class GameScenes {
 	static void BuildLevel(int index) {
 		Camera();
 		var settings = new GameObject("LevelSettings").AddComponent<LevelSettings>();
-		settings.LevelID = index;
+		// Ids by difficulty, as the anti-cheat expects them: Easy 0.., Normal 100.., Hard 200.., Hell 300..
+		settings.LevelID = index / 2 * 100 + index % 2;
 		settings.FixedRadius = 20f;
 		new GameObject("ParticleParent").AddComponent<ParticleParent>();
 

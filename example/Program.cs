@@ -16,6 +16,7 @@ public static class Program {
 		GameScenes.Register();
 		Engine.LoadScene(GameScenes.First);
 		Game.OnStateChanged.AddListener((from, to) => Say("state: " + Name(from) + " -> " + Name(to) + (Application.loadedLevelName != "" ? " (scene " + Application.loadedLevelName + ")" : "")));
+		GooglePlayBridge.Instance.OnConnected.AddListener(ok => Say("signed in to Google Play: " + ok + ", user " + GooglePlayBridge.Instance.UserID));
 		try {
 			Play();
 		} catch (TimeoutException e) {
@@ -36,6 +37,10 @@ public static class Program {
 			menu.ContinueButton();
 			PlayLevel(false);
 		} else {
+			InAppPurchaseBridge.Instance.PurchaseRemoveAds();
+			Say("remove ads bought: " + !InAppPurchaseBridge.Instance.ShowAds);
+			UnityEngine.Object.FindObjectOfType<FacebookBridge>().UtiltyShareFacebookMenu();
+			Say("shared on " + SPShareUtility.Shared[0].Network + ": " + SPShareUtility.Shared[0].Text);
 			ChangeSettings(menu);
 			menu.Play();
 			Say("Easy " + menu.EyeEasy.Button.interactable + ", Normal " + menu.EyeNormal.Button.interactable);
@@ -80,6 +85,13 @@ public static class Program {
 	static void Die() {
 		Until("the death", () => Game.CurrentState is PlayerDeadGameState, 30f);
 		Say("died: " + Game.GetGameState<PlayerDeadGameState>().TimeLengthText.text + " survived");
+		// Once enough play time has passed, an ad shows on the death screen; its return button returns.
+		Until("the ad or the return", () => ChartboostSDK.Chartboost.StandInShown != null || Game.CurrentState is PlayingGameState, 10f);
+		if (ChartboostSDK.Chartboost.StandInShown != null) {
+			Say("ad shown on the death screen");
+			ChartboostSDK.Chartboost.StandInCloseInterstitial();
+			UnityEngine.Object.FindObjectOfType<ChartBoostAdBridge>().ReturnButton.onClick.Invoke();
+		}
 		Until("the return", () => Game.CurrentState is PlayingGameState && !Game.IsInReturning, 10f);
 	}
 

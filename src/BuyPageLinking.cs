@@ -52,8 +52,7 @@ public class BuyPageLinking : MonoBehaviour
             Debug.LogError(@"Loaded text: """ + loadUrl.text + @"""");
             if (IsWebUrl(loadUrl.text))
             {
-                // The untrimmed text is stored even though validation trimmed it.
-                LoadedUrl = loadUrl.text;
+                LoadedUrl = loadUrl.text.Trim();
                 isLoaded = true;
             }
             else

@@ -126,6 +126,11 @@ public class GameLogic : AbstractStateContainer
 
 		if (AudioManager.Instance != null)
 			AudioManager.Instance.AudioSourceEffects.volume = EffectsVolume;
+
+		// The menu's leaderboard button shows whether the leaderboard sign-in succeeded.
+		LeaderboardsBridge leaderboards = FindObjectOfType<LeaderboardsBridge>();
+		if (leaderboards != null)
+			leaderboards.OnAuthenticateChanged.AddListener(GetGameState<MenuGameState>().OnAuthenticateChanged);
 	}
 
 	private void SetMusicVolume(float volume)
@@ -278,18 +283,25 @@ public class GameLogic : AbstractStateContainer
 		{
 			CompleteDifficulty(CurrentDifficulty);
 		}
+		else if (goToNextLevel)
+		{
+			StartCoroutine("NextLevelCoroutine");
+		}
 		else
 		{
 			RandomLevelIndex++;
-			if (goToNextLevel)
-				StartCoroutine("NextLevelCoroutine");
 		}
 	}
 
+	/// <summary>
+	/// The run moves on only when the next level loads, so the level end (analytics among others)
+	/// still sees the level just finished.
+	/// </summary>
 	private IEnumerator NextLevelCoroutine()
 	{
 		yield return new WaitForSeconds(NextLevelDelay);
 
+		RandomLevelIndex++;
 		LoadRunLevel();
 	}
 
@@ -389,7 +401,9 @@ public class GameLogic : AbstractStateContainer
 		if (IsInPlayingLevel && !IsInTutorial)
 		{
 			PlayerPrefs.SetInt(PPKey_InterruptedDifficulty, (int)CurrentDifficulty);
-			PlayerPrefs.SetInt(PPKey_InterruptedLevelIndex, RandomLevelIndex);
+			// Between two levels the run goes on with the next one.
+			bool isBetweenLevels = CurrentState is LevelEndGameState && AreThereMoreLevels();
+			PlayerPrefs.SetInt(PPKey_InterruptedLevelIndex, isBetweenLevels ? RandomLevelIndex + 1 : RandomLevelIndex);
 			PlayerPrefs.SetString(PPKey_InterruptedLevelOrder, string.Join(",", _levelOrder));
 			OnSavingGame.Invoke();
 		}

@@ -215,8 +215,8 @@ public class GameplayProgressBridge : MonoBehaviour {
 
 
     /// <summary>
-    /// True only when no cheat flag was ever set and every level of every difficulty has at least
-    /// one pass with a stored timestamp.
+    /// True only when no cheat flag was ever set and every level of Easy to Hard has at least one
+    /// pass in its difficulty with a stored timestamp.
     /// </summary>
     public bool IsProgressValid
     {
@@ -231,12 +231,16 @@ public class GameplayProgressBridge : MonoBehaviour {
         get
         {
 			
-            for(int d = 0; d< Enum.GetValues(typeof(GameDifficulty)).Length; d++)
+            // Checked when Hard is completed, so Hell, which comes after it, does not count.
+            for(int d = 0; d <= (int)GameDifficulty.Hard; d++)
             {
                 string difficulty = ((GameDifficulty)d).ToString();
 
                 for (int i = 0; i < GameLogic.Instance.LevelDataList.Count; i++)
                 {
+                    // Each difficulty plays only its own levels of LevelDataList.
+                    if (GameLogic.Instance.LevelDataList[i].Difficulty != (GameDifficulty)d)
+                        continue;
 
                     // A missing key reads as 0, which fails the check.
                     int passCount = ObscuredPrefs.GetInt(PPKey_LevelsPassedCountPrefix + difficulty + i);

@@ -193,7 +193,7 @@ public class SimulationBridge : MonoBehaviour
 		CancelInvoke("InvokeBullet");
 		CancelInvoke("InvokeShield");
 	}
-	private void Update()
+	private void Simulate()
 	{
 		if(IsRunning)
 		{

@@ -14,5 +14,9 @@ public static class StandIns {
 		GoogleAnalytics.Client.Reset();
 		GameAnalyticsSDK.GA_Design.Reset();
 		OneSignal.Reset();
+		CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.onAlterationDetected = null;
+		CodeStage.AntiCheat.Detectors.ObscuredCheatingDetector.Reset();
+		CodeStage.AntiCheat.Detectors.InjectionDetector.Reset();
+		CodeStage.AntiCheat.Detectors.WallHackDetector.Reset();
 	}
 }

@@ -15,6 +15,10 @@ namespace CodeStage.AntiCheat.Detectors {
 			if (_callback != null)
 				_callback();
 		}
+
+		internal static void Reset() {
+			_callback = null;
+		}
 	}
 
 	public class ObscuredCheatingDetector : Detector<ObscuredCheatingDetector> {

@@ -1,4 +1,4 @@
-// Stand-in for the Chartboost SDK (interstitial ads): caches on request; showInterstitial asks shouldDisplayInterstitial and displays a cached ad; a stand-in-only call closes it.
+// Stand-in for the Chartboost SDK (interstitial ads): caches on request; showInterstitial displays a cached ad on the next frame, as the SDK reports it after the call, when shouldDisplayInterstitial agrees; stand-in-only calls close it or display one unasked.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -19,6 +19,8 @@ namespace ChartboostSDK {
 
 		static bool _autoCache = true;
 		static readonly HashSet<CBLocation> _cached = new HashSet<CBLocation>();
+		static CBLocation _pending;
+		static ChartboostRunner _runner;
 
 		// Stand-in only: the location of the interstitial on screen, or null.
 		public static CBLocation StandInShown { get; private set; }
@@ -33,15 +35,32 @@ namespace ChartboostSDK {
 		}
 
 		public static void showInterstitial(CBLocation location) {
-			if (StandInShown != null || !_cached.Contains(location)) {
+			if (StandInShown != null || _pending != null || !_cached.Contains(location)) {
 				Debug.Log("Chartboost: no interstitial to show at " + location);
 				return;
 			}
+			_pending = location;
+			if (_runner == null) {
+				var go = new GameObject("Chartboost");
+				UnityEngine.Object.DontDestroyOnLoad(go);
+				_runner = go.AddComponent<ChartboostRunner>();
+			}
+		}
+
+		internal static void DisplayPending() {
+			var location = _pending;
+			_pending = null;
+			if (location == null) return;
 			// Without a listener the ad is shown, as the SDK does.
 			if (shouldDisplayInterstitial != null && !shouldDisplayInterstitial(location)) {
 				Debug.Log("Chartboost: interstitial at " + location + " declined");
 				return;
 			}
+			StandInDisplayInterstitial(location);
+		}
+
+		// Stand-in only, for a host or test: the SDK puts a cached interstitial on screen by itself, without asking shouldDisplayInterstitial.
+		public static void StandInDisplayInterstitial(CBLocation location) {
 			// A shown ad is used up; auto-cache loads the next one.
 			if (!_autoCache) _cached.Remove(location);
 			StandInShown = location;
@@ -65,6 +84,14 @@ namespace ChartboostSDK {
 			_autoCache = true;
 			_cached.Clear();
 			StandInShown = null;
+			_pending = null;
+		}
+	}
+
+	// Raises a requested display on the frame after the request.
+	class ChartboostRunner : MonoBehaviour {
+		void Update() {
+			Chartboost.DisplayPending();
 		}
 	}
 }
