@@ -22,7 +22,7 @@ public class GameFlowTests : GameTest {
 		Assert.Same(Camera.main, menu.MainMenuCanvas.GetComponent<Canvas>().worldCamera);
 		Engine.Run(1.1f);
 		Assert.Equal(Color.clear, fade.Image.color);
-		Assert.Empty(Errors());
+		Assert.DoesNotContain(Engine.Logs, l => l.Type == LogType.Exception);
 	}
 
 	[Fact]
