@@ -53,6 +53,7 @@ public static class GameScenes {
 		var fade = Child<FadeManager>(game, "Fade");
 		fade.Image = fade.gameObject.AddComponent<Image>();
 		BuildAudio(Child<AudioManager>(game, "Audio"));
+		LevelContent.Pickups(game);
 		Services.Build(game);
 		game.SetActive(true);
 	}
@@ -143,7 +144,7 @@ public static class GameScenes {
 			for (int i = 0; i < (list == audio.MusicClips ? Levels.Length : 4); i++) list.Add(AudioClip.Create("Clip" + i, 60f));
 	}
 
-	static GameObject PlayerPrefab() {
+	public static GameObject PlayerPrefab() {
 		var player = Engine.CreatePrefab("Player");
 		var body = player.AddComponent<Rigidbody2D>();
 		body.isKinematic = true;
@@ -198,7 +199,7 @@ public static class GameScenes {
 		shooting.InitialFireDelay = 0.5f;
 		shooting.ShootingPhases.Add(new ShootingPhase {
 			Repetitions = 100, Volleys = 2 + difficulty, ShootDelay = 0.3f, EndDelay = 1f - 0.2f * difficulty, IsShootingToPlayer = true, BulletPrefab = bullet.transform,
-			CompositeData = new BulletRadialOffsetCompositeData { DirectionCount = 3 + 2 * difficulty, BulletsPerDirectionCount = 1, AngleBetweenBullets = 10f, InitialVelocity = 12f + 3f * difficulty }
+			CompositeData = new BulletRadialOffsetCompositeData { DirectionCount = 3 + 2 * difficulty, BulletsPerDirectionCount = 1, AngleBetweenBullets = 10f, InitialVelocity = 12f + 2f * difficulty }
 		});
 		shooting.EyeRotatePhases.Add(new FloatChangeData { Type = FloatChangeData.FloatChangeTimeType.FixedChange, FixedChange = 20f, Duration = 5f, Affection = FloatChangeData.FloatChangeAffectionType.Additive });
 		LevelContent.Build(index, eye, bullet);
@@ -209,7 +210,7 @@ public static class GameScenes {
 	/// The boss eye, inactive: its pupil with an animator, the tentacle parent, and its two states
 	/// (not shooting first, so it waits for PlayingGameState to start it).
 	/// </summary>
-	static Eye Eye() {
+	public static Eye Eye() {
 		var go = Inactive("Eye", null);
 		var pupil = new GameObject("Pupil");
 		pupil.transform.SetParent(go.transform);

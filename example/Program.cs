@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.Diagnostics;
 using System.IO;
 using UnityEngine;
 using Advance.StateMachine;
@@ -8,6 +10,7 @@ using Advance.StateMachine;
 // beside the program, so a second run finds the unlocks and the interrupted run of the first.
 public static class Program {
 	static GameLogic Game { get { return GameLogic.Instance; } }
+	static readonly List<string> seen = new List<string>();
 
 	public static int Main() {
 		Engine.Reset();
@@ -62,6 +65,7 @@ public static class Program {
 		Until("the level to play", () => Game.CurrentState is PlayingGameState && !Game.IsInReturning, 10f);
 		int index = Game.RandomLevelIndex;
 		Say("playing " + Game.CurrentDifficulty + " level " + (index + 1) + " (" + Application.loadedLevelName + ")");
+		Watch();
 		if (pauseOnce) {
 			Engine.Run(1f);
 			Press(KeyCode.P);
@@ -73,13 +77,14 @@ public static class Program {
 		Engine.SetAxis("Horizontal", 1f);
 		Until("the level end", () => Game.CurrentState is LevelEndGameState, 30f);
 		Engine.SetAxis("Horizontal", 0f);
-		Say("level done, health " + PlayerActor.Instance.Health);
+		Say("level done, health " + PlayerActor.Instance.Health + Seen());
 	}
 
 	// Stands still in the eye's fire until the player dies, then waits for the return.
 	static void Die() {
+		Watch();
 		Until("the death", () => Game.CurrentState is PlayerDeadGameState, 30f);
-		Say("died: " + Game.GetGameState<PlayerDeadGameState>().TimeLengthText.text + " survived");
+		Say("died: " + Game.GetGameState<PlayerDeadGameState>().TimeLengthText.text + " survived" + Seen());
 		Until("the return", () => Game.CurrentState is PlayingGameState && !Game.IsInReturning, 10f);
 	}
 
@@ -97,6 +102,19 @@ public static class Program {
 		Say("music volume " + Game.MusicVolume.ToString("0.00") + ", effects volume " + Game.EffectsVolume.ToString("0.00"));
 		Game.GetGameState<SettingsGameState>().BackFromSettings();
 	}
+
+	// Notes what hits the level's player (the class that called Hit) and what it picks up.
+	static void Watch() {
+		seen.Clear();
+		PlayerActor.Instance.OnDamaged.AddListener(damage => {
+			var frames = new StackTrace().GetFrames();
+			seen.Add("hit by " + frames[Array.FindIndex(frames, f => f.GetMethod().Name == "Hit") + 1].GetMethod().DeclaringType.Name);
+		});
+		PlayerActor.Instance.OnBulletPickup.AddListener(() => seen.Add("bullet removal picked up"));
+		PlayerActor.Instance.OnShieldPickup.AddListener(() => seen.Add("shield picked up"));
+	}
+
+	static string Seen() { return seen.Count == 0 ? "" : "; " + string.Join(", ", seen); }
 
 	static void Press(KeyCode key) {
 		Engine.SetKey(key, true);

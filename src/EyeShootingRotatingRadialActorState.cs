@@ -26,11 +26,11 @@ public class EyeShootingRotatingRadialActorState : ActorState
 		{
 			return 0;
 		}
-		float totalDelay = InitialFireDelay + ShootingPhases[0].StartDelay;
+		float totalDelay = InitialFireDelay + ShootingPhases[index].StartDelay;
 		for (int i = 0; i < index; i++)
 		{
-			totalDelay += ShootingPhases[i].Repetitions * (ShootingPhases[i].Volleys * ShootingPhases[i].ShootDelay + ShootingPhases[i].EndDelay);
-			totalDelay += (ShootingPhases[i].Repetitions - 1) * ShootingPhases[i].StartDelay;
+			totalDelay += ShootingPhases[i].Repetitions * ((ShootingPhases[i].Volleys - 1) * ShootingPhases[i].ShootDelay + ShootingPhases[i].EndDelay);
+			totalDelay += ShootingPhases[i].Repetitions * ShootingPhases[i].StartDelay;
 		}
 		return totalDelay;
 	}
@@ -63,7 +63,7 @@ public class EyeShootingRotatingRadialActorState : ActorState
 			time -= currentPRData.Duration;
 			if (time <= 0)
 			{
-				result = currentPRData.GetValueChange(transform.rotation.eulerAngles.z, currentDuration, 30);
+				result = currentPRData.GetValueChange(result, currentDuration, 30);
 				break;
 			}
 			result = currentPRData.GetValueChange(result, currentPRData.Duration, 30);
@@ -312,7 +312,7 @@ public class EyeShootingRotatingRadialActorState : ActorState
 			ba.MyRenderer.color = overrideColor;
 		}
 		
-		t.localScale *= size;
+		t.localScale = BulletPrefab.localScale * size;
 		_activeBulletCount++;
 		ba.OnDied.ClearDelegate();
 		ba.OnDied.AddListener(() =>

@@ -181,7 +181,7 @@ public class PrefabSpawnerAdvanced : MonoBehaviour {
 				ba.MyRenderer.color = overrideColor;
 			}
 
-			t.localScale *= size;
+			t.localScale = BulletPrefab.localScale * size;
 
 			ba.SourcePosition = transform.position;
 			ba.SourceTransform = transform;

@@ -1,4 +1,4 @@
-// Engine stand-in: Unity's 2D physics world (trigger and collision messages between overlapping colliders), Collision2D, ContactPoint2D and Collision (3D, type only).
+// Engine stand-in: Unity's 2D physics world (trigger and collision messages between overlapping colliders), Physics2D (the layer collision matrix), Collision2D, ContactPoint2D and Collision (3D, type only).
 using System;
 using System.Collections.Generic;
 
@@ -16,6 +16,17 @@ namespace UnityEngine {
 	}
 
 	public class Collision { }
+
+	// The layer collision matrix of the project's physics settings: every pair of layers meets until the host says otherwise.
+	public static class Physics2D {
+		static readonly HashSet<int> s_Ignored = new HashSet<int>();
+		static int Key(int a, int b) { return Math.Min(a, b) * 32 + Math.Max(a, b); }
+		public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true) {
+			if (ignore) s_Ignored.Add(Key(layer1, layer2)); else s_Ignored.Remove(Key(layer1, layer2));
+		}
+		internal static bool Ignores(int layer1, int layer2) { return s_Ignored.Contains(Key(layer1, layer2)); }
+		internal static void Reset() { s_Ignored.Clear(); }
+	}
 
 	internal static class Physics2DWorld {
 		class Contact {
@@ -110,6 +121,7 @@ namespace UnityEngine {
 				for (int j = i + 1; j < live.Count && live[j].wMin.x <= a.wMax.x; j++) {
 					Collider2D b = live[j];
 					if (a.body == null && b.body == null || (object)a.body == b.body) continue;
+					if (Physics2D.Ignores(a.gameObject.layer, b.gameObject.layer)) continue;
 					if (a.wMax.y < b.wMin.y || b.wMax.y < a.wMin.y) continue;
 					Vector2 p;
 					if (!Overlap(a, b, out p)) continue;
@@ -150,6 +162,7 @@ namespace UnityEngine {
 			s_Exits.Clear();
 			s_Busy = false;
 			LayerMask.Reset();
+			Physics2D.Reset();
 		}
 
 		// Overlap of two world shapes, with a point inside the overlap.
