@@ -10,9 +10,9 @@ using UnityEngine.UI;
 /// levels. Hazards are placed so that a player who keeps circling meets them now and then.
 /// </summary>
 public static class LevelContent {
-	// The project's layers and the ones each of them meets (its physics settings). The player is on Default.
+	// The project's layers and the ones each of them meets (its physics settings). The player and plain objects are on Default.
 	static readonly string[] LayerNames = { "Default", "Bullet", "Hazard", "Pickup", "BulletOnlyCollider", "Lick" };
-	static readonly string[] Meets = { "Bullet Hazard Pickup", "Default BulletOnlyCollider", "Default", "Default", "Bullet", "Lick" };
+	static readonly string[] Meets = { "Default Bullet Hazard Pickup", "Default BulletOnlyCollider", "Default", "Default", "Bullet", "Lick" };
 	static GameObject root;
 	static Transform spark;
 

@@ -19,7 +19,7 @@ public class EyeShootingTests : LevelTest {
 		});
 		Engine.Run(0.55f);
 		Assert.Empty(Bullets());
-		// At 0.6 s the first bullet of each direction, 10° right of the player and opposite; the second 0.1 s later.
+		// At 0.6 s the first bullet of each direction, 10° short of the player's angle and opposite; the second 0.1 s later.
 		Engine.Run(0.1f);
 		Assert.Equal(new[] { 20f, 200f }, Angles());
 		Assert.All(Bullets(), b => Assert.Equal(10f, b.GetComponentInChildren<BulletBase>().Velocity));

@@ -1,5 +1,4 @@
 using System;
-using System.Linq;
 using UnityEngine;
 
 // Scenes as a level builder holds them: a level without GameLogic (the eye shoots on its own), or the
