@@ -5,6 +5,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Advance.StateMachine;
 using Advance.Unity.GoTweenExtension;
+using UnityEngine.Events;
 
 /// <summary>
 /// The scenes the game loads, built as the editor's scenes would hold them (engine scenes are not
@@ -46,11 +47,13 @@ public static class GameScenes {
 		BuildMenu(State<MenuGameState>(game, "Menu"));
 		BuildPlaying(State<PlayingGameState>(game, "Playing"));
 		var paused = Fill(State<PausedGameState>(game, "Paused"));
+		Wire(paused.ResumeButton, paused.Resume);
+		Wire(paused.BackToMainMenuButton, paused.BackToMainMenu);
 		BuildPlayerDead(State<PlayerDeadGameState>(game, "PlayerDead"));
 		BuildLevelEnd(State<LevelEndGameState>(game, "LevelEnd"));
 		var settings = BuildSettings(State<SettingsGameState>(game, "Settings"));
 		// The pause panel's settings button calls GameLogic.ChangeState with the settings state.
-		paused.PausedSettingsButton.AddComponent<Button>().onClick.AddListener(() => logic.ChangeState(settings));
+		Wire(paused.PausedSettingsButton, () => logic.ChangeState(settings));
 
 		// Fades run between black and clear.
 		var fade = Child<FadeManager>(game, "Fade");
@@ -75,6 +78,16 @@ public static class GameScenes {
 		}
 		Fill(menu);
 		Child<Text>(menu.LeaderboardSignInShowButton.gameObject, "Label");
+		Wire(menu.EyeEasy.Button.gameObject, menu.TestEasyButton);
+		Wire(menu.EyeNormal.Button.gameObject, menu.TestMediumButton);
+		Wire(menu.EyeHard.Button.gameObject, menu.TestHardButton);
+		Wire(menu.EyeHell.Button.gameObject, menu.TestHellButton);
+		Wire(menu.EyeContinue.Button.gameObject, menu.ContinueButton);
+		Wire(menu.SettingsMenuButton, menu.SettingsButton).transform.SetParent(menu.MainMenuCanvas.transform);
+		menu.SettingsMenuButton.SetActive(true);
+		Wire(new GameObject("BackButton"), menu.BackFromPlay).transform.SetParent(menu.PlayDifficultyButtons.transform);
+		foreach (var (name, handler) in new (string, UnityAction)[] { ("PlayButton", menu.Play), ("TutorialButton", menu.PlayTutorial), ("ShareButton", menu.ShareButtonTypes), ("ExitButton", menu.ExitButton) })
+			Wire(new GameObject(name), handler).transform.SetParent(menu.MainMenuCanvas.transform);
 		// The menu canvas finds the menu scene's camera when that scene loads.
 		var getCamera = menu.MainMenuCanvas.AddComponent<GetCamera>();
 		getCamera.CameraCanvas = menu.MainMenuCanvas.AddComponent<Canvas>();
@@ -89,6 +102,7 @@ public static class GameScenes {
 		playing.LevelPlaytimeBarTimer.Bar = playing.LevelPlaytimeBarControl;
 		playing.HealthDamagedTween = Tween<GoTweenSimpleColorGraphic>(Child<Image>(playing.gameObject, "HealthDamaged").gameObject);
 		for (int i = 0; i < 3; i++) Child<Image>(playing.HealthParent, "Health" + i);
+		Wire(playing.ShieldButton, playing.UseShield);
 		// The pause button sits in the top right corner of the camera's view.
 		var rect = playing.PauseButton.AddComponent<RectTransform>();
 		rect.position = new Vector3(CameraSize * 1.5f, CameraSize * 0.8f, 0f);
@@ -99,6 +113,9 @@ public static class GameScenes {
 		dead.PlayerDeadPanelColorTween = Tween<GoTweenSimpleColor>(Child<SpriteRenderer>(dead.gameObject, "PanelColor").gameObject);
 		dead.PlayerDeadScreenBlinkQuad = Blink(dead.gameObject, "ScreenBlink");
 		Fill(dead);
+		Wire(dead.PlayerDeadAnimationInterruptButton, dead.StopAnimationAndReturnLevels);
+		Wire(new GameObject("ReplayButton"), dead.Replay).transform.SetParent(dead.GameEndPanel.transform);
+		Wire(new GameObject("MenuButton"), dead.BackToMainMenu).transform.SetParent(dead.GameEndPanel.transform);
 	}
 
 	static void BuildLevelEnd(LevelEndGameState end) {
@@ -109,6 +126,10 @@ public static class GameScenes {
 		end.DifficultyEndScreenBlink = Blink(end.gameObject, "ScreenBlink");
 		end.DifficultyEndEyeBlink = Blink(end.gameObject, "EyeBlink");
 		end.DifficultyEndEyeAnimationClip = new AnimationClip { length = 1f };
+		Wire(end.NormalModeButtonParent, () => end.PlayNextDifficulty((int)GameDifficulty.Medium));
+		Wire(end.HardModeButtonParent, () => end.PlayNextDifficulty((int)GameDifficulty.Hard));
+		Wire(end.HellModeButtonParent, () => end.PlayNextDifficulty((int)GameDifficulty.Hell));
+		Wire(new GameObject("MenuButton"), end.BackToMainMenu).transform.SetParent(end.GameEndPanel.transform);
 	}
 
 	// The dials sit on the settings menu, so they take touches only while it is shown.
@@ -116,6 +137,7 @@ public static class GameScenes {
 		Fill(settings);
 		settings.MusicVolumeButton = Dial(settings.SettingsMenu, "MusicDial", -CameraSize);
 		settings.EffectsVolumeButton = Dial(settings.SettingsMenu, "EffectsDial", CameraSize);
+		Wire(new GameObject("BackButton"), settings.BackFromSettings).transform.SetParent(settings.SettingsMenu.transform);
 		return settings;
 	}
 
@@ -257,6 +279,13 @@ public static class GameScenes {
 		var go = new GameObject(name);
 		go.transform.SetParent(parent.transform);
 		return go.AddComponent<T>();
+	}
+
+	// A button as the scene wires it: a click calls the handler.
+	public static Button Wire(GameObject go, UnityAction onClick) {
+		var button = go.GetComponent<Button>() ?? go.AddComponent<Button>();
+		button.onClick.AddListener(onClick);
+		return button;
 	}
 
 	// A tween component that waits to be started, as the UI tweens are set in the editor.

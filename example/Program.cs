@@ -37,17 +37,18 @@ public static class Program {
 		var menu = Game.GetGameState<MenuGameState>();
 		if (Game.HasInterruptedState()) {
 			Say("continuing the saved " + Game.GetPausedDifficultyName() + " run");
-			menu.ContinueButton();
+			Click(Button(menu.MainMenuCanvas, "PlayButton"));
+			Click(menu.EyeContinue.Button.gameObject);
 			PlayLevel(false);
 		} else {
-			InAppPurchaseBridge.Instance.PurchaseRemoveAds();
+			Click(InAppPurchaseBridge.Instance.RemoveAdsButton);
 			Say("remove ads bought: " + !InAppPurchaseBridge.Instance.ShowAds);
-			UnityEngine.Object.FindObjectOfType<FacebookBridge>().UtiltyShareFacebookMenu();
+			Click(Button(menu.MainMenuCanvas, "FacebookButton"));
 			Say("shared on " + SPShareUtility.Shared[0].Network + ": " + SPShareUtility.Shared[0].Text);
 			ChangeSettings(menu);
-			menu.Play();
+			Click(Button(menu.MainMenuCanvas, "PlayButton"));
 			Say("Easy " + menu.EyeEasy.Button.interactable + ", Normal " + menu.EyeNormal.Button.interactable);
-			menu.TestEasyButton();
+			Click(menu.EyeEasy.Button.gameObject);
 			Until("the tutorial", () => Game.IsInTutorial && Game.CurrentState is PlayingGameState, 5f);
 			Hold("Horizontal", 1f, 1f);
 			Until("the Easy run", () => !Game.IsInTutorial && Game.CurrentState is PlayingGameState, 5f);
@@ -55,7 +56,7 @@ public static class Program {
 			PlayLevel(false);
 			Until("the end of Easy", () => Game.GetGameState<LevelEndGameState>().NormalModeButtonParent.activeSelf, 30f);
 			Say("end text: " + Game.GetGameState<LevelEndGameState>().LevelEndText.text.Replace(Environment.NewLine, " ") + " / " + Game.GetGameState<LevelEndGameState>().UnlockText.text.Replace(Environment.NewLine, " "));
-			Game.GetGameState<LevelEndGameState>().PlayNextDifficulty((int)GameDifficulty.Medium);
+			Click(Game.GetGameState<LevelEndGameState>().NormalModeButtonParent);
 			Until("the Normal run", () => Game.CurrentState is PlayingGameState && Game.CurrentDifficulty == GameDifficulty.Medium, 5f);
 			Die();
 		}
@@ -76,7 +77,7 @@ public static class Program {
 			Press(KeyCode.P);
 			Say("paused: " + (Game.CurrentState is PausedGameState) + ", time scale " + Time.timeScale);
 			Engine.Run(0.5f);
-			Game.GetGameState<PausedGameState>().Resume();
+			Click(Game.GetGameState<PausedGameState>().ResumeButton);
 		}
 		// Keeps circling, away from the bullets aimed at where the player was.
 		Engine.SetAxis("Horizontal", 1f);
@@ -95,14 +96,14 @@ public static class Program {
 		if (ChartboostSDK.Chartboost.StandInShown != null) {
 			Say("ad shown on the death screen");
 			ChartboostSDK.Chartboost.StandInCloseInterstitial();
-			UnityEngine.Object.FindObjectOfType<ChartBoostAdBridge>().ReturnButton.onClick.Invoke();
+			Click(UnityEngine.Object.FindObjectOfType<ChartBoostAdBridge>().ReturnButton.gameObject);
 		}
 		Until("the return", () => Game.CurrentState is PlayingGameState && !Game.IsInReturning, 10f);
 	}
 
 	// Opens the settings, puts a finger on the music dial and turns it up to the top.
 	static void ChangeSettings(MenuGameState menu) {
-		menu.SettingsButton();
+		Click(menu.SettingsMenuButton);
 		var dial = Game.GetGameState<SettingsGameState>().MusicVolumeButton;
 		Vector2 knob = Camera.main.WorldToScreenPoint(dial.ClickButton.transform.position);
 		Engine.SetTouches(new Touch { position = knob, phase = TouchPhase.Began });
@@ -112,7 +113,7 @@ public static class Program {
 		Engine.SetTouches();
 		Engine.Step();
 		Say("music volume " + Game.MusicVolume.ToString("0.00") + ", effects volume " + Game.EffectsVolume.ToString("0.00"));
-		Game.GetGameState<SettingsGameState>().BackFromSettings();
+		Click(Button(Game.GetGameState<SettingsGameState>().SettingsMenu, "BackButton"));
 	}
 
 	// Notes what hits the level's player (the class that called Hit) and what it picks up.
@@ -127,6 +128,15 @@ public static class Program {
 	}
 
 	static string Seen() { return seen.Count == 0 ? "" : "; " + string.Join(", ", seen); }
+
+	// A person clicks only a button that is shown and interactable.
+	static void Click(GameObject go) {
+		var button = go.GetComponent<UnityEngine.UI.Button>();
+		if (!go.activeInHierarchy || !button.interactable) throw new TimeoutException("the button " + go.name + " can't be clicked");
+		button.onClick.Invoke();
+	}
+
+	static GameObject Button(GameObject parent, string name) { return parent.transform.Find(name).gameObject; }
 
 	static void Press(KeyCode key) {
 		Engine.SetKey(key, true);

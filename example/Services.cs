@@ -50,8 +50,10 @@ public static class Services {
 		removeAds.onClick.AddListener(purchase.PurchaseRemoveAds);
 		purchase.RemoveAdsButton = removeAds.gameObject;
 
-		GameScenes.Child<FacebookBridge>(game, "Facebook");
-		GameScenes.Child<TwitterBridge>(game, "Twitter");
+		var facebook = GameScenes.Child<FacebookBridge>(game, "Facebook");
+		var twitter = GameScenes.Child<TwitterBridge>(game, "Twitter");
+		GameScenes.Wire(new GameObject("FacebookButton"), facebook.UtiltyShareFacebookMenu).transform.SetParent(menu.MainMenuCanvas.transform);
+		GameScenes.Wire(new GameObject("TwitterButton"), twitter.UtiltyShareTwitterMenu).transform.SetParent(menu.MainMenuCanvas.transform);
 		GameScenes.Child<PushNotificationBridge>(game, "Push");
 
 		var internet = GameScenes.Fill(GameScenes.Child<CheckInternetConnection>(game, "Internet"));
