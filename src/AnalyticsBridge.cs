@@ -104,6 +104,8 @@ public class AnalyticsBridge : MonoBehaviour {
 
 		GameLogic.Instance.GetGameState<PlayingGameState>().OnLevelStarted.AddListener(OnLevelStarted);
 		GameLogic.Instance.GetGameState<PlayingGameState>().LevelPlaytimeBarTimer.OnTimerChangedValue.AddListener(OnTimerChangedValue);
+		AntiCheatBridge.Instance.OnCheated.AddListener(OnCheated);
+		GameplayProgressBridge.Instance.OnGameCompleted.AddListener(OnGameCompleted);
 
 		NewEvent("Session:Started");
 	}
@@ -187,6 +189,10 @@ public class AnalyticsBridge : MonoBehaviour {
 		else if(newState is PlayerDeadGameState)
 		{
 			OnPlayerDied();
+		}
+		else if(newState is PlayingGameState && !(lastState is PausedGameState))
+		{
+			PlayerActor.Instance.OnDamaged.AddListener(OnPlayerHit);
 		}
 		// Screen logging is separate from the event branch above.
 		if(newState is MenuGameState)

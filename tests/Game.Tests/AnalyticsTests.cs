@@ -25,7 +25,8 @@ public class AnalyticsTests : ServiceTest {
 		Game.Pause();
 		Game.GetGameState<PausedGameState>().Resume();
 		Engine.Run(1f);
-		Die();
+		PlayerActor.Instance.IsInvulnerable = false;
+		PlayerActor.Instance.Hit(PlayerActor.Instance.MaxHealth);
 		Playing();
 		PassLevel();
 		Engine.Run(2.5f);
@@ -33,15 +34,16 @@ public class AnalyticsTests : ServiceTest {
 		StartRun(GameDifficulty.Medium, 2);
 		Game.Pause();
 		Game.GetGameState<PausedGameState>().BackToMainMenu();
+		CodeStage.AntiCheat.Detectors.InjectionDetector.SimulateDetection();
 		Application.Quit();
 		Engine.Step();
 
 		Assert.Equal(new[] { "menu", "settings", "menu", "tutorial", "menu", "Easy.1", "paused", "Easy.1", "Easy.2", "difficulty_end:Easy", "Medium.1", "paused", "menu", "quit" }, Client.ScreenHits);
 		Assert.Equal(new[] { "Session:Started", "Tutorial:Start", "Tutorial:Completed:0", "Easy:Started:New", "Easy.Fan:Start", "Easy.Fan:Died:", "Easy.Fan:Start",
-			"Easy.1:Finished", "Easy.Fan:Finished", "Easy.Ring:Start", "Easy:Finished:3:2:0", "Easy.2:Finished", "Easy.Ring:Finished",
-			"Medium:Started:New", "Medium.Fan:Start", "Medium:1:Fan:Abandoned:1:0:0", "Session:Terminated" }, Events());
+			"Easy.1:Finished", "Easy.Fan:Finished", "Easy.Ring:Start", "Easy:Finished:3:2:1", "Easy.2:Finished", "Easy.Ring:Finished",
+			"Medium:Started:New", "Medium.Fan:Start", "Medium:1:Fan:Abandoned:1:0:0", "Cheating:Injection:" + SystemInfo.deviceUniqueIdentifier, "Session:Terminated" }, Events());
 		Assert.Equal(1f, GA_Design.Events[5].Value.Value, 0.05f);
-		Assert.Contains(("Easy", "Finished", "320", 0), Client.EventHits);
+		Assert.Contains(("Easy", "Finished", "321", 0), Client.EventHits);
 		Assert.Equal(1, Client.SessionsEnded);
 	}
 
