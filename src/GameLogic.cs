@@ -394,16 +394,16 @@ public class GameLogic : AbstractStateContainer
 
 	/// <summary>
 	/// Saves the run at the current level (a death saves it before the return), then tells the
-	/// bridges to save theirs. Quitting also raises OnQuittingGame.
+	/// bridges to save theirs; a finished run is not saved. Quitting also raises OnQuittingGame.
 	/// </summary>
 	public void SaveInterruptedState(bool isQuitting)
 	{
-		if (IsInPlayingLevel && !IsInTutorial)
+		bool isAtLevelEnd = CurrentState is LevelEndGameState;
+		if (IsInPlayingLevel && !IsInTutorial && !(isAtLevelEnd && !AreThereMoreLevels()))
 		{
 			PlayerPrefs.SetInt(PPKey_InterruptedDifficulty, (int)CurrentDifficulty);
 			// Between two levels the run goes on with the next one.
-			bool isBetweenLevels = CurrentState is LevelEndGameState && AreThereMoreLevels();
-			PlayerPrefs.SetInt(PPKey_InterruptedLevelIndex, isBetweenLevels ? RandomLevelIndex + 1 : RandomLevelIndex);
+			PlayerPrefs.SetInt(PPKey_InterruptedLevelIndex, isAtLevelEnd ? RandomLevelIndex + 1 : RandomLevelIndex);
 			PlayerPrefs.SetString(PPKey_InterruptedLevelOrder, string.Join(",", _levelOrder));
 			OnSavingGame.Invoke();
 		}

@@ -40,7 +40,7 @@ public class ProgressTests : ServiceTest {
 	}
 
 	[Fact]
-	public void ARunLeftBetweenTwoLevelsGoesOnWithTheNextLevel() {
+	public void ARunLeftBetweenTwoLevelsGoesOnWithTheNextLevelAndAFinishedOneIsNotKept() {
 		KeepPrefs();
 		Boot();
 		Menu();
@@ -51,5 +51,9 @@ public class ProgressTests : ServiceTest {
 		Game.GetGameState<MenuGameState>().ContinueButton();
 		Playing();
 		Assert.Equal("Easy_2_Ring", Application.loadedLevelName);
+		PassLevel();
+		Restart();
+		Menu();
+		Assert.False(Game.HasInterruptedState());
 	}
 }
