@@ -130,6 +130,7 @@ public static class GameScenes {
 		Wire(end.HardModeButtonParent, () => end.PlayNextDifficulty((int)GameDifficulty.Hard));
 		Wire(end.HellModeButtonParent, () => end.PlayNextDifficulty((int)GameDifficulty.Hell));
 		Wire(new GameObject("MenuButton"), end.BackToMainMenu).transform.SetParent(end.GameEndPanel.transform);
+		Wire(new GameObject("ReplayButton"), end.Replay).transform.SetParent(end.transform);
 	}
 
 	// The dials sit on the settings menu, so they take touches only while it is shown.

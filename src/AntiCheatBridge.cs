@@ -63,7 +63,7 @@ public class AntiCheatBridge : MonoBehaviour
         int levelIndexWhenDied = GameLogic.Instance.GetGameplayLevelIndex() + 1;
         currentLevelReturn = Mathf.Min(levelIndexWhenDied, currentLevelReturn);
 
-        for (int i = 0; i < currentLevelReturn && LevelSettingIDS.Count > 0; i++)
+        for (int i = 0; i < currentLevelReturn; i++)
         {
             LevelSettingIDS.RemoveAt(LevelSettingIDS.Count - 1);
         }

@@ -8,8 +8,8 @@ public class BulletColoring : MonoBehaviour {
     public Gradient Gradient;
     public SpriteRenderer SpriteRenderer;
     public float ColoringDuration = 1f;
-	// Use this for initialization
-	void Start () {
+	// Starts again each time the bullet appears, from the pool or instantiated.
+	void OnEnable () {
         StartCoroutine("ColorCoroutine");
 	}
 

@@ -36,10 +36,10 @@ public class BulletDestroySpawn : MonoBehaviour {
 
         for (int i = 0; i < BulletSpawnData.Length; i++) {
 
-            // Each direction becomes a Z angle in degrees, applied on top of this object's
-            // rotation.
+            // Each direction becomes a Z angle in degrees; the directions already hold this
+            // object's rotation.
             float endingAngle = 57.2957795f * Mathf.Atan2(BulletSpawnData[i].Direction.y, BulletSpawnData[i].Direction.x);
-            Quaternion rotation = transform.rotation * Quaternion.Euler(0f, 0f, endingAngle);
+            Quaternion rotation = Quaternion.Euler(0f, 0f, endingAngle);
 
             var job = Job.Make(SpawnDelayed(ShootingPhase.BulletPrefab, BulletSpawnData[i].Position, rotation, BulletSpawnData[i].SpawnDelay));
             // Finished jobs remove themselves, so _jobs only holds pending spawns.

@@ -78,9 +78,8 @@ public class FloatChangeData
                 value = FixedChange * (time-_lastTime);
                 break;
             case FloatChangeTimeType.RangeChange:
-                // Uses raw time, not time / Duration, so EndValue is reached at time 1 whatever
-                // Duration is.
-                value = Mathf.SmoothStep(StartValue, EndValue, time);
+                // Eases over Duration, so EndValue is reached at time Duration.
+                value = Mathf.SmoothStep(StartValue, EndValue, time / Duration);
                 break;
             case FloatChangeTimeType.CurveValue:
                 // Clamping holds the curve's end value once Duration has passed.

@@ -295,11 +295,14 @@ public class GameLogic : AbstractStateContainer
 
 	/// <summary>
 	/// The run moves on only when the next level loads, so the level end (analytics among others)
-	/// still sees the level just finished.
+	/// still sees the level just finished. A replay from the level end keeps the level.
 	/// </summary>
 	private IEnumerator NextLevelCoroutine()
 	{
 		yield return new WaitForSeconds(NextLevelDelay);
+
+		if (!(CurrentState is LevelEndGameState))
+			yield break;
 
 		RandomLevelIndex++;
 		LoadRunLevel();
@@ -333,10 +336,14 @@ public class GameLogic : AbstractStateContainer
 
 	/// <summary>
 	/// Sends the run back GetCurrentLevelReturn() levels, never before the first, and plays it
-	/// again; in the tutorial, the tutorial starts again.
+	/// again; in the tutorial, the tutorial starts again. Only from the death screen, which a
+	/// replay or the menu may have left before the return's timer ends.
 	/// </summary>
 	public void PlayerDiedLevelReturn()
 	{
+		if (!(CurrentState is PlayerDeadGameState))
+			return;
+
 		if (IsInTutorial)
 		{
 			LoadLevelScene(TutorialSceneName);
@@ -394,12 +401,15 @@ public class GameLogic : AbstractStateContainer
 
 	/// <summary>
 	/// Saves the run at the current level (a death saves it before the return), then tells the
-	/// bridges to save theirs; a finished run is not saved. Quitting also raises OnQuittingGame.
+	/// bridges to save theirs; a finished run is not saved, and a quit on the death screen keeps
+	/// the death's save, made before the bridges trimmed their lists. Quitting also raises
+	/// OnQuittingGame.
 	/// </summary>
 	public void SaveInterruptedState(bool isQuitting)
 	{
 		bool isAtLevelEnd = CurrentState is LevelEndGameState;
-		if (IsInPlayingLevel && !IsInTutorial && !(isAtLevelEnd && !AreThereMoreLevels()))
+		bool isDeathSaved = isQuitting && CurrentState is PlayerDeadGameState;
+		if (IsInPlayingLevel && !IsInTutorial && !isDeathSaved && !(isAtLevelEnd && !AreThereMoreLevels()))
 		{
 			PlayerPrefs.SetInt(PPKey_InterruptedDifficulty, (int)CurrentDifficulty);
 			// Between two levels the run goes on with the next one.

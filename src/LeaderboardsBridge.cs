@@ -154,6 +154,7 @@ public class LeaderboardsBridge : MonoBehaviour
         LevelAngleMovementRight = 0f;
 
         ScorePerDeath = 0;
+        ScoresPerLevelsPassed.Clear();
 
         PlayerPrefs.SetInt(PPKey_PreInterruptLevelCount, 0);
         PlayerPrefs.SetFloat(PPKey_ScorePerDeath, 0);

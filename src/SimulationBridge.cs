@@ -149,11 +149,13 @@ public class SimulationBridge : MonoBehaviour
 	private void InvokeLeft()
 	{
 		SimulateLeft = true;
+		SimulateRight = false;
 	}
 	
 	private void InvokeRight()
 	{
 		SimulateRight = true;
+		SimulateLeft = false;
 	}
 	
 	private void InvokeStop()

@@ -84,9 +84,9 @@ public class Value2DPivotRotation : MonoBehaviour
 
                     while (currentTime < angleChange.Duration)
                     {
-                        // Normalised to 0..1 over the angle change's duration. The radius change
-                        // is sampled with the same t.
-                        float t = currentTime / angleChange.Duration;
+                        // Elapsed seconds, not normalised. The radius change is sampled with the
+                        // same t.
+                        float t = currentTime;
 
                         float angle = angleChange.GetValue(t, initialAngle);
 

@@ -62,7 +62,7 @@ public class ValueScaling : MonoBehaviour
 
                     while (currentTime < scaleChange.Duration)
                     {
-                        MyTransform.localScale = Vector3.one * scaleChange.GetValue(currentTime / scaleChange.Duration, initialScale);
+                        MyTransform.localScale = Vector3.one * scaleChange.GetValue(currentTime, initialScale);
 
                         currentTime += Time.deltaTime;
 

@@ -31,14 +31,14 @@ public class AntiCheatTests : ServiceTest {
 		PassLevel();
 		Playing();
 		Assert.Equal(new[] { 300, 301 }, AntiCheatBridge.Instance.LevelSettingIDS);
-		// The death sends the run back two levels; quitting on the death screen saves the run.
+		// The death saves the run, then sends it back two levels; quitting on the death screen keeps the death's save.
 		Die();
 		Assert.Empty(AntiCheatBridge.Instance.LevelSettingIDS);
 		Restart();
 		Menu();
 		Game.GetGameState<MenuGameState>().ContinueButton();
 		Playing();
-		Assert.Equal(new[] { 301 }, AntiCheatBridge.Instance.LevelSettingIDS);
+		Assert.Equal(new[] { 300, 301 }, AntiCheatBridge.Instance.LevelSettingIDS);
 		Die();
 		Playing();
 		Assert.Equal(new[] { 300 }, AntiCheatBridge.Instance.LevelSettingIDS);

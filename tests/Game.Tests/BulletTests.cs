@@ -119,18 +119,22 @@ public class BulletTests : LevelTest {
 	[Theory]
 	[InlineData(ColoringType.Fixed, 1f)]
 	[InlineData(ColoringType.Gradient, 0.5f)]
-	public void BulletColoringPaintsItsSpriteFixedOrAlongItsGradient(ColoringType type, float half) {
-		var coloring = Wake<BulletColoring>(c => {
-			c.Type = type;
-			c.FixedColor = Color.white;
-			c.Gradient = Gradients.BlackToWhite();
-			c.SpriteRenderer = c.gameObject.AddComponent<SpriteRenderer>();
-		});
-		coloring.SpriteRenderer.color = Color.red;
-		Engine.Run(0.5f);
-		Assert.Equal(half, coloring.SpriteRenderer.color.g, 0.05f);
-		Engine.Run(1f);
-		Assert.Equal(1f, coloring.SpriteRenderer.color.r, 0.05f);
+	public void BulletColoringPaintsItsSpriteFixedOrAlongItsGradientOnEverySpawn(ColoringType type, float half) {
+		var prefab = Engine.CreatePrefab("Colored");
+		var c = prefab.AddComponent<BulletColoring>();
+		c.Type = type;
+		c.FixedColor = Color.white;
+		c.Gradient = Gradients.BlackToWhite();
+		c.SpriteRenderer = prefab.AddComponent<SpriteRenderer>();
+		for (int life = 0; life < 2; life++) {
+			var coloring = Spawn(prefab.transform, Vector3.zero).GetComponent<BulletColoring>();
+			coloring.SpriteRenderer.color = Color.red;
+			Engine.Run(0.5f);
+			Assert.Equal(half, coloring.SpriteRenderer.color.g, 0.05f);
+			Engine.Run(1f);
+			Assert.Equal(1f, coloring.SpriteRenderer.color.r, 0.05f);
+			AdvancePool.Instance.Despawn(coloring.transform);
+		}
 	}
 
 	[Fact]

@@ -95,6 +95,8 @@ public class GameFlowTests : GameTest {
 		PlayerActor.Instance.Die();
 		State<PlayerDeadGameState>().BackToMainMenu();
 		var menu = ToMenu();
+		Engine.Run(3f);
+		Assert.Equal("MainMenuScene", Application.loadedLevelName);
 		Assert.True(Game.HasInterruptedState());
 		int started = 0;
 		Game.OnDifficultyStarted.AddListener((d, isNew) => started++);
@@ -219,7 +221,8 @@ public class GameFlowTests : GameTest {
 		Assert.Equal("0", playing.ShieldCounterText.text);
 	}
 
-	// The timer's expiry ends each level once, though the playing state is entered again for every level.
+	// The timer's expiry ends each level once, though the playing state is entered again for every level; a replay
+	// at the level end plays the level again and the next level waits for its end.
 	[Fact]
 	public void TheTimerEndsEachLevelOnce() {
 		Level(GameDifficulty.Easy);
@@ -230,12 +233,19 @@ public class GameFlowTests : GameTest {
 		Assert.Equal(10f, Time.timeSinceLevelLoad, 0.05f);
 		Assert.False(player.MyGraphics.activeSelf);
 		Assert.IsType<EyeNotShootingActorState>(Eye.Instance.CurrentState);
+		Engine.Run(0.5f);
+		State<LevelEndGameState>().transform.Find("ReplayButton").GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+		player.IsInvulnerable = true;
+		Engine.Run(2f);
+		Assert.IsType<PlayingGameState>(Game.CurrentState);
+		Assert.Equal(0, Game.RandomLevelIndex);
+		Until(() => Game.CurrentState is LevelEndGameState);
 		UntilPlaying();
 		Assert.Equal("2", Playing.LevelNameText.text);
 		Assert.True(PlayerActor.Instance.MyGraphics.activeSelf);
 		Until(() => Game.CurrentState is LevelEndGameState);
 		Engine.Run(1f);
-		Assert.Equal(2, ends);
+		Assert.Equal(3, ends);
 	}
 
 	// "UNLOCKED!" shows only the first time a difficulty is completed.

@@ -26,6 +26,9 @@ public class LeaderboardTests : ServiceTest {
 		Assert.Equal(20000, ObscuredPrefs.GetInt("Lead_BestTotalTime_" + User));
 		Assert.Equal(50000, BoardScore());
 		Assert.Equal(0, Count("GooglePlay: score 20000 submitted to " + Board + ", best 50000"));
+		// A fresh Normal run starts after Easy's two levels.
+		StartRun(GameDifficulty.Medium);
+		Assert.Equal(20000, (int)Bridge<LeaderboardScoreBridge>().CurrentDifficultyGameplayTime);
 	}
 
 	[Fact]
@@ -37,6 +40,12 @@ public class LeaderboardTests : ServiceTest {
 		Assert.Equal("Leaderboards", menu.LeaderboardSignInShowButton.GetComponentInChildren<Text>().text);
 		Assert.Contains(("social:show_leaderboards", (float?)null), GameAnalyticsSDK.GA_Design.Events);
 
+		// Easy's level scores do not count in the next difficulty's total.
+		StartRun(GameDifficulty.Easy);
+		PassLevel();
+		Playing();
+		PassLevel();
+		Until(() => Game.GetGameState<LevelEndGameState>().GameEndPanel.activeSelf, 30f);
 		StartRun(GameDifficulty.Hell);
 		// A full turn earns the circle score: 0.8 x 1000 for the first start + 40.
 		Steer(1f, 4f);
@@ -57,6 +66,7 @@ public class LeaderboardTests : ServiceTest {
 		Playing();
 		Engine.Run(2f);
 		Die();
+		Playing();
 		Restart();
 		Menu();
 		Game.GetGameState<MenuGameState>().ContinueButton();
@@ -66,8 +76,8 @@ public class LeaderboardTests : ServiceTest {
 		Assert.Equal(-16f, board.ScorePerDeath, 0.1f);
 		PassLevel();
 		Engine.Step();
-		// The second start of the level earns 0.6 x 100.
-		Assert.Equal(new List<int> { 80, 60 }, board.ScoresPerLevelsPassed);
+		// The third start of the level earns 0.4 x 100.
+		Assert.Equal(new List<int> { 80, 40 }, board.ScoresPerLevelsPassed);
 		Logged(LogType.Log, "social:report_score failed.");
 		Assert.False(board.ReportScore(140, "1"));
 		Assert.Empty(Social.BestScores);

@@ -185,33 +185,35 @@ public class MotionTests : EngineTest {
 		var p = go.AddComponent<Value2DPivotRotation>();
 		p.PivotTransform = pivot;
 		p.Phases = new List<ChangePhase> { new ChangePhase { RepeatCount = 1 } };
-		p.AngleChanges = new List<FloatChangeData> { new FloatChangeData { Type = Kind.CurveValue, CurveValue = AnimationCurve.Linear(0, 0, 1, 1), CurveValueAmplitude = 90, Duration = 1, Affection = Affect.Additive } };
+		p.AngleChanges = new List<FloatChangeData> { new FloatChangeData { Type = Kind.CurveValue, CurveValue = AnimationCurve.Linear(0, 0, 1, 1), CurveValueAmplitude = 90, Duration = 2, Affection = Affect.Additive } };
 		p.RadiusChanges = new List<FloatChangeData> { new FloatChangeData { FixedValue = 4 } };
 		go.SetActive(true);
 		Engine.Step(0.25f);
 		pivot.position = new Vector3(100, 0, 0);
 		Engine.Run(0.75f, 0.25f);
-		Near(new Vector3(1, 0) + Dir(45, 4), go.transform.position);
+		Near(new Vector3(1, 0) + Dir(22.5f, 4), go.transform.position);
 	}
 
 	[Fact]
 	public void ValueScalingRepeatsItsChangeWithAPauseBetween() {
 		var s = Wake<ValueScaling>(m => {
 			m.Phases = new List<ChangePhase> { new ChangePhase { RepeatCount = 2, InnerDelay = 0.5f } };
-			m.Changes = new List<FloatChangeData> { new FloatChangeData { Type = Kind.CurveValue, CurveValue = AnimationCurve.Linear(0, 0, 1, 1), CurveValueAmplitude = 1, Duration = 1, Affection = Affect.Additive } };
+			m.Changes = new List<FloatChangeData> { new FloatChangeData { Type = Kind.CurveValue, CurveValue = AnimationCurve.Linear(0, 0, 1, 1), CurveValueAmplitude = 1, Duration = 2, Affection = Affect.Additive } };
 		});
 		Engine.Run(1.25f, 0.25f);
-		Assert.Equal(Vector3.one * 1.75f, s.transform.localScale);
-		Engine.Run(0.5f, 0.25f);
-		Assert.Equal(Vector3.one * 1.75f, s.transform.localScale);
+		Assert.Equal(Vector3.one * 1.375f, s.transform.localScale);
+		Engine.Run(1.5f, 0.25f);
+		Assert.Equal(Vector3.one * 1.875f, s.transform.localScale);
 		Engine.Step(0.25f);
 		Assert.Equal(Vector3.one, s.transform.localScale);
 	}
 
 	[Fact]
-	public void FloatChangeRangeReachesItsEndAtTimeOneAndAZeroDurationBecomesOne() {
+	public void FloatChangeRangeReachesItsEndAtItsDurationAndAZeroDurationBecomesOne() {
 		var range = new FloatChangeData { Type = Kind.RangeChange, EndValue = 4, Duration = 0 };
 		Assert.Equal(4f, range.GetValue(1, 0), 3);
 		Assert.Equal(1f, range.Duration);
+		range.Duration = 2;
+		Assert.Equal(2f, range.GetValue(1, 0), 3);
 	}
 }

@@ -109,6 +109,16 @@ public class PauseAndDeathTests : GameTest {
 		Assert.Same(player, PlayerActor.Instance);
 		Assert.Equal(1, spawned);
 		Assert.Equal(3, player.Health);
+
+		// Replay on the death screen plays the level died on again, and the return does not follow, nor the one the
+		// ad's fallback would make.
+		NextLevel();
+		PlayerActor.Instance.Die();
+		dead.Replay();
+		UntilPlaying();
+		Engine.Run(6.5f);
+		Assert.Equal(1, Game.RandomLevelIndex);
+		Assert.False(Game.IsInReturning);
 	}
 
 	// A tap returns at once; the first level is the furthest back a run goes; the time shown stays under the limit.

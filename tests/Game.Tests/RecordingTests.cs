@@ -39,7 +39,7 @@ public class RecordingTests : ServiceTest {
 		simulation.LoadSimulationFile();
 		Logged(LogType.Error, "Simulation file not defined!");
 		simulation.SimulationFile = new TextAsset("<Simulation><Level id=\"5\">" + Pack(GameplayTrackingAction.Left, 0.5f) + "," + Pack(GameplayTrackingAction.PowerupShield, 1f) + ","
-			+ Pack(GameplayTrackingAction.Stop, 1.5f) + "," + Pack(GameplayTrackingAction.PowerupBullet, 2f) + "</Level><Level id=\"4\">" + Pack(GameplayTrackingAction.Right, 0.5f) + "</Level></Simulation>");
+			+ Pack(GameplayTrackingAction.Stop, 1.5f) + "," + Pack(GameplayTrackingAction.PowerupBullet, 2f) + "</Level><Level id=\"4\">" + Pack(GameplayTrackingAction.Left, 0.25f) + "," + Pack(GameplayTrackingAction.Right, 0.5f) + "</Level></Simulation>");
 		simulation.LoadSimulationFile();
 		simulation.StartSimulation();
 		Engine.Step();
@@ -59,7 +59,8 @@ public class RecordingTests : ServiceTest {
 		Playing();
 		Assert.Equal("Hard_1_Fan", Application.loadedLevelName);
 		start = PlayerActor.Instance.AngleToEye;
+		// A new direction replaces the other: a quarter second left, then half a second right.
 		Engine.Run(1f);
-		Assert.Equal(45f, Mathf.DeltaAngle(start, PlayerActor.Instance.AngleToEye), 3f);
+		Assert.Equal(22.5f, Mathf.DeltaAngle(start, PlayerActor.Instance.AngleToEye), 3f);
 	}
 }

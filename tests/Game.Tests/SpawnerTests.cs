@@ -47,13 +47,16 @@ public class SpawnerTests : LevelTest {
 		Level(90f);
 		Wake<BulletDestroySpawn>(s => {
 			s.transform.position = new Vector3(5f, 5f);
+			s.transform.rotation = Quaternion.Euler(0, 0, 30);
 			s.ShootingPhase = new ShootingPhase { Repetitions = 2, Volleys = 2, ShootDelay = 0.2f, EndDelay = 0.1f, BulletPrefab = Bullet<BulletStraight>(), CompositeData = new BulletRadialOffsetCompositeData { AngleBetweenBullets = 90f } };
 		});
 		Engine.Run(0.05f);
 		Assert.Equal(2, Bullets().Length);
 		var first = Bullets().OrderBy(b => Angle(b.transform)).First();
 		Assert.Equal(new Vector3(5f, 5f), first.InitialPosition);
-		Near(Quaternion.Euler(0, 0, -45) * Vector3.right, first.InitialRight);
+		// The fans turn with the ricochet, once.
+		Assert.Equal(-15f, Angle(first.transform), 2);
+		Near(Quaternion.Euler(0, 0, -15) * Vector3.right, first.InitialRight);
 		Assert.Same(ParticleParent.Instance.transform, first.transform.parent);
 		Engine.Run(0.7f);
 		Assert.Equal(8, Bullets().Length);
