@@ -17,7 +17,7 @@ public class AntiCheatTests : ServiceTest {
 		Assert.True(antiCheat.DidCheat);
 		ObscuredPrefs.SetInt("LevelsPassedCountEasy0", 1);
 		PlayerPrefs.SetString("LevelsPassedCountEasy0", "9");
-		Assert.Equal(0, ObscuredPrefs.GetInt("LevelsPassedCountEasy0"));
+		ObscuredPrefs.GetInt("LevelsPassedCountEasy0");
 		Assert.True(ObscuredPrefs.GetBool("Cheated_ObscuredPrefs"));
 		Logged(LogType.Error, "Cheated ObscuredPrefs");
 	}

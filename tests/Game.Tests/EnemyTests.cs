@@ -10,6 +10,8 @@ public class EnemyTests : LevelTest {
 			h.gameObject.AddComponent<SpriteRenderer>();
 			h.TweenColor = GameScenes.Tween<GoTweenSimpleColor>(h.gameObject);
 			h.TweenRotation = GameScenes.Tween<GoTweenSimpleRotation>(h.gameObject);
+			h.TweenColor.ColorData = new GoTweenExtendedDataColor { From = Color.white, To = Color.red, Duration = 0.5f };
+			h.TweenRotation.RotationData = new GoTweenExtendedDataRotation { To = new Vector3(0, 0, 90), Duration = 0.5f };
 			h.TweenScale = GameScenes.Tween<GoTweenSimpleScale>(h.gameObject);
 			h.TweenScale.ScaleData = new GoTweenExtendedDataScale { To = new Vector3(3, 1, 1), Duration = 0.5f };
 		})).ToList();
@@ -22,8 +24,12 @@ public class EnemyTests : LevelTest {
 		});
 		Engine.Run(0.8f);
 		Assert.All(horns, h => Assert.Equal(3f, h.transform.localScale.x));
+		Assert.All(horns, h => Assert.Equal(Color.red, h.GetComponent<SpriteRenderer>().color));
+		Assert.All(horns, h => Assert.Equal(90f, h.transform.localEulerAngles.z, 0.01f));
 		Engine.Run(0.8f);
 		Assert.All(horns, h => Assert.Equal(1f, h.transform.localScale.x));
+		Assert.All(horns, h => Assert.Equal(Color.white, h.GetComponent<SpriteRenderer>().color));
+		Assert.All(horns, h => Assert.Equal(0f, Mathf.DeltaAngle(0f, h.transform.localEulerAngles.z), 0.01f));
 		Engine.Run(0.6f);
 		Assert.All(horns, h => Assert.InRange(h.transform.localScale.x, 1.5f, 3f));
 		player.Die();

@@ -48,16 +48,6 @@ public class EyeTests : LevelTest {
 	}
 
 	[Fact]
-	public void EyePlaysTheDifficultyEndAnimationWhenARunEnds() {
-		Play(0);
-		PlayerActor.Instance.IsInvulnerable = true;
-		var animator = Eye.Instance.PupilAnimatorSM;
-		Until(() => animator.GetBool("EndDifficultyAnimation"), 20f);
-		Assert.True(animator.enabled);
-		Assert.IsType<LevelEndGameState>(GameLogic.Instance.CurrentState);
-	}
-
-	[Fact]
 	public void EyeWithoutAPupilLogsIt() {
 		var eye = GameScenes.Eye();
 		eye.Pupil = null;

@@ -52,6 +52,7 @@ public class FadeAndBlinkTests : EngineTest {
 		Engine.Run(0.6f);
 		Assert.True(closed);
 		Assert.Equal(eye.StartBlinkVector, eye.MyCircleMeshGenerator.InnerRadius);
+		Assert.Equal(eye.StartBlinkVector, eye.GetComponent<MeshFilter>().sharedMesh.vertices[0].magnitude, 3);
 		eye.ResetBlinkAmount(true);
 		Assert.Equal(eye.EndBlinkVector, eye.MyCircleMeshGenerator.InnerRadius);
 		Assert.Empty(Errors());

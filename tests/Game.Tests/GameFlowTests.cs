@@ -209,6 +209,7 @@ public class GameFlowTests : GameTest {
 		Assert.Equal("1", playing.ShieldCounterText.text);
 		playing.UseShield();
 		Assert.True(player.IsInvulnerable);
+		Assert.Equal(player.ShieldInvulnerableTime, player.InvulnerabilityTimer);
 		Assert.False(playing.ShieldParent.activeSelf);
 		Assert.Equal("0", playing.ShieldCounterText.text);
 		playing.UseShield();

@@ -64,6 +64,10 @@ public class PickupTests : LevelTest {
 		Assert.All(near, b => Assert.False(b.gameObject.activeSelf));
 		Assert.Equal(2, Object.FindObjectsOfType<Transform>().Count(t => t.name == "Hit"));
 		Assert.False(taken.gameObject.activeSelf);
+		// The wave has gone back to the pool, its scale reset for its next spawn.
+		var back = AdvancePool.Instance.transform.Find("Wave");
+		Assert.False(back.gameObject.activeSelf);
+		Assert.Equal(Vector3.one, back.localScale);
 		// A collider that is not the player's leaves the pickup where it is.
 		Logged(LogType.Error, "Collided with Bullet");
 		Assert.True(far.gameObject.activeSelf && left.gameObject.activeSelf);
@@ -83,16 +87,10 @@ public class PickupTests : LevelTest {
 		Assert.True(playing.ShieldParent.activeSelf);
 		Assert.Equal(AudioManager.Instance.ShieldPickupEffect, AudioManager.Instance.AudioSourceEffects.OneShots.Last().clip);
 
-		player.InvulnerabilityTimer = 0f;
-		playing.UseShield();
-		Assert.Equal(0, player.ShieldCharges);
-		Assert.Equal(player.ShieldInvulnerableTime, player.InvulnerabilityTimer);
-		Assert.False(playing.ShieldParent.activeSelf);
-
 		player.IsInvulnerable = true;
 		var left = Spawn(prefab, new Vector3(0f, 20f));
 		Engine.Run(5.5f);
 		Assert.False(left.gameObject.activeSelf);
-		Assert.Equal(0, player.ShieldCharges);
+		Assert.Equal(1, player.ShieldCharges);
 	}
 }

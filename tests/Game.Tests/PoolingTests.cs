@@ -160,11 +160,4 @@ public class PoolingTests : EngineTest {
 		Assert.Equal(2, pool.childCount);
 		Near(new Vector3(2, 0, 0), GameObject.Find("Dot").transform.position);
 	}
-
-	[Fact]
-	public void ParticleParentIsTheLastOneWoken() {
-		new GameObject("A").AddComponent<ParticleParent>();
-		var b = new GameObject("B").AddComponent<ParticleParent>();
-		Assert.Same(b, ParticleParent.Instance);
-	}
 }

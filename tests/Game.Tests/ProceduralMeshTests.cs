@@ -173,27 +173,6 @@ public class ProceduralMeshTests : EngineTest {
 		Assert.Equal(96, own.GetPath(0).Length);
 	}
 
-	[Fact]
-	public void CircleMeshGeneratorBuildsARingAndMovesOnlyItsInnerRim() {
-		var g = new GameObject("Lid").AddComponent<CircleMeshGenerator>();
-		g.OuterRadius = 2; g.InnerRadius = 1; g.VertexAroundCount = 4;
-		var early = new GameObject("Early").AddComponent<CircleMeshGenerator>();
-		early.VertexAroundCount = 4;
-		early.UpdateInnerRadius(0.5f);
-		Engine.Step();
-		var mesh = g.GetComponent<MeshFilter>().sharedMesh;
-		Assert.Equal(10, mesh.vertexCount);
-		Assert.Equal(24, mesh.triangles.Length);
-		Near(Dir(0, 1), mesh.vertices[0]);
-		Near(Dir(0, 2), mesh.vertices[9]);
-
-		g.UpdateInnerRadius(0.5f);
-		Near(Dir(90, 0.5f), mesh.vertices[1]);
-		Near(Dir(90, 2), mesh.vertices[8]);
-		// Called before Start, it builds the mesh with that radius, and Start keeps it.
-		Near(Dir(0, 0.5f), early.GetComponent<MeshFilter>().sharedMesh.vertices[0]);
-	}
-
 	[Theory]
 	[InlineData(false)]
 	[InlineData(true)]

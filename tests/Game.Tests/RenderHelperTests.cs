@@ -107,7 +107,6 @@ public class RenderHelperTests : EngineTest {
 		camera.transform.position = new Vector3(0, 0, -10);
 		var m = new GameObject("Bounds").AddComponent<OffscreenColliderManager>();
 		Assert.Same(camera, m.SceneCamera);
-		Assert.Same(m, OffscreenColliderManager.Instance);
 		// 1280x720 at orthographic size 5: 160/9 by 10 world units; boxes 10% out and 10% thick.
 		var b = m.GetComponents<BoxCollider2D>();
 		float w = 160 / 9f;

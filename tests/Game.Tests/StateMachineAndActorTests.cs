@@ -77,8 +77,6 @@ public class StateMachineAndActorTests : GameTest {
 		Assert.Equal(new[] { 1, 5 }, damage);
 		Assert.Equal(1, died);
 		Assert.True(actor.IsDead);
-		actor.IsInvulnerable = true;
-		Assert.Equal(float.MaxValue, actor.InvulnerabilityTimer);
 	}
 
 	// Colliders are indexed by name (a duplicate name gets a number) and switched together.

@@ -131,57 +131,6 @@ public class TweenedEnemyTests : EngineTest {
 	}
 
 	[Fact]
-	public void HornTweensColourRotationAndScaleTogether() {
-		var horn = Wake<SingleHornControl>(h => {
-			h.gameObject.AddComponent<SpriteRenderer>();
-			h.TweenColor = h.gameObject.AddComponent<GoTweenSimpleColor>();
-			h.TweenColor.ColorData = new GoTweenExtendedDataColor { From = Color.white, To = Color.red };
-			h.TweenRotation = h.gameObject.AddComponent<GoTweenSimpleRotation>();
-			h.TweenRotation.RotationData = new GoTweenExtendedDataRotation { To = new Vector3(0, 0, 90) };
-			h.TweenScale = h.gameObject.AddComponent<GoTweenSimpleScale>();
-			h.TweenScale.ScaleData = new GoTweenExtendedDataScale { To = new Vector3(2, 2, 2) };
-			h.TweenColor.IsPlayingOnAwake = h.TweenRotation.IsPlayingOnAwake = h.TweenScale.IsPlayingOnAwake = false;
-		});
-		var sprite = horn.GetComponent<SpriteRenderer>();
-		horn.StartTweensForward();
-		Engine.Run(1.1f);
-		Assert.Equal(Color.red, sprite.color);
-		Assert.Equal(90f, horn.transform.localEulerAngles.z, 0.01f);
-		Assert.Equal(new Vector3(2, 2, 2), horn.transform.localScale);
-		horn.StartTweensReversed();
-		Engine.Run(1.1f);
-		Assert.Equal(Color.white, sprite.color);
-		Assert.Equal(0f, Mathf.DeltaAngle(0f, horn.transform.localEulerAngles.z), 0.01f);
-		Assert.Equal(Vector3.one, horn.transform.localScale);
-		Assert.Empty(Errors());
-	}
-
-	[Fact]
-	public void BulletRemovalShrinksFadesAndGoesBackToThePool() {
-		var prefab = Engine.CreatePrefab("Removal");
-		prefab.AddComponent<SpriteRenderer>();
-		var scale = prefab.AddComponent<GoTweenSimpleScale>();
-		scale.IsPlayingOnAwake = false;
-		scale.ScaleData = new GoTweenExtendedDataScale { To = Vector3.zero, Duration = 0.5f };
-		var color = prefab.AddComponent<GoTweenSimpleColor>();
-		color.IsPlayingOnAwake = false;
-		color.ColorData = new GoTweenExtendedDataColor { From = Color.white, To = Color.clear, Duration = 0.5f };
-		var removal = prefab.AddComponent<BulletRemovalControl>();
-		removal.TweenScale = scale;
-		removal.TweenColor = color;
-
-		var spawned = AdvancePool.Instance.Spawn(prefab.transform, Vector3.zero, Quaternion.identity);
-		Engine.Run(0.25f);
-		Assert.Equal(0.5f, spawned.localScale.x, 0.05f);
-		Assert.Equal(0.5f, spawned.GetComponent<SpriteRenderer>().color.a, 0.05f);
-		Engine.Run(0.35f);
-		Assert.False(spawned.gameObject.activeSelf);
-		Assert.Equal(Vector3.one, spawned.localScale);
-		Assert.Equal(Color.white, spawned.GetComponent<SpriteRenderer>().color);
-		Assert.Empty(Errors());
-	}
-
-	[Fact]
 	public void SharingButtonsShowAndHideTheTwoShareButtons() {
 		var sharing = Wake<SharingButtonHelpers>(h => {
 			h.SharingTween = ShareButton(h, "Share", out h.SharingButton);
