@@ -75,7 +75,7 @@ public class PickupTests : LevelTest {
 	}
 
 	[Fact]
-	public void ShieldPickupGivesAChargeThatTheShieldButtonSpendsOrExpiresWhenLeft() {
+	public void ShieldPickupGivesAChargeOrExpiresWhenLeft() {
 		Play(0);
 		var player = PlayerActor.Instance;
 		var playing = GameLogic.Instance.GetGameState<PlayingGameState>();
