@@ -17,9 +17,8 @@ namespace UnityEngine {
 
 		public void Play(string stateName) { CurrentState = stateName; m_Triggers.Clear(); }
 		public void SetBool(string name, bool value) => m_Bools[name] = value;
-		// A trigger reads as true until ResetTrigger or the next Play.
+		// A trigger reads as true until the next Play.
 		public bool GetBool(string name) => m_Triggers.Contains(name) || (m_Bools.TryGetValue(name, out bool b) && b);
 		public void SetTrigger(string name) => m_Triggers.Add(name);
-		public void ResetTrigger(string name) => m_Triggers.Remove(name);
 	}
 }

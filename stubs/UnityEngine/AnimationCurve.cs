@@ -26,22 +26,6 @@ namespace UnityEngine {
 				Array.Sort(m_Keys, (p, q) => p.time.CompareTo(q.time));
 			}
 		}
-		public int length { get { return m_Keys.Length; } }
-
-		// Returns the new key's index, or -1 when a key already sits at that time. Smooth tangent from the neighbours.
-		public int AddKey(float time, float value) {
-			int i = 0;
-			while (i < m_Keys.Length && m_Keys[i].time < time) i++;
-			if (i < m_Keys.Length && m_Keys[i].time == time) return -1;
-			Keyframe[] k = new Keyframe[m_Keys.Length + 1];
-			Array.Copy(m_Keys, 0, k, 0, i);
-			Array.Copy(m_Keys, i, k, i + 1, m_Keys.Length - i);
-			float tan = 0f;
-			if (i > 0 && i < m_Keys.Length) tan = (m_Keys[i].value - m_Keys[i - 1].value) / (m_Keys[i].time - m_Keys[i - 1].time);
-			k[i] = new Keyframe(time, value, tan, tan);
-			m_Keys = k;
-			return i;
-		}
 
 		public float Evaluate(float t) {
 			int n = m_Keys.Length;
@@ -59,10 +43,6 @@ namespace UnityEngine {
 		public static AnimationCurve Linear(float t0, float v0, float t1, float v1) {
 			float tan = (v1 - v0) / (t1 - t0);
 			return new AnimationCurve(new Keyframe(t0, v0, 0f, tan), new Keyframe(t1, v1, tan, 0f));
-		}
-
-		public static AnimationCurve EaseInOut(float t0, float v0, float t1, float v1) {
-			return new AnimationCurve(new Keyframe(t0, v0), new Keyframe(t1, v1));
 		}
 	}
 }

@@ -4,20 +4,14 @@ using System.Collections.Generic;
 
 namespace UnityEngine {
 	public sealed class AudioClip : Object {
-		public int frequency { get; private set; }
-		public int samples { get; private set; }
-		public float length => frequency == 0 ? 0f : (float)samples / frequency;
-
-		// Stand-in: a silent clip of the given length at 44100 Hz.
-		public static AudioClip Create(string name, float lengthSeconds) =>
-			new AudioClip { name = name, frequency = 44100, samples = (int)Math.Round(lengthSeconds * 44100) };
+		// Stand-in: a silent clip; nothing reads its length, so it is not kept.
+		public static AudioClip Create(string name, float lengthSeconds) => new AudioClip { name = name };
 	}
 
 	public class AudioSource : Behaviour {
 		public AudioClip clip { get; set; }
 		float m_Volume = 1f;
 		public float volume { get => m_Volume; set => m_Volume = Mathf.Clamp01(value); }
-		public bool loop { get; set; }
 		[NonSerialized] bool m_Playing;
 		[NonSerialized] int m_TimeSamples;
 		// Stand-in read-back: every PlayOneShot, in order.

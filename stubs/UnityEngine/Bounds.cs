@@ -9,16 +9,8 @@ namespace UnityEngine {
 
 		public Bounds(Vector3 center, Vector3 size) { m_Center = center; m_Extents = size * 0.5f; }
 
-		public Vector3 center { get { return m_Center; } set { m_Center = value; } }
-		public Vector3 size { get { return m_Extents * 2f; } set { m_Extents = value * 0.5f; } }
-		public Vector3 extents { get { return m_Extents; } set { m_Extents = value; } }
 		public Vector3 min { get { return m_Center - m_Extents; } }
 		public Vector3 max { get { return m_Center + m_Extents; } }
-
-		public bool Contains(Vector3 p) {
-			Vector3 lo = min, hi = max;
-			return p.x >= lo.x && p.x <= hi.x && p.y >= lo.y && p.y <= hi.y && p.z >= lo.z && p.z <= hi.z;
-		}
 
 		public void Encapsulate(Vector3 p) {
 			Vector3 lo = min, hi = max;
@@ -27,8 +19,6 @@ namespace UnityEngine {
 			m_Extents = (hi - lo) * 0.5f;
 			m_Center = lo + m_Extents;
 		}
-
-		public bool IntersectRay(Ray ray) { float d; return IntersectRay(ray, out d); }
 
 		// Slab method; the distance is 0 when the ray starts inside.
 		public bool IntersectRay(Ray ray, out float distance) {

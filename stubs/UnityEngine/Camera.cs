@@ -3,10 +3,8 @@ using System.Linq;
 
 namespace UnityEngine {
 	public class Camera : Behaviour {
-		public bool orthographic = true;
 		public float orthographicSize = 5f;
 		float m_Aspect = -1f;
-		public Color backgroundColor = Color.black;
 
 		public float aspect { get { return m_Aspect > 0f ? m_Aspect : (float)Screen.width / Screen.height; } set { m_Aspect = value; } }
 		public int pixelWidth { get { return Screen.width; } }

@@ -15,7 +15,6 @@ namespace UnityEngine {
 		public string tag { get { return m_GameObject.tag; } set { m_GameObject.tag = value; } }
 		internal virtual bool IsEnabled { get { return true; } }
 
-		public Component GetComponent(Type type) { return m_GameObject.GetComponent(type); }
 		public T GetComponent<T>() { return m_GameObject.GetComponent<T>(); }
 		public T[] GetComponents<T>() { return m_GameObject.GetComponents<T>(); }
 		public T GetComponentInChildren<T>() { return m_GameObject.GetComponentInChildren<T>(); }
@@ -23,8 +22,6 @@ namespace UnityEngine {
 		public T[] GetComponentsInChildren<T>() { return m_GameObject.GetComponentsInChildren<T>(); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive) { return m_GameObject.GetComponentsInChildren<T>(includeInactive); }
 		public T GetComponentInParent<T>() { return m_GameObject.GetComponentInParent<T>(); }
-		public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) { m_GameObject.SendMessage(methodName, value, options); }
-		public void BroadcastMessage(string methodName, object parameter = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) { m_GameObject.BroadcastMessage(methodName, parameter, options); }
 		public void BroadcastMessage(string methodName, SendMessageOptions options) { m_GameObject.BroadcastMessage(methodName, null, options); }
 	}
 
@@ -71,10 +68,6 @@ namespace UnityEngine {
 		public void StopCoroutine(string methodName) {
 			foreach (var c in coroutines.ToArray()) if (c.methodName == methodName) c.Stop();
 		}
-		public void StopCoroutine(IEnumerator routine) {
-			foreach (var c in coroutines.ToArray()) if (c.root == routine) c.Stop();
-		}
-		public void StopCoroutine(Coroutine routine) { if (routine != null) routine.Stop(); }
 		public void StopAllCoroutines() { foreach (var c in coroutines.ToArray()) c.Stop(); }
 
 		public void Invoke(string methodName, float time) { InvokeRepeating(methodName, time, 0f); }
@@ -84,7 +77,6 @@ namespace UnityEngine {
 		}
 		public void CancelInvoke() { invokes.Clear(); }
 		public void CancelInvoke(string methodName) { invokes.RemoveAll(i => i.methodName == methodName); }
-		public bool IsInvoking(string methodName) { return invokes.Exists(i => i.methodName == methodName); }
 
 		internal class Invocation {
 			public string methodName;

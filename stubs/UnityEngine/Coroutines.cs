@@ -25,7 +25,6 @@ namespace UnityEngine {
 	public sealed class Coroutine : YieldInstruction {
 		internal enum Wait { None, NextFrame, Seconds, EndOfFrame, FixedUpdate, Routine, Custom }
 		internal readonly MonoBehaviour owner;
-		internal readonly IEnumerator root;
 		internal readonly string methodName;
 		readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
 		internal Wait wait;
@@ -37,7 +36,6 @@ namespace UnityEngine {
 
 		internal Coroutine(MonoBehaviour owner, IEnumerator routine, string methodName) {
 			this.owner = owner;
-			root = routine;
 			this.methodName = methodName;
 			stack.Push(routine);
 		}

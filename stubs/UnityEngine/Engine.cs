@@ -1,5 +1,5 @@
 // Engine stand-in only (no such class in Unity): lets a host drive the stand-in: register scene builders, load the first scene,
-// advance frames, set input, screen and platform, name the PlayerPrefs file, read the log, and reset everything between tests.
+// advance frames, set input and platform, name the PlayerPrefs file, read the log, and reset everything between tests.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -39,7 +39,6 @@ namespace UnityEngine {
 			set { prefsFile = value; PlayerPrefs.Load(value); }
 		}
 
-		public static void SetScreen(int width, int height) { Screen.width = width; Screen.height = height; }
 		public static void SetPlatform(RuntimePlatform platform, bool isEditor = false) { Application.platform = platform; Application.isEditor = isEditor; }
 		public static void SetInternetReachability(NetworkReachability reachability) { Application.internetReachability = reachability; }
 		public static void SetAxis(string axis, float value) { Input.axes[axis] = value; }

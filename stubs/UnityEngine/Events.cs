@@ -12,8 +12,6 @@ namespace UnityEngine.Events {
 		[NonSerialized] List<TAction> m_Calls;
 
 		public void AddListener(TAction call) => (m_Calls ??= new List<TAction>()).Add(call);
-		public void RemoveListener(TAction call) => m_Calls?.Remove(call);
-		public void RemoveAllListeners() => m_Calls?.Clear();
 		// A copy of the list, so listeners may add or remove listeners while being called.
 		protected TAction[] Calls => m_Calls == null ? new TAction[0] : m_Calls.ToArray();
 	}

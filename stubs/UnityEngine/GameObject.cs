@@ -15,9 +15,6 @@ namespace UnityEngine {
 
 		public GameObject() : this("New Game Object") { }
 		public GameObject(string name) : this(name, true) { }
-		public GameObject(string name, params Type[] components) : this(name, true) {
-			foreach (var t in components) AddComponent(t);
-		}
 		internal GameObject(string name, bool register) {
 			this.name = name;
 			m_Transform = new Transform();
@@ -92,8 +89,6 @@ namespace UnityEngine {
 			return World.gameObjects.FirstOrDefault(g => g.name == name && g.Live);
 		}
 
-		public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
-		public void SendMessage(string methodName, object value) { SendMessage(methodName, value, SendMessageOptions.RequireReceiver); }
 		public void SendMessage(string methodName, object value, SendMessageOptions options) {
 			if (!Live) return;
 			bool received = false;
@@ -109,6 +104,5 @@ namespace UnityEngine {
 			if (!received && options == SendMessageOptions.RequireReceiver)
 				Debug.LogError("BroadcastMessage " + methodName + " has no receiver!");
 		}
-		public void BroadcastMessage(string methodName, SendMessageOptions options) { BroadcastMessage(methodName, null, options); }
 	}
 }

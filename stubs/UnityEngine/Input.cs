@@ -12,15 +12,12 @@ namespace UnityEngine {
 
 		public static float GetAxis(string axisName) { float v; return axes.TryGetValue(axisName, out v) ? v : 0f; }
 		public static float GetAxisRaw(string axisName) { return GetAxis(axisName); }
-		public static bool GetKey(KeyCode key) { return keys.Contains(key); }
 		public static bool GetKeyDown(KeyCode key) { return keys.Contains(key) && !lastKeys.Contains(key); }
-		public static bool GetKeyUp(KeyCode key) { return !keys.Contains(key) && lastKeys.Contains(key); }
 		public static bool GetMouseButton(int button) { return buttons[button]; }
 		public static bool GetMouseButtonDown(int button) { return buttons[button] && !lastButtons[button]; }
 		public static bool GetMouseButtonUp(int button) { return !buttons[button] && lastButtons[button]; }
 		public static Vector3 mousePosition { get { return mouse; } }
 		public static int touchCount { get { return touchList.Length; } }
-		public static Touch[] touches { get { return (Touch[])touchList.Clone(); } }
 		public static Touch GetTouch(int index) { return touchList[index]; }
 
 		internal static void EndFrame() {
@@ -39,17 +36,10 @@ namespace UnityEngine {
 	public struct Touch {
 		public int fingerId { get; set; }
 		public Vector2 position { get; set; }
-		public Vector2 deltaPosition { get; set; }
 		public TouchPhase phase { get; set; }
 	}
 
-	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+	public enum TouchPhase { Began, Moved, Stationary }
 
-	public enum KeyCode {
-		None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32,
-		Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
-		A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
-		UpArrow = 273, DownArrow, RightArrow, LeftArrow,
-		Mouse0 = 323, Mouse1, Mouse2
-	}
+	public enum KeyCode { P = 112 }
 }

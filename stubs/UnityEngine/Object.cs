@@ -11,21 +11,17 @@ namespace UnityEngine {
 		[NonSerialized] string m_Name = "";
 
 		public virtual string name { get { return m_Name; } set { m_Name = value; } }
-		public int GetInstanceID() { return id; }
 		public override string ToString() { return name + " (" + GetType().Name + ")"; }
 		public override bool Equals(object other) { return ReferenceEquals(this, other); }
 		public override int GetHashCode() { return id; }
 
 		internal static bool Alive(Object o) { return !ReferenceEquals(o, null) && !o.destroyed; }
-		public static implicit operator bool(Object o) { return Alive(o); }
 		public static bool operator ==(Object a, Object b) {
 			if (ReferenceEquals(a, b)) return true;
 			return !Alive(a) && !Alive(b);
 		}
 		public static bool operator !=(Object a, Object b) { return !(a == b); }
 
-		public static Object Instantiate(Object original) { return Cloner.Clone(original); }
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return Cloner.Clone(original, position, rotation); }
 		public static T Instantiate<T>(T original) where T : Object { return (T)Cloner.Clone(original); }
 		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object { return (T)Cloner.Clone(original, position, rotation); }
 

@@ -19,7 +19,6 @@ namespace UnityEngine {
 		[NonSerialized] Particle[] m_Particles = new Particle[0];
 
 		public bool isPlaying => m_Playing;
-		public int particleCount => m_Particles.Length;
 
 		// As in Unity, a system set to play on awake starts when its object becomes active.
 		void OnEnable() { if (playOnAwake) m_Playing = true; }

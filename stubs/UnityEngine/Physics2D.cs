@@ -5,13 +5,10 @@ using System.Collections.Generic;
 namespace UnityEngine {
 	public struct ContactPoint2D {
 		public Vector2 point { get; internal set; }
-		public Vector2 normal { get; internal set; }  // points from the other collider towards the receiver
 	}
 
 	public class Collision2D {
 		public Collider2D collider { get; internal set; }
-		public Rigidbody2D rigidbody { get; internal set; }
-		public GameObject gameObject { get; internal set; }
 		public ContactPoint2D[] contacts { get; internal set; }
 	}
 
@@ -96,10 +93,10 @@ namespace UnityEngine {
 			if (rb != null && (object)rb.gameObject != go) rb.gameObject.SendMessage(message, arg, SendMessageOptions.DontRequireReceiver);
 		}
 
-		static Collision2D Hit(Collider2D receiver, Collider2D other, Vector2 point) {
+		static Collision2D Hit(Collider2D other, Vector2 point) {
 			return new Collision2D {
-				collider = other, rigidbody = other.attachedRigidbody, gameObject = other.gameObject,
-				contacts = new[] { new ContactPoint2D { point = point, normal = (receiver.wCentre - other.wCentre).normalized } }
+				collider = other,
+				contacts = new[] { new ContactPoint2D { point = point } }
 			};
 		}
 
@@ -146,8 +143,8 @@ namespace UnityEngine {
 					Tell(x.b, x.toldB ? "OnTriggerStay2D" : "OnTriggerEnter2D", x.a);
 					x.toldB = true;
 				} else {
-					if (!x.toldA) { x.toldA = true; Tell(x.a, "OnCollisionEnter2D", Hit(x.a, x.b, x.point)); }
-					if (!x.toldB) { x.toldB = true; Tell(x.b, "OnCollisionEnter2D", Hit(x.b, x.a, x.point)); }
+					if (!x.toldA) { x.toldA = true; Tell(x.a, "OnCollisionEnter2D", Hit(x.b, x.point)); }
+					if (!x.toldB) { x.toldB = true; Tell(x.b, "OnCollisionEnter2D", Hit(x.a, x.point)); }
 				}
 			}
 			s_Busy = false;

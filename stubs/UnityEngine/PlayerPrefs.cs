@@ -20,7 +20,6 @@ namespace UnityEngine {
 		public static string GetString(string key, string defaultValue) { object v; return values.TryGetValue(key, out v) && v is string ? (string)v : defaultValue; }
 		public static bool HasKey(string key) { return values.ContainsKey(key); }
 		public static void DeleteKey(string key) { values.Remove(key); }
-		public static void DeleteAll() { values.Clear(); }
 
 		// One line a value: type letter, key and value, tab-separated, with \ escapes.
 		public static void Save() {

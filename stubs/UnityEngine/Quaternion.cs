@@ -76,11 +76,6 @@ namespace UnityEngine {
 			return Mix(a, b, (float)(Math.Sin((1 - t) * th) / s), (float)(Math.Sin(t * th) / s));
 		}
 
-		public static Quaternion Lerp(Quaternion a, Quaternion b, float t) {
-			t = Mathf.Clamp01(t);
-			return Mix(a, b, 1f - t, Dot(a, b) < 0f ? -t : t);
-		}
-
 		// Weighted sum, normalized.
 		static Quaternion Mix(Quaternion a, Quaternion b, float wa, float wb) {
 			Quaternion q = new Quaternion(a.x * wa + b.x * wb, a.y * wa + b.y * wb, a.z * wa + b.z * wb, a.w * wa + b.w * wb);

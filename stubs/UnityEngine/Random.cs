@@ -19,12 +19,5 @@ namespace UnityEngine {
 				return new Vector2((float)(r * Math.Cos(a)), (float)(r * Math.Sin(a)));
 			}
 		}
-		public static Vector3 onUnitSphere {
-			get {
-				double z = rng.NextDouble() * 2 - 1, a = rng.NextDouble() * 2 * Math.PI, r = Math.Sqrt(1 - z * z);
-				return new Vector3((float)(r * Math.Cos(a)), (float)(r * Math.Sin(a)), (float)z);
-			}
-		}
-		public static Vector3 insideUnitSphere { get { return onUnitSphere * (float)Math.Pow(rng.NextDouble(), 1.0 / 3); } }
 	}
 }

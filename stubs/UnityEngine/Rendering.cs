@@ -25,7 +25,6 @@ namespace UnityEngine {
 
 	public class SpriteRenderer : Renderer {
 		public Color color { get; set; } = Color.white;
-		public Sprite sprite { get; set; }
 	}
 
 	public class MeshRenderer : Renderer { }
@@ -49,14 +48,13 @@ namespace UnityEngine {
 	}
 
 	public sealed class Mesh : Object {
-		Vector3[] m_Vertices = new Vector3[0], m_Normals = new Vector3[0];
+		Vector3[] m_Vertices = new Vector3[0];
 		Vector2[] m_Uv = new Vector2[0];
 		Color[] m_Colors = new Color[0];
 		int[] m_Triangles = new int[0];
 
 		// Arrays go in and come out as copies, as in Unity.
 		public Vector3[] vertices { get => (Vector3[])m_Vertices.Clone(); set => m_Vertices = (Vector3[])value.Clone(); }
-		public Vector3[] normals { get => (Vector3[])m_Normals.Clone(); set => m_Normals = (Vector3[])value.Clone(); }
 		public Vector2[] uv { get => (Vector2[])m_Uv.Clone(); set => m_Uv = (Vector2[])value.Clone(); }
 		public Color[] colors { get => (Color[])m_Colors.Clone(); set => m_Colors = (Color[])value.Clone(); }
 		public int[] triangles { get => (int[])m_Triangles.Clone(); set => m_Triangles = (int[])value.Clone(); }
@@ -64,7 +62,7 @@ namespace UnityEngine {
 		public Bounds bounds { get; set; }
 
 		public void Clear() {
-			m_Vertices = new Vector3[0]; m_Normals = new Vector3[0]; m_Uv = new Vector2[0]; m_Colors = new Color[0]; m_Triangles = new int[0];
+			m_Vertices = new Vector3[0]; m_Uv = new Vector2[0]; m_Colors = new Color[0]; m_Triangles = new int[0];
 		}
 
 		public void RecalculateBounds() {
@@ -74,20 +72,11 @@ namespace UnityEngine {
 			bounds = b;
 		}
 
-		// Each vertex normal is the normalised sum of the normals of the triangles that use it.
-		public void RecalculateNormals() {
-			var n = new Vector3[m_Vertices.Length];
-			for (int i = 0; i + 2 < m_Triangles.Length; i += 3) {
-				int a = m_Triangles[i], b = m_Triangles[i + 1], c = m_Triangles[i + 2];
-				Vector3 f = Vector3.Cross(m_Vertices[b] - m_Vertices[a], m_Vertices[c] - m_Vertices[a]);
-				n[a] += f; n[b] += f; n[c] += f;
-			}
-			for (int i = 0; i < n.Length; i++) n[i] = n[i].normalized;
-			m_Normals = n;
-		}
+		// Nothing is lit and nothing reads normals, so there are none to compute.
+		public void RecalculateNormals() { }
 
 		// The arrays are never changed in place, so the copy may share them.
-		internal Mesh Copy() => new Mesh { name = name + " Instance", m_Vertices = m_Vertices, m_Normals = m_Normals, m_Uv = m_Uv, m_Colors = m_Colors, m_Triangles = m_Triangles, bounds = bounds };
+		internal Mesh Copy() => new Mesh { name = name + " Instance", m_Vertices = m_Vertices, m_Uv = m_Uv, m_Colors = m_Colors, m_Triangles = m_Triangles, bounds = bounds };
 	}
 
 	public class Material : Object {
@@ -113,9 +102,8 @@ namespace UnityEngine {
 	public enum TextureFormat { RGB24 = 3 }
 
 	public class Texture2D : Object {
-		public Texture2D(int width, int height, TextureFormat format, bool mipmap) { this.width = width; this.height = height; }
+		public Texture2D(int width, int height, TextureFormat format, bool mipmap) { this.width = width; }
 		public int width { get; }
-		public int height { get; }
 		// There is no screen to read from and nothing to upload to.
 		public void ReadPixels(Rect source, int destX, int destY) { }
 		public void Apply() { }

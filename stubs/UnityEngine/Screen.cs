@@ -1,4 +1,4 @@
-// Engine stand-in: Unity's Screen; the host sets its size (Engine.SetScreen).
+// Engine stand-in: Unity's Screen, 1280 by 720 (Engine.Reset sets it back).
 namespace UnityEngine {
 	public static class Screen {
 		public static int width { get; internal set; } = 1280;

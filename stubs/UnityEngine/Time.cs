@@ -7,9 +7,7 @@ namespace UnityEngine {
 
 		public static float deltaTime { get { return delta; } }
 		public static float unscaledDeltaTime { get { return unscaledDelta; } }
-		public static float smoothDeltaTime { get { return delta; } }
 		public static float time { get { return (float)timeD; } }
-		public static float unscaledTime { get { return (float)unscaledTimeD; } }
 		public static float realtimeSinceStartup { get { return (float)unscaledTimeD; } }
 		public static float timeSinceLevelLoad { get { return (float)(timeD - levelLoadTimeD); } }
 		public static int frameCount { get { return frames; } }

@@ -53,7 +53,5 @@ namespace UnityEngine.EventSystems {
 		void OnPointerDown(PointerEventData eventData);
 	}
 
-	public class PointerEventData {
-		public Vector2 position { get; set; }
-	}
+	public class PointerEventData { }
 }

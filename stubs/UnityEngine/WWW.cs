@@ -27,8 +27,7 @@ namespace UnityEngine {
 		}
 
 		public string url { get; }
-		public bool isDone => m_Done;
-		// Both are read once isDone is true; error is null on success.
+		// Both are read once the download is done; error is null on success.
 		public string text => m_Done ? m_Text : "";
 		public string error => m_Done ? m_Error : null;
 		public override bool keepWaiting => !m_Done;
