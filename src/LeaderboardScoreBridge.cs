@@ -90,7 +90,7 @@ public class LeaderboardScoreBridge : MonoBehaviour {
         if (isAnew)
         {
             // A fresh start begins after all levels of the easier difficulties. For example,
-            // difficulty 2 after 10 levels each of 0 and 1, of 30000, starts at 600000.
+            // difficulty 2 after 10 levels each of difficulties 0 and 1, of 30000, starts at 600000.
             CurrentDifficultyGameplayTime = GameLogic.Instance.LevelDataList.Count(l => l.Difficulty < difficulty)* LevelPlaytimeMilliseconds;
         }
         else
