@@ -18,7 +18,7 @@ public class StateMachineAndActorTests : GameTest {
 
 	static T Child<T>(GameObject parent, string name) where T : Component { return GameScenes.Child<T>(parent, name); }
 
-	// States are found breadth-first, one per type; the first enabled one starts; a change ends the old, starts the new, then tells.
+	// States are found breadth-first under the StatesParent, one per type; the first enabled one starts; a change ends the old, starts the new, then tells.
 	[Fact]
 	public void AContainerStartsItsFirstEnabledStateAndChangesInOrder() {
 		calls.Clear();
@@ -48,10 +48,20 @@ public class StateMachineAndActorTests : GameTest {
 		Wake<Container>(c => { });
 		Logged(LogType.Warning, "No states found.");
 		var none = Inactive();
-		Child<StateA>(none, "Off").IsEnabled = false;
-		none.AddComponent<Container>();
+		var off = Child<StateA>(none, "Off");
+		off.IsEnabled = false;
+		var idle = none.AddComponent<Container>();
 		none.SetActive(true);
 		Logged(LogType.Warning, "No enabled state found for initial state");
+		// With no current state, a change only starts the new one.
+		off.IsEnabled = true;
+		Assert.True(idle.ChangeState<StateA>());
+		Assert.Same(off, idle.CurrentState);
+
+		// The states may sit under another object, the StatesParent.
+		var elsewhere = new GameObject("Elsewhere");
+		var moved = Child<StateC>(elsewhere, "C");
+		Assert.Same(moved, Wake<Container>(x => x.StatesParent = elsewhere).CurrentState);
 	}
 
 	// Hits take health until death; nothing lands while invulnerable or dead; the invulnerability counts down.

@@ -66,7 +66,7 @@ namespace Advance.StateMachine {
         private void RecursiveFindStates() {
             //BFS through hierarchy            
             var queue = new System.Collections.Generic.Queue<UnityEngine.Transform>();
-            var transform = this.transform;
+            var transform = StatesParent.transform;
             for(int i = 0; i < transform.childCount; i++) {
                 queue.Enqueue(transform.GetChild(i));
             }
@@ -129,7 +129,9 @@ namespace Advance.StateMachine {
             if (newState != null) {
                 if (!newState.IsReady()) return false;
                 lastState = CurrentState;
-                lastState.OnStateEnd(newState);
+                if (lastState != null) {
+                    lastState.OnStateEnd(newState);
+                }
                 CurrentState = newState;
 				CurrentState.OnStateStart(lastState);
 
