@@ -58,12 +58,13 @@ public class AntiCheatBridge : MonoBehaviour
     {
         // The +1s turn indices into counts of levels being rolled back. Example: return index 2
         // gives 3 and death at gameplay index 1 gives 2, so the smaller, 2, sets how many IDs are
-        // popped from the end. This relies on IDs having been appended in play order.
+        // popped from the end. This relies on IDs having been appended in play order, and stops
+        // once the list is empty: a replay from the death screen plays only the level died on.
         int currentLevelReturn = GameLogic.Instance.GetCurrentLevelReturn() + 1;
         int levelIndexWhenDied = GameLogic.Instance.GetGameplayLevelIndex() + 1;
         currentLevelReturn = Mathf.Min(levelIndexWhenDied, currentLevelReturn);
 
-        for (int i = 0; i < currentLevelReturn; i++)
+        for (int i = 0; i < currentLevelReturn && LevelSettingIDS.Count > 0; i++)
         {
             LevelSettingIDS.RemoveAt(LevelSettingIDS.Count - 1);
         }

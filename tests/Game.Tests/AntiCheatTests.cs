@@ -42,6 +42,15 @@ public class AntiCheatTests : ServiceTest {
 		Die();
 		Playing();
 		Assert.Equal(new[] { 300 }, AntiCheatBridge.Instance.LevelSettingIDS);
+		// A replay from the death screen plays only the level died on; the next death pops what the list holds.
+		PassLevel();
+		Playing();
+		Die();
+		Game.GetGameState<PlayerDeadGameState>().Replay();
+		Playing();
+		Assert.Equal(new[] { 301 }, AntiCheatBridge.Instance.LevelSettingIDS);
+		Die();
+		Assert.Empty(AntiCheatBridge.Instance.LevelSettingIDS);
 		Assert.False(AntiCheatBridge.Instance.DidCheat);
 		// An Easy level in a Medium run: Medium starts with the Easy ids as played.
 		StartRun(GameDifficulty.Medium, 0);
