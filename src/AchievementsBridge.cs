@@ -629,12 +629,17 @@ public class AchievementsBridge : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Clears the achievements on the game service and sets the four stored counters to zero, both
-	/// in memory and in storage, for the current user.
+	/// Clears the achievements on the game service and their local completed flags, and sets the
+	/// four stored counters to zero, both in memory and in storage, for the current user.
 	/// </summary>
 	public void ResetAchievements()
 	{
 		UM_GameServiceManager.instance.ResetAchievements();
+
+		foreach(UM_Achievement a in UltimateMobileSettings.Instance.Achievements)
+		{
+			ObscuredPrefs.SetBool(a.AndroidId + "_completed_" + GooglePlayBridge.Instance.UserID, false);
+		}
 
 		DeathToll_DieCountCurrent = 0;
 		ObscuredPrefs.SetInt("ews.deathtoll_" + GooglePlayBridge.Instance.UserID, DeathToll_DieCountCurrent);

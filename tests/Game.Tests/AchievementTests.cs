@@ -40,7 +40,7 @@ public class AchievementTests : ServiceTest {
 	}
 
 	[Fact]
-	public void CompletedAchievementsAreSentAgainOnTheNextSignIn() {
+	public void CompletedAchievementsAreSentAgainOnTheNextSignInUntilAReset() {
 		KeepPrefs();
 		Boot();
 		SignIn();
@@ -48,6 +48,11 @@ public class AchievementTests : ServiceTest {
 		Restart();
 		Assert.Empty(UM_GameServiceManager.Unlocked);
 		SignIn();
+		Assert.Equal(new[] { "ews.touchtheye" }, UM_GameServiceManager.Unlocked);
+		// After a reset the achievement is unlocked anew.
+		Bridge<AchievementsBridge>().ResetAchievements();
+		Assert.Empty(UM_GameServiceManager.Unlocked);
+		Bridge<AchievementsBridge>().EyeButton.onClick.Invoke();
 		Assert.Equal(new[] { "ews.touchtheye" }, UM_GameServiceManager.Unlocked);
 	}
 
