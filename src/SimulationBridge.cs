@@ -109,6 +109,10 @@ public class SimulationBridge : MonoBehaviour
 		Debug.Log("Simulation stopped!");
 		GameLogic.Instance.LoadMainMenu();
 		CancelInvoke( "Simulate" );
+		CancelInvokes();
+		GameLogic.Instance.UseCustomLevelOrder = false;
+		GameLogic.Instance.OnLevelCompleted.RemoveListener(OnLevelComplete);
+		GameLogic.Instance.OnStateChanged.RemoveListener(OnStateChanged);
 	}
 	
 	private void OnStateChanged(AbstractState previousState, AbstractState currentState)

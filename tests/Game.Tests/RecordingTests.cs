@@ -62,5 +62,16 @@ public class RecordingTests : ServiceTest {
 		// A new direction replaces the other: a quarter second left, then half a second right.
 		Engine.Run(1f);
 		Assert.Equal(22.5f, Mathf.DeltaAngle(start, PlayerActor.Instance.AngleToEye), 3f);
+
+		// The replay plays to its end and is stopped: the player's own run then plays its chosen levels.
+		PassLevel();
+		Until(() => Game.IsInEndDifficulty, 10f);
+		simulation.StopSimulation();
+		Menu();
+		Game.RandomLevelStart(GameDifficulty.Easy);
+		Engine.Step();
+		Playing();
+		Assert.StartsWith("Easy", Application.loadedLevelName);
+		Assert.DoesNotContain(Engine.Logs, l => l.Type == LogType.Exception);
 	}
 }
