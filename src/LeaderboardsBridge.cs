@@ -239,11 +239,12 @@ public class LeaderboardsBridge : MonoBehaviour
     int GetScorePerLevelPassed()
     {
         int gamePlayLevelIndex = GameLogic.Instance.GetGameplayLevelIndex();
-        // This needs an entry for the current level, created in OnLevelStarted.
-        int currentLevelstartedValue = LevelStartedCount[gamePlayLevelIndex];
+        // This needs an entry for the current level, created in OnLevelStarted. A first start
+        // counts 1 and takes the first entry.
+        int currentLevelstartedValue = LevelStartedCount[gamePlayLevelIndex] - 1;
 
         // The multiplier is picked by this level's start count. Counts past the list use the last
-        // entry. For example, count 2 on difficulty 1 gives 0.6 × 200 = 120.
+        // entry. For example, count 2 on difficulty 1 gives 0.8 × 200 = 160.
         float scoreReductions = currentLevelstartedValue < GameplayScoreReductionPerDeath.Count
             ? GameplayScoreReductionPerDeath[currentLevelstartedValue]
             : GameplayScoreReductionPerDeath[GameplayScoreReductionPerDeath.Count - 1];

@@ -47,13 +47,13 @@ public class LeaderboardTests : ServiceTest {
 		PassLevel();
 		Until(() => Game.GetGameState<LevelEndGameState>().GameEndPanel.activeSelf, 30f);
 		StartRun(GameDifficulty.Hell);
-		// A full turn earns the circle score: 0.8 x 1000 for the first start + 40.
+		// A full turn earns the circle score: the full 1000 for the first start + 40.
 		Steer(1f, 4f);
 		PassLevel();
 		Playing();
 		PassLevel();
 		Engine.Step();
-		Assert.Equal(1640, Social.BestScores["4"]);
+		Assert.Equal(2040, Social.BestScores["4"]);
 	}
 
 	[Fact]
@@ -72,14 +72,14 @@ public class LeaderboardTests : ServiceTest {
 		Game.GetGameState<MenuGameState>().ContinueButton();
 		Playing();
 		var board = Bridge<LeaderboardsBridge>();
-		Assert.Equal(new List<int> { 80 }, board.ScoresPerLevelsPassed);
+		Assert.Equal(new List<int> { 100 }, board.ScoresPerLevelsPassed);
 		Assert.Equal(-16f, board.ScorePerDeath, 0.1f);
 		PassLevel();
 		Engine.Step();
-		// The third start of the level earns 0.4 x 100.
-		Assert.Equal(new List<int> { 80, 40 }, board.ScoresPerLevelsPassed);
+		// The third start of the level earns 0.6 x 100.
+		Assert.Equal(new List<int> { 100, 60 }, board.ScoresPerLevelsPassed);
 		Logged(LogType.Log, "social:report_score failed.");
-		Assert.False(board.ReportScore(140, "1"));
+		Assert.False(board.ReportScore(160, "1"));
 		Assert.Empty(Social.BestScores);
 	}
 }
