@@ -88,7 +88,7 @@ public class AudioManager : MonoBehaviour {
     /// The fade in reuses FadeOutMusicTime as its length and ends at GameLogic's MusicVolume.
     /// </summary>
     private IEnumerator FadeInMusicCoroutine() {
-        float initialVolume = AudioSourceMusic.volume;
+        float initialVolume = 0f;
         AudioSourceMusic.volume = 0f;
         float finalVolume = GameLogic.Instance.MusicVolume;
         float currentTime = 0f;

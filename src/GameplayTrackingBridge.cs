@@ -111,7 +111,7 @@ public class GameplayTrackingBridge : MonoBehaviour
     }
     GameplayTrackingEvent Decrypt(int package)
     {
-        return new GameplayTrackingEvent() { Time = package & 0xffff, TrackingAction = (GameplayTrackingAction)(package >> 16) };
+        return new GameplayTrackingEvent() { Time = (package & 0xffff) / 1000f, TrackingAction = (GameplayTrackingAction)(package >> 16) };
     }
 	#endregion
 	public Dictionary<int, int[]> GetAllLevelInputs()

@@ -158,8 +158,9 @@ public class LeaderboardScoreBridge : MonoBehaviour {
 
     public void ResetLeaderboards()
     {
-        // This clears the stored best for the current user and resets the board.
+        // This clears the stored and in-memory best for the current user and resets the board.
         ObscuredPrefs.SetInt(PPKey_BestTotalTime + "_" + GooglePlayBridge.Instance.UserID, 0);
+        _bestTotalTime = 0;
         GooglePlayManager.instance.ResetLeaderBoard(LeaderboardID_Global);
     }
 
