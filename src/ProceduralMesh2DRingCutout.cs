@@ -24,15 +24,16 @@ public class ProceduralMesh2DRingCutout : ProceduralMesh2DBase
 			return;
 		}
 
-		// Only the two radii are watched; VertexAroundCount edits are undone, and
-		// VertexMissingHalf is passed as it stands, so it must still match the layout made at
-		// creation.
+		// Only the two radii are watched; VertexAroundCount and VertexMissingHalf edits are undone,
+		// so the layout made at creation stays.
 		if (Mathf.Abs (_lastOuterRadius - OuterRadius) > float.Epsilon || Mathf.Abs (_lastInnerRadius - InnerRadius) > float.Epsilon)
 		{
 			_lastOuterRadius = OuterRadius;
 			_lastInnerRadius = InnerRadius;
 			if (_lastVertexAroundCount != VertexAroundCount)
 				VertexAroundCount = _lastVertexAroundCount;
+			if (_lastVertexMissingHalfCount != VertexMissingHalf)
+				VertexMissingHalf = _lastVertexMissingHalfCount;
 
 			if (IsGeneratingPolygonCollider)
 			{
@@ -56,6 +57,7 @@ public class ProceduralMesh2DRingCutout : ProceduralMesh2DBase
 			_lastOuterRadius = OuterRadius;
 			_lastInnerRadius = InnerRadius;
 			_lastVertexAroundCount = VertexAroundCount;
+			_lastVertexMissingHalfCount = VertexMissingHalf;
 
 			int [] indices;
 

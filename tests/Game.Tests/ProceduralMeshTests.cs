@@ -70,7 +70,9 @@ public class ProceduralMeshTests : EngineTest {
 		Near(Dir(30 * missingHalf), v[0]);
 		Near(Dir(30 * missingHalf, 2), v[vertexCount - 1]);
 
+		// A gap edit after creation is undone, so the layout stays as built.
 		r.OuterRadius = 3;
+		r.VertexMissingHalf = 1;
 		Engine.Step();
 		Near(Dir(30 * missingHalf, 3), r.Mesh.vertices[vertexCount - 1]);
 		Near(Dir(30 * missingHalf, 3), Path(r)[vertexCount - 1]);
