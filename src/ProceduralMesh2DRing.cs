@@ -27,6 +27,9 @@ public class ProceduralMesh2DRing : ProceduralMesh2DBase
 			GenerateMesh ();
 			return;
 		}
+		// A ring that shares its source ring's mesh has no vertices of its own: the source updates it.
+		if (IsUsingSourceRingForMesh)
+			return;
 
 		if (Mathf.Abs (_lastOuterRadius - OuterRadius) > float.Epsilon || Mathf.Abs (_lastInnerRadius - InnerRadius) > float.Epsilon)
 		{

@@ -54,6 +54,8 @@ public class ProceduralMeshTests : EngineTest {
 		Near(Dir(0, 2.9f), Path(r)[0]);
 
 		var copy = Wake<ProceduralMesh2DRing>(m => { m.IsUsingSourceRingForMesh = true; m.SourceRingForMesh = r; });
+		// A second call, as at a spawn, leaves the shared mesh to its source.
+		copy.GenerateMesh();
 		Assert.Same(r.Mesh, copy.GetComponent<MeshFilter>().sharedMesh);
 	}
 
