@@ -194,8 +194,8 @@ public static class ProceduralMeshUtilities
 			polygonColliderPoints[i] = vertices[i];
 		}
 		// The collider array must already hold vertices.Length + 2 points.
-		polygonColliderPoints[vertices.Length] = vertices[vertices.Length / 2];
-		polygonColliderPoints[vertices.Length + 1] = vertices[vertices.Length / 2 - 1];
+		polygonColliderPoints[vertices.Length] = vertices[vertices.Length / 2 - 1];
+		polygonColliderPoints[vertices.Length + 1] = vertices[vertices.Length / 2 - 2];
 	}
 	
 	/// <summary>
