@@ -152,7 +152,7 @@ public class ProceduralMesh2DArchSquare : ProceduralMesh2DBase
 			Mesh.RecalculateBounds ();
 
 			if (IsGeneratingVertexColors)
-				Mesh.colors = ColorUtilities.CreateColorArray (_vertices.Length, Color.white);
+				Mesh.colors = ColorUtilities.CreateColorArray (_vertices.Length, DefaultVertexColor);
 		}
 	}
 
@@ -180,7 +180,7 @@ public class ProceduralMesh2DArchSquare : ProceduralMesh2DBase
 			Mesh.RecalculateBounds ();
 
 			if (IsGeneratingVertexColors)
-				Mesh.colors = ColorUtilities.CreateColorArray (_vertices.Length, Color.white);
+				Mesh.colors = ColorUtilities.CreateColorArray (_vertices.Length, DefaultVertexColor);
 			return;
 		}
 		UpdateMesh ();

@@ -78,7 +78,7 @@ public class ProceduralMesh2DRingCutout : ProceduralMesh2DBase
 			Mesh.RecalculateBounds ();
 
 			if (IsGeneratingVertexColors)
-				Mesh.colors = ColorUtilities.CreateColorArray (_vertices.Length, Color.white);
+				Mesh.colors = ColorUtilities.CreateColorArray (_vertices.Length, DefaultVertexColor);
 			return;
 		}
 		UpdateMesh ();
