@@ -150,4 +150,10 @@ public class CircleMeshUpdater : MonoBehaviour
         _currentInnerRadius += Time.deltaTime * RadiusGrowSpeed;
         SampleVertices();
     }
+
+    void OnDestroy()
+    {
+        // The mesh is made by this component alone, so it goes with it.
+        Destroy(Mesh);
+    }
 }
