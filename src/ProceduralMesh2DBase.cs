@@ -61,4 +61,11 @@ public abstract class ProceduralMesh2DBase : MonoBehaviour
 	{	
 		if (IsUpdatingMesh) UpdateMesh();
 	}
+
+	protected virtual void OnDestroy ()
+	{
+		// The material copy made in Awake goes with this object.
+		if (!IsSharingMaterial)
+			Destroy (_renderer.sharedMaterial);
+	}
 }

@@ -38,6 +38,12 @@ public class RandomTriangleMeshGenerator : MonoBehaviour
 		GenerateMesh();
 	}
 
+	void OnDestroy()
+	{
+		// The material copy made in Awake goes with this object.
+		Destroy(_renderer.sharedMaterial);
+	}
+
 	void GenerateMesh()
 	{
 		// An assigned Mesh is left untouched and is not put on the filter.
