@@ -69,6 +69,11 @@ public class GoTweenSimpleColorGradient : GoTweenBaseBehaviour
 
 	public override void StartTween(Action<AbstractGoTween> onCompleted = null)
 	{
+		if (MyTween != null)
+		{
+			MyTween.destroy();
+		}
+
 		GoTweenConfig config = ColorGradientData.SetupConfig();
 
 		SampleTime = 0;

@@ -17,6 +17,11 @@ public class GoTweenSimpleFloatProperty : GoTweenBaseBehaviour
 			return;
 		}
 
+		if (MyTween != null)
+		{
+			MyTween.destroy();
+		}
+
 		GoTweenConfig config = FloatData.SetupConfig();
 
 		if (FloatData.IsTo)

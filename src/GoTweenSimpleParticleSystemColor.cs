@@ -50,6 +50,11 @@ public class GoTweenSimpleParticleSystemColor : GoTweenBaseBehaviour
 	/// </summary>
 	public void StartTweenReversed(Action<AbstractGoTween> onCompleted = null)
 	{
+		if (MyTween != null)
+		{
+			MyTween.destroy();
+		}
+
 		GoTweenConfig config = ColorData.SetupConfig();
 
 		if (ColorData.IsTo)
@@ -73,6 +78,11 @@ public class GoTweenSimpleParticleSystemColor : GoTweenBaseBehaviour
 
 	public override void StartTween(Action<AbstractGoTween> onCompleted = null)
 	{
+		if (MyTween != null)
+		{
+			MyTween.destroy();
+		}
+
 		GoTweenConfig config = ColorData.SetupConfig();
 
 		if (ColorData.IsTo)

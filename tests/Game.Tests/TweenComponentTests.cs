@@ -54,6 +54,23 @@ public class TweenComponentTests : EngineTest {
 	}
 
 	[Fact]
+	public void ARestartedTweenReplacesTheOneStillRunning() {
+		var gradient = Wake<GoTweenSimpleColorGradient>(c => { c.MyRenderer = c.gameObject.AddComponent<SpriteRenderer>(); c.ColorGradientData = new GoTweenExtendedDataColorGradient { Gradient = Gradients.BlackToWhite(), Duration = 2f }; });
+		var particles = Wake<GoTweenSimpleParticleSystemColor>(c => c.ColorData = new GoTweenExtendedDataColor { From = Color.black, To = Color.white, Duration = 2f });
+		var image = Wake<Image>(i => { });
+		var fill = Wake<GoTweenSimpleFloatProperty>(c => c.FloatData = new GoTweenExtendedDataFloatProperty { Target = image, PropertyName = "fillAmount", To = 0f, Delay = 0.5f });
+		Engine.Run(1f);
+		gradient.StartTween();
+		particles.StartTween();
+		fill.StartTween();
+		Engine.Run(1f);
+		Assert.Equal(0.5f, gradient.GetComponent<SpriteRenderer>().color.g, 0.05f);
+		Assert.Equal(0.5f, particles.GetComponent<ParticleSystem>().startColor.g, 0.05f);
+		Assert.Equal(0.25f, image.fillAmount, 0.05f); // still at 0.5 through the new delay, then on its way to 0
+		Assert.Empty(Errors());
+	}
+
+	[Fact]
 	public void TweensStartForwardOrReversedStopResetAndEndWithTheirObject() {
 		var move = Wake<GoTweenSimplePosition>(c => { c.IsPlayingOnAwake = false; c.PositionData = new GoTweenExtendedDataPosition { To = Vector3.one }; });
 		bool done = false;
