@@ -34,6 +34,7 @@ public class TweenComponentTests : EngineTest {
 	public void ColourAndPropertyTweensReachTheirTargets() {
 		var sprite = Wake<GoTweenSimpleColor>(c => { c.MyRenderer = c.gameObject.AddComponent<SpriteRenderer>(); c.ColorData = new GoTweenExtendedDataColor { From = Color.black, To = Color.red }; });
 		var graphic = Wake<GoTweenSimpleColorGraphic>(c => c.ColorData = new GoTweenExtendedDataColor { From = Color.clear, To = Color.white });
+		var fading = Wake<GoTweenSimpleColorGraphic>(c => c.ColorData = new GoTweenExtendedDataColor { IsTo = false, From = Color.clear, To = Color.white });
 		var property = Wake<GoTweenSimpleColorProperty>(c => c.ColorData = new GoTweenExtendedDataColor { From = Color.white, To = Color.black });
 		var image = Wake<Image>(i => { });
 		Wake<GoTweenSimpleFloatProperty>(c => c.FloatData = new GoTweenExtendedDataFloatProperty { Target = image, PropertyName = "fillAmount", To = 0f });
@@ -46,6 +47,7 @@ public class TweenComponentTests : EngineTest {
 		Engine.Run(0.6f);
 		Assert.Equal(Color.red, sprite.GetComponent<SpriteRenderer>().color);
 		Assert.Equal(Color.white, graphic.MyGraphic.color);
+		Assert.Equal(Color.clear, fading.MyGraphic.color); // a from-tween runs from To back to From
 		Assert.Equal(Color.black, property.RendererColor);
 		Assert.Equal(0f, image.fillAmount);
 		Assert.Equal(Color.white, gradient.GetComponent<SpriteRenderer>().color);

@@ -69,7 +69,7 @@ namespace Advance.Unity.GoTweenExtension
 			GoTweenConfig config = ColorData.SetupConfig();
 
 			// In "to" mode the colour starts at From and moves to To; otherwise GoKit's from-tween
-			// animates from From back to the current To.
+			// animates from To back to the current From.
 			if (ColorData.IsTo)
 			{
 				// The backing field is set without the property, so the graphic is not repainted
@@ -81,8 +81,8 @@ namespace Advance.Unity.GoTweenExtension
 			{
 				config.setIsFrom();
 
-				_graphicColor = ColorData.To;
-				config.colorProp("GraphicColor", ColorData.From, ColorData.IsRelative);
+				_graphicColor = ColorData.From;
+				config.colorProp("GraphicColor", ColorData.To, ColorData.IsRelative);
 			}
 			
 			MyTween = new GoTween(this, ColorData.Duration, config, onTweenCompleted);
