@@ -75,6 +75,11 @@ public class TweenScale : MonoBehaviour
 
     public void Play()
     {
+        if(_tween != null)
+        {
+            _tween.destroy();
+        }
+
         // Snapping to From makes each replay start fresh instead of continuing from the current
         // scale. E.g. From 0.5 gives (0.5, 0.5, 0.5).
         transform.localScale = Vector3.one * From;

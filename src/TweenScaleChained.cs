@@ -50,7 +50,7 @@ public class TweenScaleChained : MonoBehaviour
     }
 
     /// <summary>
-    /// Despawn only pauses. Play on the next spawn replaces MainChain with a new chain.
+    /// Despawn only pauses. Play on the next spawn destroys MainChain and makes a new chain.
     /// </summary>
     void OnDespawned()
     {
@@ -72,6 +72,11 @@ public class TweenScaleChained : MonoBehaviour
 
     public void Play(Action<AbstractGoTween> onComplete = null)
     {
+        if (MainChain != null)
+        {
+            MainChain.destroy();
+        }
+
         Debug.Log("Local scale " + transform.localScale);
         
         // Snapping to From makes every Play start the same way, wherever a previous chain stopped.
