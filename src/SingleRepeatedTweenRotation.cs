@@ -107,9 +107,13 @@ public class SingleRepeatedTweenRotation : GoTweenBaseBehaviour
 
         MyTween = new GoTween(transform, RotationData.Duration, config, onCompleted);
 
-        // Each completion starts the next step; this class has no stop condition.
+        // Each completion runs the caller's callback and starts the next step with it; this class
+        // has no stop condition.
         MyTween.setOnCompleteHandler((a) => {
-            StartTween();
+            if (onCompleted != null) {
+                onCompleted(a);
+            }
+            StartTween(onCompleted);
         });
             
         Go.addTween(MyTween);

@@ -85,10 +85,15 @@ public class SingleRepeatedTweenScale : GoTweenBaseBehaviour
 
         MyTween = new GoTween(transform, ScaleData.Duration, tweenConfig, onCompleted);
 
-        // Every completion starts the next round, so rounds continue until the tween is removed.
+        // Every completion runs the caller's callback and starts the next round with it, so rounds
+        // continue until the tween is removed.
         MyTween.setOnCompleteHandler((a) =>
         {
-            StartTween();
+            if (onCompleted != null)
+            {
+                onCompleted(a);
+            }
+            StartTween(onCompleted);
         });
         
         Go.addTween(MyTween);
