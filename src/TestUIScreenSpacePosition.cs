@@ -12,7 +12,9 @@ public class TestUIScreenSpacePosition : MonoBehaviour {
 	{
 		var rt = Button.GetComponent<RectTransform>();
 
-		var p = new Vector3(rt.anchorMin.x, rt.anchorMax.y, 0);
+		var corners = new Vector3[4];
+		rt.GetWorldCorners(corners);
+		var p = corners[1]; // top-left, in world space
 		var sp = UnityEngine.RectTransformUtility.WorldToScreenPoint(null, p);
 
 		Gizmos.DrawSphere(sp, 3);
