@@ -53,6 +53,10 @@ public class SingleRepeatedTweenRotation : GoTweenBaseBehaviour
 
     public override void StartTween (Action<AbstractGoTween> onCompleted = null)
     {
+        if (MyTween != null) {
+            MyTween.destroy();
+        }
+
         GoTweenConfig config = RotationData.SetupConfig();
         // Each tween runs once; repetition comes only from the completion handler.
         config.iterations = 1;

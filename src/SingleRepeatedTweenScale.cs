@@ -45,6 +45,11 @@ public class SingleRepeatedTweenScale : GoTweenBaseBehaviour
 
 	public override void StartTween(Action<AbstractGoTween> onCompleted = null)
     {
+        if (MyTween != null)
+        {
+            MyTween.destroy();
+        }
+
         GoTweenConfig tweenConfig = ScaleData.SetupConfig();
         tweenConfig.iterations = 1;
 

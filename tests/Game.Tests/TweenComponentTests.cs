@@ -61,11 +61,14 @@ public class TweenComponentTests : EngineTest {
 		var particles = Wake<GoTweenSimpleParticleSystemColor>(c => c.ColorData = new GoTweenExtendedDataColor { From = Color.black, To = Color.white, Duration = 2f });
 		var image = Wake<Image>(i => { });
 		var fill = Wake<GoTweenSimpleFloatProperty>(c => c.FloatData = new GoTweenExtendedDataFloatProperty { Target = image, PropertyName = "fillAmount", To = 0f, Delay = 0.5f });
+		var spin = Wake<SingleRepeatedTweenRotation>(c => c.RotationData = new GoTweenExtendedDataRotation { To = Vector3.zero, Duration = 0.4f });
 		Engine.Run(1f);
 		gradient.StartTween();
 		particles.StartTween();
 		fill.StartTween();
+		spin.StartTween(); // from 75° on to 120°, then 30° each 0.4 s
 		Engine.Run(1f);
+		Assert.Equal(165f, spin.transform.localEulerAngles.z, 3f);
 		Assert.Equal(0.5f, gradient.GetComponent<SpriteRenderer>().color.g, 0.05f);
 		Assert.Equal(0.5f, particles.GetComponent<ParticleSystem>().startColor.g, 0.05f);
 		Assert.Equal(0.25f, image.fillAmount, 0.05f); // still at 0.5 through the new delay, then on its way to 0
