@@ -53,6 +53,10 @@ public class SingleRepeatedTweenRotation : GoTweenBaseBehaviour
 
     public override void StartTween (Action<AbstractGoTween> onCompleted = null)
     {
+        if (MyTween != null) {
+            MyTween.destroy();
+        }
+
         GoTweenConfig config = RotationData.SetupConfig();
         // Each tween runs once; repetition comes only from the completion handler.
         config.iterations = 1;
@@ -107,9 +111,13 @@ public class SingleRepeatedTweenRotation : GoTweenBaseBehaviour
 
         MyTween = new GoTween(transform, RotationData.Duration, config, onCompleted);
 
-        // Each completion starts the next step; this class has no stop condition.
+        // Each completion runs the caller's callback and starts the next step with it; this class
+        // has no stop condition.
         MyTween.setOnCompleteHandler((a) => {
-            StartTween();
+            if (onCompleted != null) {
+                onCompleted(a);
+            }
+            StartTween(onCompleted);
         });
             
         Go.addTween(MyTween);

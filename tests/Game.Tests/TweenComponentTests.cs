@@ -34,6 +34,7 @@ public class TweenComponentTests : EngineTest {
 	public void ColourAndPropertyTweensReachTheirTargets() {
 		var sprite = Wake<GoTweenSimpleColor>(c => { c.MyRenderer = c.gameObject.AddComponent<SpriteRenderer>(); c.ColorData = new GoTweenExtendedDataColor { From = Color.black, To = Color.red }; });
 		var graphic = Wake<GoTweenSimpleColorGraphic>(c => c.ColorData = new GoTweenExtendedDataColor { From = Color.clear, To = Color.white });
+		var fading = Wake<GoTweenSimpleColorGraphic>(c => c.ColorData = new GoTweenExtendedDataColor { IsTo = false, From = Color.clear, To = Color.white });
 		var property = Wake<GoTweenSimpleColorProperty>(c => c.ColorData = new GoTweenExtendedDataColor { From = Color.white, To = Color.black });
 		var image = Wake<Image>(i => { });
 		Wake<GoTweenSimpleFloatProperty>(c => c.FloatData = new GoTweenExtendedDataFloatProperty { Target = image, PropertyName = "fillAmount", To = 0f });
@@ -46,10 +47,31 @@ public class TweenComponentTests : EngineTest {
 		Engine.Run(0.6f);
 		Assert.Equal(Color.red, sprite.GetComponent<SpriteRenderer>().color);
 		Assert.Equal(Color.white, graphic.MyGraphic.color);
+		Assert.Equal(Color.clear, fading.MyGraphic.color); // a from-tween runs from To back to From
 		Assert.Equal(Color.black, property.RendererColor);
 		Assert.Equal(0f, image.fillAmount);
 		Assert.Equal(Color.white, gradient.GetComponent<SpriteRenderer>().color);
 		Assert.Equal(Color.blue, particles.GetComponent<ParticleSystem>().startColor);
+		Assert.Empty(Errors());
+	}
+
+	[Fact]
+	public void ARestartedTweenReplacesTheOneStillRunning() {
+		var gradient = Wake<GoTweenSimpleColorGradient>(c => { c.MyRenderer = c.gameObject.AddComponent<SpriteRenderer>(); c.ColorGradientData = new GoTweenExtendedDataColorGradient { Gradient = Gradients.BlackToWhite(), Duration = 2f }; });
+		var particles = Wake<GoTweenSimpleParticleSystemColor>(c => c.ColorData = new GoTweenExtendedDataColor { From = Color.black, To = Color.white, Duration = 2f });
+		var image = Wake<Image>(i => { });
+		var fill = Wake<GoTweenSimpleFloatProperty>(c => c.FloatData = new GoTweenExtendedDataFloatProperty { Target = image, PropertyName = "fillAmount", To = 0f, Delay = 0.5f });
+		var spin = Wake<SingleRepeatedTweenRotation>(c => c.RotationData = new GoTweenExtendedDataRotation { To = Vector3.zero, Duration = 0.4f });
+		Engine.Run(1f);
+		gradient.StartTween();
+		particles.StartTween();
+		fill.StartTween();
+		spin.StartTween(); // from 75° on to 120°, then 30° each 0.4 s
+		Engine.Run(1f);
+		Assert.Equal(165f, spin.transform.localEulerAngles.z, 3f);
+		Assert.Equal(0.5f, gradient.GetComponent<SpriteRenderer>().color.g, 0.05f);
+		Assert.Equal(0.5f, particles.GetComponent<ParticleSystem>().startColor.g, 0.05f);
+		Assert.Equal(0.25f, image.fillAmount, 0.05f); // still at 0.5 through the new delay, then on its way to 0
 		Assert.Empty(Errors());
 	}
 
