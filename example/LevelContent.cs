@@ -183,10 +183,9 @@ public static class LevelContent {
 		sniper.IsReactingToPlayer = true;
 	}
 
-	// A burst of instantiated bullets from one spot, fading from red to blue.
+	// A burst of pooled bullets from one spot, fading from red to blue.
 	static void Ricochet(Vector3 position) {
 		var bullet = Bullet<BulletStraight>("RicochetBullet", 9f);
-		bullet.gameObject.AddComponent<DestroyAfterTime>().Time = 5f;
 		Coloring(bullet.gameObject, ColoringType.Gradient);
 		Make<BulletDestroySpawn>("Ricochet", position).ShootingPhase = new ShootingPhase {
 			Repetitions = 3, Volleys = 2, ShootDelay = 0.3f, EndDelay = 2f, BulletPrefab = bullet,

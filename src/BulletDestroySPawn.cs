@@ -49,7 +49,7 @@ public class BulletDestroySpawn : MonoBehaviour {
     }
     IEnumerator SpawnDelayed(Transform BulletPrefab, Vector3 position, Quaternion rotation, float timeDelay) {
         yield return new WaitForSeconds(timeDelay);
-        var bullet = ((Transform)Instantiate(BulletPrefab, position, rotation));
+        var bullet = AdvancePool.Instance.Spawn(BulletPrefab, position, rotation);
         bullet.SetParent(ParticleParent.Instance.transform);
         var bulletActor = bullet.GetComponent<BulletActor>();
         // Read when the bullet appears, not when the volley fired, so a moving source shifts these

@@ -99,8 +99,9 @@ public class BulletRadialOffsetCompositeData : BulletCompositeData
 
 			if (IsOffsetingForHalfOfTotalAngle)
 			{
-				// Centres the fan. For example, 3 bullets 30 degrees apart give -30, 0 and 30.
-				totalAngleOffset = -AngleBetweenBullets * (BulletsPerDirectionCount - 1) * 0.5f;
+				// Centres the fan on the extra offset. For example, 3 bullets 30 degrees apart give
+				// -30, 0 and 30.
+				totalAngleOffset -= AngleBetweenBullets * (BulletsPerDirectionCount - 1) * 0.5f;
 			}
 
 			var totalRightOffset = 0.0f;
@@ -127,7 +128,7 @@ public class BulletRadialOffsetCompositeData : BulletCompositeData
 
 				var direction = Quaternion.AngleAxis(currentAngleOffset, Vector3.forward) * source.right;
 
-				var right = Quaternion.AngleAxis(source.eulerAngles.z + 90, Vector3.forward) * direction;
+				var right = Quaternion.AngleAxis(90, Vector3.forward) * direction;
 
 				var spawnPosition = source.position + (RadialOffsetInitial + RadialOffsetBetweenBullets * i) * direction;
 

@@ -43,23 +43,26 @@ public class SpawnerTests : LevelTest {
 	}
 
 	[Fact]
-	public void RicochetFiresItsPhaseOfNewBulletsUnderParticleParent() {
+	public void RicochetFiresItsPhaseOfPooledBulletsUnderParticleParent() {
 		Level(90f);
 		Wake<BulletDestroySpawn>(s => {
 			s.transform.position = new Vector3(5f, 5f);
 			s.transform.rotation = Quaternion.Euler(0, 0, 30);
-			s.ShootingPhase = new ShootingPhase { Repetitions = 2, Volleys = 2, ShootDelay = 0.2f, EndDelay = 0.1f, BulletPrefab = Bullet<BulletStraight>(), CompositeData = new BulletRadialOffsetCompositeData { AngleBetweenBullets = 90f } };
+			s.ShootingPhase = new ShootingPhase { Repetitions = 2, Volleys = 2, ShootDelay = 0.2f, EndDelay = 0.1f, BulletPrefab = Bullet<BulletStraight>(life: 1f), CompositeData = new BulletRadialOffsetCompositeData { AngleBetweenBullets = 90f, ExtraAngleOffset = 10f, RightOffsetBetweenBullets = 2f } };
 		});
 		Engine.Run(0.05f);
 		Assert.Equal(2, Bullets().Length);
 		var first = Bullets().OrderBy(b => Angle(b.transform)).First();
-		Assert.Equal(new Vector3(5f, 5f), first.InitialPosition);
-		// The fans turn with the ricochet, once.
-		Assert.Equal(-15f, Angle(first.transform), 2);
-		Near(Quaternion.Euler(0, 0, -15) * Vector3.right, first.InitialRight);
+		// The fans turn by their extra offset and with the ricochet, once; the bullets stand apart across their direction.
+		Assert.Equal(-5f, Angle(first.transform), 2);
+		Near(Quaternion.Euler(0, 0, -5) * Vector3.right, first.InitialRight);
+		Near(new Vector3(5f, 5f) - Quaternion.Euler(0, 0, 85) * Vector3.right, first.InitialPosition);
 		Assert.Same(ParticleParent.Instance.transform, first.transform.parent);
 		Engine.Run(0.7f);
 		Assert.Equal(8, Bullets().Length);
+		// The pool times them out.
+		Engine.Run(1.1f);
+		Assert.Empty(Bullets());
 	}
 
 	[Theory]
