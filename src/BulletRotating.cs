@@ -102,6 +102,10 @@ initialAngle = 0;
 				{
 					targetAngle -= 360f;
 				}
+				else if (_currentAngle - targetAngle > 180.0f)
+				{
+					targetAngle += 360f;
+				}
 
 				// The lerp factor depends on deltaTime, so the approach is exponential; a factor
 				// of 1 or more snaps straight to the target.

@@ -64,11 +64,12 @@ public class BulletTests : LevelTest {
 	}
 
 	[Theory]
-	[InlineData(false, true, 90f)]
-	[InlineData(true, true, 85f)] // follows the player's angle linearly and settles within 5°
-	[InlineData(true, false, 70f)] // eases toward it
-	public void RotatingBulletTurnsItsRayOrFollowsThePlayerAroundTheEye(bool tracking, bool linear, float angle) {
-		Level(90f);
+	[InlineData(false, true, 90f, 0f, 90f)]
+	[InlineData(true, true, 90f, 0f, 85f)] // follows the player's angle linearly and settles within 5°
+	[InlineData(true, false, 90f, 0f, 70f)] // eases toward it
+	[InlineData(true, false, -170f, 170f, -174.5f)] // the short way, across the half turn
+	public void RotatingBulletTurnsItsRayOrFollowsThePlayerAroundTheEye(bool tracking, bool linear, float player, float from, float angle) {
+		Level(player);
 		Shooting(s => s.ShootingPhases.Add(new ShootingPhase { IsShooting = false }));
 		var prefab = Bullet<BulletRotating>(4f);
 		var rotating = prefab.GetComponentInChildren<BulletRotating>();
@@ -76,7 +77,7 @@ public class BulletTests : LevelTest {
 		rotating.IsTrackingPlayer = tracking;
 		rotating.IsTrackingLinear = linear;
 		rotating.TrackingAngleTimeScale = 1.5f;
-		var bullet = Spawn(prefab, Vector3.zero);
+		var bullet = Spawn(prefab, Vector3.zero, from);
 		Engine.Run(1f);
 		Assert.Equal(angle, Mathf.Atan2(bullet.position.y, bullet.position.x) * Mathf.Rad2Deg, 3f);
 		Assert.Equal(4f, bullet.position.magnitude, 0.15f);
