@@ -115,6 +115,10 @@ public class CorneredOuterTriangleControl : MonoBehaviour
 					yield return new WaitForSeconds(timeToWait);
 				Debug.Log("Wait");
 			}
+
+			// Waits a frame after each iteration, so phases without delays (or no phases) never
+			// loop within one frame.
+			yield return null;
 		}
 	}
 }

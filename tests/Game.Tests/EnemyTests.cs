@@ -65,6 +65,29 @@ public class EnemyTests : LevelTest {
 		Assert.Equal(stopped, triangle.position.x);
 	}
 
+	// Counts its starts, and throws out of a loop that never yields instead of hanging the case.
+	class CountedTween : GoTweenSimplePosition {
+		public int Starts;
+		public override void StartTween(System.Action<AbstractGoTween> onCompleted = null) {
+			if (++Starts > 1000) throw new System.InvalidOperationException("started in a loop that never yields");
+		}
+	}
+
+	[Fact]
+	public void CornerTrianglesWithoutDelaysOrIterationsRunAPhaseAFrame() {
+		Level();
+		CountedTween tween = null;
+		Wake<CorneredOuterTriangleControl>(c => {
+			c.TweenControlPhases.Add(new TweenControlPhase());
+			tween = GameScenes.Child<CountedTween>(c.gameObject, "Triangle");
+			tween.IsPlayingOnAwake = false;
+			c.GoTweenPositions.Add(tween);
+		});
+		Engine.Run(0.5f);
+		Assert.Empty(Errors());
+		Assert.InRange(tween.Starts, 29, 31);
+	}
+
 	[Fact]
 	public void TentacleWavesAndHitsThePlayerItReachesOncePerTimeout() {
 		var player = Level(0f);
