@@ -78,9 +78,9 @@ public class Eye : Actor
 			MinPlayerRadialOffset = float.Epsilon;
 		}
 
-		if (MaxPlayerRadialOffset < MinPlayerRadialOffset)
+		if (MaxPlayerRadialOffset <= MinPlayerRadialOffset)
 		{
-			MaxPlayerRadialOffset = MinPlayerRadialOffset + float.Epsilon;
+			MaxPlayerRadialOffset = MinPlayerRadialOffset + 0.001f;
 		}
 
 		// With no GameLogic present, the eye starts shooting by itself.
@@ -89,10 +89,11 @@ public class Eye : Actor
 			ChangeState<EyeShootingRotatingRadialActorState>();
 		}
 
-		// A new parent is inserted above Pupil so the pupil tilt can be set as this object's
-		// rotation, swinging the pupil around the eye.
+		// A new parent is inserted above Pupil, at the eye, so the pupil tilt can be set as this
+		// object's rotation, swinging the pupil around the eye.
 		pupilNewParent = new GameObject("PupilParent").transform;
 		pupilNewParent.transform.parent = Pupil.parent;
+		pupilNewParent.position = MyTransform.position;
 		pupilNewParent.localScale = Vector3.one;
 		Pupil.parent = pupilNewParent;
 		// Pushes the pupil along z by PupilZOffset; ResetPupil keeps this z.
@@ -127,7 +128,7 @@ public class Eye : Actor
 		{
 			// Same return to centre as PupilLaugh, ending in the end-of-difficulty trigger
 			// instead.
-			Pupil.position = Vector3.Lerp(pupilInitialPosition, MyTransform.position, Mathf.Clamp(currentTime / PupilResetTime, 0.0f, 1.0f));
+			Pupil.position = Vector3.Lerp(pupilInitialPosition, MyTransform.position + new Vector3(0, 0, PupilZOffset), Mathf.Clamp(currentTime / PupilResetTime, 0.0f, 1.0f));
 			pupilNewParent.rotation = Quaternion.Slerp(initialParentRotation, Quaternion.identity, Mathf.Clamp(currentTime / PupilResetTime, 0.0f, 1.0f));
 			currentTime += Time.deltaTime;
 			yield return null;
@@ -197,7 +198,7 @@ public class Eye : Actor
 
 		while (currentTime < PupilResetTime)
 		{
-			Pupil.position = Vector3.Lerp(pupilInitialPosition, MyTransform.position, Mathf.Clamp(currentTime / PupilResetTime, 0.0f, 1.0f));
+			Pupil.position = Vector3.Lerp(pupilInitialPosition, MyTransform.position + new Vector3(0, 0, PupilZOffset), Mathf.Clamp(currentTime / PupilResetTime, 0.0f, 1.0f));
 			pupilNewParent.rotation = Quaternion.Slerp(initialParentRotation, Quaternion.identity, Mathf.Clamp(currentTime / PupilResetTime, 0.0f, 1.0f));
 			currentTime += Time.deltaTime;
 			yield return null;

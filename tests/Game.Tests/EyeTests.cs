@@ -48,6 +48,20 @@ public class EyeTests : LevelTest {
 	}
 
 	[Fact]
+	public void EyeAwayFromTheOriginTiltsItsPupilRoundItselfAndKeepsItsDepthAfterALaugh() {
+		var player = Level(0f);
+		var eye = GameScenes.Eye();
+		eye.transform.position = new Vector3(5f, 0f);
+		eye.gameObject.SetActive(true);
+		Engine.Run(0.5f);
+		Assert.Equal(0.75f, Vector3.Distance(eye.transform.position, eye.Pupil.position), 3);
+		player.Die();
+		Engine.Run(1.1f);
+		player.Respawn();
+		Near(new Vector3(5f, 0f, -0.75f), eye.Pupil.position);
+	}
+
+	[Fact]
 	public void EyeWithoutAPupilLogsIt() {
 		var eye = GameScenes.Eye();
 		eye.Pupil = null;
