@@ -26,15 +26,15 @@ public class Paw : MonoBehaviour
 		if (PlayerActor.Instance.MyColliders.Colliders.ContainsKey(otherCollider.name))
 		{
 			PlayerActor.Instance.Hit(Damage);
-		}
-		if (IsResetingTentacleCollisionTimer && MyTentacle != null)
-		{
-			MyTentacle.LastPlayerTouchTime = Time.realtimeSinceStartup;
-		}
+			if (IsResetingTentacleCollisionTimer && MyTentacle != null)
+			{
+				MyTentacle.LastPlayerTouchTime = Time.realtimeSinceStartup;
+			}
 
-		if (PlayerTouchPrefab != null)
-		{
-			Instantiate<Transform>(PlayerTouchPrefab, PlayerActor.Instance.MyTransform.position, Quaternion.identity);
+			if (PlayerTouchPrefab != null)
+			{
+				Instantiate<Transform>(PlayerTouchPrefab, PlayerActor.Instance.MyTransform.position, Quaternion.identity);
+			}
 		}
 	}
 }

@@ -132,8 +132,13 @@ public class EnemyTests : LevelTest {
 		Engine.Run(5f);
 		Assert.Equal(60f, Angle(paw), 1f);
 
-		player.transform.position = new Vector3(20.5f, 0f);
+		// A bullet it meets is no touch.
 		float before = tentacle.LastPlayerTouchTime;
+		var bullet = Spawn(Bullet<BulletStraight>(0f), new Vector3(19.5f, 0f));
+		Engine.Run(0.1f);
+		Assert.Equal(before, tentacle.LastPlayerTouchTime);
+		AdvancePool.Instance.Despawn(bullet);
+		player.transform.position = new Vector3(20.5f, 0f);
 		Engine.Run(0.1f);
 		Assert.Equal(2, player.Health);
 		Assert.True(tentacle.LastPlayerTouchTime > before);
