@@ -89,9 +89,8 @@ public class ConstantRadialRotate2D : MonoBehaviour
 
         while (true)
         {
-            // Frames shorter than 0.01 s, including paused frames, are skipped without advancing
-            // _totalTime.
-            if (Time.deltaTime < 0.01f)
+            // Paused frames, with no scaled time, are skipped without advancing _totalTime.
+            if (Time.deltaTime < 0.000001f)
             {
                 yield return null;
                 continue;

@@ -42,9 +42,18 @@ public class MotionTests : EngineTest {
 		Near(new Vector3(3, 0), r.transform.position);
 		Engine.Step(1f);
 		Near(new Vector3(x, y), r.transform.position);
-		// Frames under 0.01 s are skipped.
-		Engine.Step(0.005f);
+		// Paused frames are skipped.
+		Time.timeScale = 0f;
+		Engine.Step(1f);
 		Near(new Vector3(x, y), r.transform.position);
+	}
+
+	[Fact]
+	public void ConstantRadialRotateOrbitsAtAHighFrameRate() {
+		var r = new GameObject("Orbiter").AddComponent<ConstantRadialRotate2D>();
+		r.RadiusAmplitude = 0;
+		for (int i = 0; i < 51; i++) Engine.Step(0.005f);
+		Near(new Vector3(0, 10), r.transform.position);
 	}
 
 	[Theory]
