@@ -33,12 +33,12 @@ public class RandomLocalShift : MonoBehaviour {
             Vector2 random = Random.insideUnitCircle;
             random *= Random.Range(MinRadius, MaxRadius);
 
+            // Stops the division below from using a zero or tiny LerpTime by resetting it to
+            // one second.
+            if (LerpTime < 0.000001f) {
+                LerpTime = 1.0f;
+            }
             while (currentTime < LerpTime) {
-                // Stops the division below from using a zero or tiny LerpTime by resetting it to
-                // one second.
-                if (LerpTime < 0.000001f) {
-                    LerpTime = 1.0f;
-                }
                 float t = currentTime / LerpTime;
                 transform.localPosition = initialPosition + SampleBezier(t);
                 currentTime += Time.deltaTime;

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Threading.Tasks;
 using Instantiating;
 using UnityEngine;
 using Xunit;
@@ -116,9 +117,11 @@ public class MotionTests : EngineTest {
 		var go = new GameObject("Bob");
 		go.transform.localPosition = new Vector3(5, 5, 0);
 		var s = go.AddComponent<RandomLocalShift>();
-		s.LerpTime = 1e-7f;
+		s.LerpTime = 0f;
+		// Its first frame ends (the case fails rather than hangs if it does not).
+		Assert.True(Task.Run(() => Engine.Step()).Wait(10000));
 		float far = 0;
-		for (int i = 0; i < 180; i++) {
+		for (int i = 1; i < 180; i++) {
 			Engine.Step();
 			far = Mathf.Max(far, Vector3.Distance(new Vector3(5, 5, 0), go.transform.localPosition));
 		}
