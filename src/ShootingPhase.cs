@@ -40,6 +40,9 @@ public class ShootingPhase
 
 			CompositeData = this.CompositeData.Clone(),
 			BulletPrefab = this.BulletPrefab,
+			IsShootingToPlayer = this.IsShootingToPlayer,
+			AngleCoverage = this.AngleCoverage,
+			VolleyCoverage = this.VolleyCoverage,
 		};
 	}
 
@@ -104,7 +107,7 @@ public class ShootingPhase
 	{
 		Volleys = UnityEngine.Random.Range(MinVolleyCount, MaxVolleyCount);
 		float intendedVolleyScreenCoverage = Volleys * VolleyCoverage;
-        CompositeData.InitialVelocity = BulletSpeedQuant * (Mathf.RoundToInt(UnityEngine.Random.Range(MinBulletSpeed, MaxBulletSpeed)) / BulletSpeedQuant);
+        CompositeData.InitialVelocity = BulletSpeedQuant * Mathf.RoundToInt(UnityEngine.Random.Range(MinBulletSpeed, MaxBulletSpeed) / BulletSpeedQuant);
 		float linearDistance = halfScreenLongerSize / CompositeData.InitialVelocity;
 
 		float calculatedVolleyCount = linearDistance / intendedVolleyScreenCoverage;

@@ -81,6 +81,13 @@ public class EyeShootingTests : LevelTest {
 	}
 
 	[Fact]
+	public void ClonedPhaseKeepsItsAimAtThePlayerAndItsCoverage() {
+		var phase = new ShootingPhase { IsShootingToPlayer = true, AngleCoverage = 0.5f, VolleyCoverage = 0.75f, CompositeData = new BulletRadialOffsetCompositeData() }.Clone();
+		Assert.True(phase.IsShootingToPlayer);
+		Assert.Equal(new[] { 0.5f, 0.75f }, new[] { phase.AngleCoverage, phase.VolleyCoverage });
+	}
+
+	[Fact]
 	public void EyeWithoutPhasesLogsIt() {
 		Level();
 		Shooting(s => { });
