@@ -25,7 +25,7 @@ public class TriangleTimedDangerZone : MonoBehaviour
         transform.localScale = new Vector3(Mathf.Sign(Random.value - 0.5f) * Random.Range(MinMaxXYScale.x, MinMaxXYScale.y), Mathf.Sign(Random.value - 0.5f) * Random.Range(MinMaxXYScale.x, MinMaxXYScale.y), 1.0f);
         transform.localRotation = Quaternion.Euler(0.0f, 0.0f, Random.value * 360.0f);
         Vector3 playerP = PlayerActor.Instance.MyTransform.position;
-        playerP.z = transform.position.z;
+        playerP.z = 0.0f;
         float angle = 57.29578F * Mathf.Atan2(playerP.y, playerP.x);
         float dist = playerP.magnitude;
         angle += Random.Range(MinMaxRadialAngleFromPlayer.x, MinMaxRadialAngleFromPlayer.y);

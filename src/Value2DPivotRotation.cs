@@ -98,6 +98,10 @@ public class Value2DPivotRotation : MonoBehaviour
 
                         yield return null;
                     }
+
+                    // Applies the values at full Duration, so the phase ends on its target even
+                    // if the last frame stopped short of it.
+                    MyTransform.position = _initialPivotPosition + Quaternion.Euler(0f, 0f, angleChange.GetValue(angleChange.Duration, initialAngle)) * Vector3.right * radiusChange.GetValue(angleChange.Duration, initialRadius);
                 }
                 else
                 {
