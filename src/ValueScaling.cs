@@ -68,6 +68,10 @@ public class ValueScaling : MonoBehaviour
 
                         yield return null;
                     }
+
+                    // Applies the value at full Duration, so the phase ends on its target even if
+                    // the last frame stopped short of it.
+                    MyTransform.localScale = Vector3.one * scaleChange.GetValue(scaleChange.Duration, initialScale);
                 }
                 else
                 {

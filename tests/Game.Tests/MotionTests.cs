@@ -214,8 +214,9 @@ public class MotionTests : EngineTest {
 		});
 		Engine.Run(1.25f, 0.25f);
 		Assert.Equal(Vector3.one * 1.375f, s.transform.localScale);
+		// The change ends on its full value, held through the pause.
 		Engine.Run(1.5f, 0.25f);
-		Assert.Equal(Vector3.one * 1.875f, s.transform.localScale);
+		Assert.Equal(Vector3.one * 2f, s.transform.localScale);
 		Engine.Step(0.25f);
 		Assert.Equal(Vector3.one, s.transform.localScale);
 	}
