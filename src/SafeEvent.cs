@@ -3,15 +3,15 @@ using System;
 using System.Collections.Generic;
 
 /// <summary>
-/// Wraps a two-argument event with a set that blocks duplicate subscriptions, so each listener runs
-/// at most once per Invoke. Delegates match by method and target, so a freshly created lambda
-/// counts as new.
+/// Event with no arguments. Duplicate adds and unknown removes are ignored without a warning.
 /// </summary>
-public class SafeEvent<T1, T2> {
+public class SafeEvent {
 	
-	private event Action<T1, T2> _onEvent;
+	public const bool IsWritingSpawningMessages = false;
 	
-	private HashSet<Action<T1, T2>> _listeners = new HashSet<Action<T1, T2>>();
+	private event Action _onEvent;
+	
+	private HashSet<Action> _listeners = new HashSet<Action>();
 	
 	private const string WarningMessage_ListenerExists = "Prevented adding duplicate listener.";
 	private const string WarningMessage_ListenerDoesNotExist = "Prevented removing non-existant listener.";
@@ -20,31 +20,31 @@ public class SafeEvent<T1, T2> {
 	public int GetListenerCount () {
 		return _listeners.Count;
 	}
+
+	/// <summary>
+	/// Lets callers check membership, since adding a duplicate gives no feedback.
+	/// </summary>
+	public bool HasListener (Action listener) {
+		return _listeners.Contains(listener);
+	}
 	
-	public void AddListener (Action<T1, T2> listener) {
-		// The set and the delegate must change together. Testing the set first keeps duplicates
-		// out of the delegate.
+	public void AddListener (Action listener) {
 		if (!_listeners.Contains(listener)) {
 			_onEvent += listener;
 			_listeners.Add(listener);
 		}
-		else {
-			Debug.LogWarning(WarningMessage_ListenerExists);
-		}
 	}
 	
-	public void RemoveListener(Action<T1, T2> listener) {
-		// Removing an unknown listener is ignored without a warning.
+	public void RemoveListener(Action listener) {
 		if (_listeners.Contains (listener)) {
 			_onEvent -= listener;
 			_listeners.Remove(listener);
 		}
 	}
 	
-	public void Invoke(T1 parameter1, T2 parameter2) {
-		// The delegate is null once every listener is gone, and then Invoke does nothing.
+	public void Invoke() {
 		if (_onEvent != null) {
-			_onEvent(parameter1, parameter2);
+			_onEvent();
 		}
 	}
 	
