@@ -115,7 +115,7 @@ namespace Advance.StateMachine {
                 return (T)StatesPerType[type];
             } else {
                 UnityEngine.Debug.LogWarning("State of type " + type.ToString() + " not found, returning null!", gameObject);
-                return (T)(object)null;
+                return null;
             }            
         }
 
