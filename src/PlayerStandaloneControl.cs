@@ -169,9 +169,9 @@ public class PlayerStandaloneControl : MonoBehaviour
                         {
                             // Left half of the screen steers left. For example, on a
                             // 1080-pixel-wide screen, x = 400 is left and x = 600 is right.
-                            bool inputDirection = (Input.mousePosition.x < Screen.width * 0.5f);
+                            bool isLeft = (Input.mousePosition.x < Screen.width * 0.5f);
 
-                            AngularVelocityInput(inputDirection);
+                            AngularVelocityInput(isLeft);
                         }
                         else if (Input.GetMouseButtonUp(0))
                         {

@@ -239,13 +239,13 @@ public class PlayingGameState : GameState
 
 				// Regenerate player health display. Use the one in the parent object
 				// MaxHealth - 1 = 3 - 1 = 2 -> 3 objects, 0 -> 2
-				int currentHealth = PlayerActor.Instance.MaxHealth;
+				int maxHealth = PlayerActor.Instance.MaxHealth;
 				// This uses MaxHealth rather than the current health. With 3 icons and MaxHealth
 				// 3, all are enabled. With MaxHealth 2, icon 0 is disabled and icons 1 and 2 are
 				// enabled.
 				for(int i = 0; i < HealthParent.transform.childCount; i++)
 				{
-					if (currentHealth < (HealthParent.transform.childCount - i))
+					if (maxHealth < (HealthParent.transform.childCount - i))
 						HealthParent.transform.GetChild(i).gameObject.SetActive(false);
 					else
 						HealthParent.transform.GetChild(i).gameObject.SetActive(true);
