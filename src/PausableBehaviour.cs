@@ -16,10 +16,8 @@ public class PausableBehaviour : MonoBehaviour
         // Private, so state changes only through Pause, Unpause and TogglePause.
         private set
         {
-            var oldState = _isPaused;
-
             // The event fires only on a real change; a repeated Pause does nothing.
-            if (oldState != value)
+            if (_isPaused != value)
             {
                 _isPaused = value;
                 if (OnPausedChanged.GetListenerCount() > 0)
