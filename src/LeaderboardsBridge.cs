@@ -139,11 +139,11 @@ public class LeaderboardsBridge : MonoBehaviour
     }
     private void OnPlayerDied()
     {
-        float denominator = GameLogic.Instance.GetGameState<PlayingGameState>().LevelPlayingTime;
+        float levelPlayingTime = GameLogic.Instance.GetGameState<PlayingGameState>().LevelPlayingTime;
         // The death-time rates are negative, so this lowers the total. For example, with
         // LevelPlaytimeSeconds 30 and LevelPlayingTime 10 on difficulty 0, the change is 20 × -2 =
         // -40.
-        ScorePerDeath += (GameLogic.Instance.LevelPlaytimeSeconds - denominator) * ScorePerDeathTime[(int)GameLogic.Instance.CurrentDifficulty];
+        ScorePerDeath += (GameLogic.Instance.LevelPlaytimeSeconds - levelPlayingTime) * ScorePerDeathTime[(int)GameLogic.Instance.CurrentDifficulty];
         RemovePassedScoreEntries();
     }
 
@@ -168,12 +168,12 @@ public class LeaderboardsBridge : MonoBehaviour
         LevelStartedCount.Clear();
     }
 
-    private void OnDifficultyStarted(GameDifficulty difficulty, bool isStarted)
+    private void OnDifficultyStarted(GameDifficulty difficulty, bool isAnew)
     {
-        Debug.LogError("________________________________OnDifficultyStarted " + difficulty + " " + isStarted);
+        Debug.LogError("________________________________OnDifficultyStarted " + difficulty + " " + isAnew);
         // The flag is true for a fresh start, which resets the score. False restores the saved
         // progress.
-        if (!isStarted)
+        if (!isAnew)
         {
             LoadScore();
         }
@@ -241,12 +241,12 @@ public class LeaderboardsBridge : MonoBehaviour
         int gamePlayLevelIndex = GameLogic.Instance.GetGameplayLevelIndex();
         // This needs an entry for the current level, created in OnLevelStarted. A first start
         // counts 1 and takes the first entry.
-        int currentLevelstartedValue = LevelStartedCount[gamePlayLevelIndex] - 1;
+        int restartCount = LevelStartedCount[gamePlayLevelIndex] - 1;
 
         // The multiplier is picked by this level's start count. Counts past the list use the last
         // entry. For example, count 2 on difficulty 1 gives 0.8 × 200 = 160.
-        float scoreReductions = currentLevelstartedValue < GameplayScoreReductionPerDeath.Count
-            ? GameplayScoreReductionPerDeath[currentLevelstartedValue]
+        float scoreReductions = restartCount < GameplayScoreReductionPerDeath.Count
+            ? GameplayScoreReductionPerDeath[restartCount]
             : GameplayScoreReductionPerDeath[GameplayScoreReductionPerDeath.Count - 1];
 
         return Mathf.RoundToInt(scoreReductions* ScorePerLevelPassed[(int) GameLogic.Instance.CurrentDifficulty]);
@@ -322,7 +322,7 @@ public class LeaderboardsBridge : MonoBehaviour
         // no retry.
         if (Social.localUser.authenticated)
         {
-            StartCoroutine(ReportTimeCoroutine(score, leaderboardID));
+            StartCoroutine(ReportScoreCoroutine(score, leaderboardID));
             return true;
         }
         else
@@ -332,7 +332,7 @@ public class LeaderboardsBridge : MonoBehaviour
         }
     }
 
-    IEnumerator ReportTimeCoroutine(int score, string leaderboardID)
+    IEnumerator ReportScoreCoroutine(int score, string leaderboardID)
     {
         // The report is made one frame later, not inside the caller's frame.
         yield return null;
