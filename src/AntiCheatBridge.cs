@@ -122,7 +122,7 @@ public class AntiCheatBridge : MonoBehaviour
     void OnLevelStarted()
     {
         // Negative IDs are never tracked or checked.
-        int levelID = (int)LevelSettings.Instance.LevelID;
+        int levelID = LevelSettings.Instance.LevelID;
         if (levelID < 0)
             return;
 

@@ -157,7 +157,7 @@ public class GameplayProgressBridge : MonoBehaviour {
 		ObscuredPrefs.SetInt(key, passCount);
 
         Debug.LogError("ON LEVEL COMPLETED " + levelIndex);
-		string dateTimeNow = System.DateTime.Now.ToString(("dd.MM.yyyy - H:mm:ss"));
+		string dateTimeNow = System.DateTime.Now.ToString("dd.MM.yyyy - H:mm:ss");
 
         ObscuredPrefs.SetString(PPKey_LevelsCompletedLocalTimePrefix + difficulty.ToString() + levelIndex, dateTimeNow);
 

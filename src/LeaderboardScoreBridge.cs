@@ -20,8 +20,7 @@ public class LeaderboardScoreBridge : MonoBehaviour {
         // decreases.
         private set
         {
-            int cachedBestTotalTIme = _bestTotalTime;
-            if (value > cachedBestTotalTIme)
+            if (value > _bestTotalTime)
             {
                 _bestTotalTime = value;
                 OnBestTotalTimeChanged.Invoke(_bestTotalTime);
