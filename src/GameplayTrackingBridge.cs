@@ -60,15 +60,15 @@ public class GameplayTrackingBridge : MonoBehaviour
     void OnLevelCompleted()
     {
         int levelIndex = GameLogic.Instance.GetCurrentLevelIndex();
-        int[] encrypted = new int[EventList.Count];
+        int[] packed = new int[EventList.Count];
 
         for (int i = 0; i < EventList.Count; i++)
         {
-            encrypted[i] = Encrypt(EventList[i]);
+            packed[i] = Pack(EventList[i]);
         }
 
         // Overwrites any earlier timeline for the same level index.
-        PlayerPrefsX.SetIntArray(PPKeyInputLevel + levelIndex, encrypted);
+        PlayerPrefsX.SetIntArray(PPKeyInputLevel + levelIndex, packed);
     }
     void OnInputAction(GameplayTrackingAction action)
     {
@@ -99,17 +99,17 @@ public class GameplayTrackingBridge : MonoBehaviour
     }
 
 
-    #region ENCRYPT/DECRYPT
+    #region PACK/UNPACK
     /// <summary>
     /// Time in milliseconds goes in the low 16 bits and the action value times 65536 above it.
     /// Example: 1.2345 s with action 2 gives 1235 + 131072 = 132307. Milliseconds must stay below
     /// 65536 (about 65.5 s) to stay out of the action bits.
     /// </summary>
-    int Encrypt(GameplayTrackingEvent action)
+    int Pack(GameplayTrackingEvent trackingEvent)
     {
-        return Mathf.RoundToInt(action.Time*1000) + (int)action.TrackingAction * 65536;
+        return Mathf.RoundToInt(trackingEvent.Time*1000) + (int)trackingEvent.TrackingAction * 65536;
     }
-    GameplayTrackingEvent Decrypt(int package)
+    GameplayTrackingEvent Unpack(int package)
     {
         return new GameplayTrackingEvent() { Time = (package & 0xffff) / 1000f, TrackingAction = (GameplayTrackingAction)(package >> 16) };
     }
@@ -118,14 +118,14 @@ public class GameplayTrackingBridge : MonoBehaviour
 	{
 		int levelCount = GameLogic.Instance.LevelDataList.Count;
 
-		Dictionary<int, int[]> dictionary = new Dictionary<int, int[]>();
+		Dictionary<int, int[]> levelInputs = new Dictionary<int, int[]>();
 		
 		for(int i = 0; i< levelCount; i++)
 		{
-			int[] intArray = PlayerPrefsX.GetIntArray(PPKeyInputLevel + i);
-			dictionary.Add(i, intArray);
+			int[] packedEvents = PlayerPrefsX.GetIntArray(PPKeyInputLevel + i);
+			levelInputs.Add(i, packedEvents);
 		}
-		return dictionary;
+		return levelInputs;
 
 	}
 }

@@ -50,14 +50,14 @@ public class SimulationBridge : MonoBehaviour
 							for( int i = 0; i < inputData.Length; i++ )
 							{
 								GameplayTrackingEvent trackingEvent = new GameplayTrackingEvent();
-								int copiedEvent = int.Parse(inputData[i]);
+								int packedEvent = int.Parse(inputData[i]);
 								// The low 16 bits are the time in milliseconds and the bits above
 								// are the action. For example, 132572 = (2<<16)|1500 gives Time
 								// 1.5 s and action 2. A time can be at most 65535 ms.
 								int mask = (1<<16 )-1;
-								int timeMask = copiedEvent & mask;
-								trackingEvent.Time = (float)timeMask/1000;
-								trackingEvent.TrackingAction = (GameplayTrackingAction)(copiedEvent >> 16);
+								int milliseconds = packedEvent & mask;
+								trackingEvent.Time = (float)milliseconds/1000;
+								trackingEvent.TrackingAction = (GameplayTrackingAction)(packedEvent >> 16);
 								LevelList[index].Events.Add(trackingEvent);
 							}
 							LevelList[index].LevelID = id;
