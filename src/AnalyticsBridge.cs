@@ -306,9 +306,9 @@ public class AnalyticsBridge : MonoBehaviour {
 	{
 		// A null value is sent to GameAnalytics as 0, while Google Analytics receives the nullable
 		// value unchanged.
-		float eventValueValue = eventValue.HasValue ? eventValue.Value : 0;
+		float valueOrZero = eventValue.HasValue ? eventValue.Value : 0;
 
-		GameAnalyticsSDK.GA_Design.NewEvent(eventName, eventValueValue);
+		GameAnalyticsSDK.GA_Design.NewEvent(eventName, valueOrZero);
 
 		GoogleAnalyticsBridge.Instance.NewEvent(eventName, eventValue);
 

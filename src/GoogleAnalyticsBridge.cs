@@ -54,19 +54,19 @@ public class GoogleAnalyticsBridge : MonoBehaviour
 	{
 		// The format is "Category:Action:Label...". Missing parts become NoCategory, NoAction or
 		// NoLabel.
-		string[] strArray = eventData.Split(SeparatorCharArray);
-		string eventCategory = strArray.Length > 0 ? strArray[0] : "NoCategory";
-		string eventAction = strArray.Length > 1 ? strArray[1] : "NoAction";
+		string[] parts = eventData.Split(SeparatorCharArray);
+		string eventCategory = parts.Length > 0 ? parts[0] : "NoCategory";
+		string eventAction = parts.Length > 1 ? parts[1] : "NoAction";
 
 		string eventLabel = "NoLabel";
-		if (strArray.Length > 2)
+		if (parts.Length > 2)
 		{
 			var eventLabelBuilder = new StringBuilder();
 			// Parts after the second are joined with no separator, so "A:B:c:d" sends the label
 			// "cd".
-			for (int i = 2; i < strArray.Length; i++)
+			for (int i = 2; i < parts.Length; i++)
 			{
-				eventLabelBuilder.Append(strArray[i]);
+				eventLabelBuilder.Append(parts[i]);
 			}
 			eventLabel = eventLabelBuilder.ToString();
 		}
@@ -76,19 +76,19 @@ public class GoogleAnalyticsBridge : MonoBehaviour
 
 	public void NewEvent(string eventData, float? eventValue)
 	{
-		string[] strArray = eventData.Split(SeparatorCharArray);
-		string eventCategory = strArray.Length > 0 ? strArray[0] : "NoCategory";
-		string eventAction = strArray.Length > 1 ? strArray[1] : "NoAction";
+		string[] parts = eventData.Split(SeparatorCharArray);
+		string eventCategory = parts.Length > 0 ? parts[0] : "NoCategory";
+		string eventAction = parts.Length > 1 ? parts[1] : "NoAction";
 		// With only category and action, the value alone is the label. For example, 3.5 gives
 		// "3.5".
 		string eventLabel = eventValue != null ? eventValue.ToString() : "NoLabel";
 
-		if (strArray.Length > 2)
+		if (parts.Length > 2)
 		{
 			var eventLabelBuilder = new StringBuilder();
-			for (int i = 2; i < strArray.Length; i++)
+			for (int i = 2; i < parts.Length; i++)
 			{
-				eventLabelBuilder.Append(strArray[i]);
+				eventLabelBuilder.Append(parts[i]);
 			}
 			// The value follows the label parts after a colon. For example, "Shop:Buy:x" with 3.5
 			// gives "x:3.5".
