@@ -456,7 +456,7 @@ public class AchievementsBridge : MonoBehaviour
 	/// <summary>
 	/// Every streak restarts for each difficulty, whether it is new or continued.
 	/// </summary>
-	void OnDifficultyStarted(GameDifficulty difficulty, bool isContinued)
+	void OnDifficultyStarted(GameDifficulty difficulty, bool isAnew)
 	{
 		SilenceIsGolden_MuteLevelsPassedCurrent = 0;
 		MovingTarget_LevelsPassedCurrent = 0;

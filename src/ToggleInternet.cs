@@ -23,8 +23,8 @@ public class ToggleInternet : MonoBehaviour
 	}
 
 
-	void ToggleSimulateNoInternetValueChanged(bool required)
+	void ToggleSimulateNoInternetValueChanged(bool simulateNoInternet)
 	{
-		CheckInternetConnection.Instance.SimulateNoInternet = required;
+		CheckInternetConnection.Instance.SimulateNoInternet = simulateNoInternet;
 	}
 }
