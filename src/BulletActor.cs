@@ -84,9 +84,8 @@ public class BulletActor : Actor {
         if (EndPrefab != null && otherCollider.gameObject.layer != LayerMask.GetMask("BulletOnlyCollider") && PlayerActor.Instance.MyColliders.Contains(otherCollider)) {
             Quaternion rotation = Quaternion.identity;
             var direction = PlayerActor.Instance.MyTransform.position - MyTransform.position;
-            // 57.2957795 converts radians to degrees. The effect faces from bullet to player and
-            // spawns at the hit collider.
-            float endingAngle = 57.2957795f * Mathf.Atan2(direction.y, direction.x);
+            // The effect faces from bullet to player and spawns at the hit collider.
+            float endingAngle = Mathf.Rad2Deg * Mathf.Atan2(direction.y, direction.x);
             rotation = Quaternion.Euler(0f, 0f, endingAngle);
             AdvancePool.Instance.Spawn(EndPrefab, otherCollider.transform.position, rotation);
         }

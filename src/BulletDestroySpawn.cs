@@ -38,7 +38,7 @@ public class BulletDestroySpawn : MonoBehaviour {
 
             // Each direction becomes a Z angle in degrees; the directions already hold this
             // object's rotation.
-            float endingAngle = 57.2957795f * Mathf.Atan2(BulletSpawnData[i].Direction.y, BulletSpawnData[i].Direction.x);
+            float endingAngle = Mathf.Rad2Deg * Mathf.Atan2(BulletSpawnData[i].Direction.y, BulletSpawnData[i].Direction.x);
             Quaternion rotation = Quaternion.Euler(0f, 0f, endingAngle);
 
             var job = Job.Make(SpawnDelayed(ShootingPhase.BulletPrefab, BulletSpawnData[i].Position, rotation, BulletSpawnData[i].SpawnDelay));

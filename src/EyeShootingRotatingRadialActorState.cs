@@ -265,7 +265,7 @@ public class EyeShootingRotatingRadialActorState : ActorState
 
 		for (int i = 0; i < bsds.Length; i++)
 		{
-			float angle = 57.29578f * Mathf.Atan2(bsds[i].Direction.y, bsds[i].Direction.x);
+			float angle = Mathf.Rad2Deg * Mathf.Atan2(bsds[i].Direction.y, bsds[i].Direction.x);
 			if (isShootingToPlayer)
 			{
 				angle += PlayerActor.Instance.AngleToEye;

@@ -26,10 +26,10 @@ public class TriangleTimedDangerZone : MonoBehaviour
         transform.localRotation = Quaternion.Euler(0.0f, 0.0f, Random.value * 360.0f);
         Vector3 playerP = PlayerActor.Instance.MyTransform.position;
         playerP.z = 0.0f;
-        float angle = 57.29578F * Mathf.Atan2(playerP.y, playerP.x);
+        float angle = Mathf.Rad2Deg * Mathf.Atan2(playerP.y, playerP.x);
         float dist = playerP.magnitude;
         angle += Random.Range(MinMaxRadialAngleFromPlayer.x, MinMaxRadialAngleFromPlayer.y);
-        angle *= 0.01745329F;
+        angle *= Mathf.Deg2Rad;
         // The zone keeps the player's distance from the world origin and is rotated around the
         // origin by the random angle. With a zero range it lands on the player.
         transform.position = new Vector3(Mathf.Cos(angle), Mathf.Sin(angle), 0.0f) * dist + new Vector3(0.0f, 0.0f, transform.position.z);
