@@ -32,16 +32,16 @@ public class BulletDestroySpawn : MonoBehaviour {
     }
 
     void Fire() {
-        var BulletSpawnData = ShootingPhase.CompositeData.GetData(transform);
+        var spawnData = ShootingPhase.CompositeData.GetData(transform);
 
-        for (int i = 0; i < BulletSpawnData.Length; i++) {
+        for (int i = 0; i < spawnData.Length; i++) {
 
             // Each direction becomes a Z angle in degrees; the directions already hold this
             // object's rotation.
-            float endingAngle = Mathf.Rad2Deg * Mathf.Atan2(BulletSpawnData[i].Direction.y, BulletSpawnData[i].Direction.x);
+            float endingAngle = Mathf.Rad2Deg * Mathf.Atan2(spawnData[i].Direction.y, spawnData[i].Direction.x);
             Quaternion rotation = Quaternion.Euler(0f, 0f, endingAngle);
 
-            var job = Job.Make(SpawnDelayed(ShootingPhase.BulletPrefab, BulletSpawnData[i].Position, rotation, BulletSpawnData[i].SpawnDelay));
+            var job = Job.Make(SpawnDelayed(ShootingPhase.BulletPrefab, spawnData[i].Position, rotation, spawnData[i].SpawnDelay));
             // Finished jobs remove themselves, so _jobs only holds pending spawns.
             job.OnJobCompleted += (bool b) => { RemoveJob(job); };
             _jobs.Add(job);

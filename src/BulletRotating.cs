@@ -70,26 +70,26 @@ initialAngle = 0;
 			var playerVector = PlayerActor.Instance.MyTransform.position - Eye.Instance.MyTransform.position;
 			var targetAngle = Mathf.Rad2Deg * Mathf.Atan2(playerVector.y, playerVector.x);
 			var bulletVector = MyBulletActor.MyTransform.position - Eye.Instance.MyTransform.position;
-			var currenBulletAngle = Mathf.Rad2Deg * Mathf.Atan2(bulletVector.y, bulletVector.x);
+			var currentBulletAngle = Mathf.Rad2Deg * Mathf.Atan2(bulletVector.y, bulletVector.x);
 
 			// Brings both angles within 180 degrees of each other. For example, bullet 170 and
 			// target -170 becomes bullet -190, a gap of 20 instead of 340.
-			if (currenBulletAngle - targetAngle > 180.0f)
+			if (currentBulletAngle - targetAngle > 180.0f)
 			{
-				currenBulletAngle -= 360f;
+				currentBulletAngle -= 360f;
 			}
-			else if (targetAngle - currenBulletAngle > 180.0f)
+			else if (targetAngle - currentBulletAngle > 180.0f)
 			{
 				targetAngle -= 360f;
 			}
 
 			if (IsTrackingLinear)
 			{
-				var rotation = RadialVelocity * Time.deltaTime * Mathf.Sign(targetAngle - currenBulletAngle);
+				var rotation = RadialVelocity * Time.deltaTime * Mathf.Sign(targetAngle - currentBulletAngle);
 
 				// Turns only when the step can't overshoot and the gap is over 5 degrees, so the
 				// bullet settles instead of flipping around the target.
-				if (Mathf.Abs(rotation) <= Mathf.Abs(targetAngle - currenBulletAngle) && Mathf.Abs(targetAngle - currenBulletAngle) > 5.0f)
+				if (Mathf.Abs(rotation) <= Mathf.Abs(targetAngle - currentBulletAngle) && Mathf.Abs(targetAngle - currentBulletAngle) > 5.0f)
 				{
 					_currentAngle += rotation;
 				}

@@ -52,42 +52,42 @@ public class BulletScaling : MonoBehaviour
 				yield return new WaitForSeconds(ScalingPhase.Duration);
 				break;
 			case ScalingType.FixedIncreaseRate:
-				float fxTime = 0;
+				float fixedRateTime = 0;
 				var initialScale = transform.localScale;
 
-				while (fxTime < ScalingPhase.Duration)
+				while (fixedRateTime < ScalingPhase.Duration)
 				{
 					// Linear growth. For example, a rate of 0.5 adds 1 to every axis after 2
 					// seconds.
-					transform.localScale = initialScale + Vector3.one * ScalingPhase.FixedIncreaseRate * fxTime;
-					fxTime += Time.deltaTime;
+					transform.localScale = initialScale + Vector3.one * ScalingPhase.FixedIncreaseRate * fixedRateTime;
+					fixedRateTime += Time.deltaTime;
 					yield return null;
 				}
-				// The loop exits with fxTime just past Duration without applying it, so the exact
+				// The loop exits with fixedRateTime just past Duration without applying it, so the exact
 				// end scale is set here.
 				transform.localScale = initialScale + Vector3.one * ScalingPhase.FixedIncreaseRate * ScalingPhase.Duration;
 				break;
 			case ScalingType.CurveValue:
-				float acTime = 0;
-				while (acTime < ScalingPhase.Duration)
+				float curveValueTime = 0;
+				while (curveValueTime < ScalingPhase.Duration)
 				{
 					// Curve x runs from 0 to 1 across Duration. With Duration 0 the loop is
 					// skipped and only the end value below applies.
-					transform.localScale = Vector3.one * ScalingPhase.CurveValueAmplitude * ScalingPhase.CurveValue.Evaluate(acTime/ScalingPhase.Duration);
-					acTime += Time.deltaTime;
+					transform.localScale = Vector3.one * ScalingPhase.CurveValueAmplitude * ScalingPhase.CurveValue.Evaluate(curveValueTime/ScalingPhase.Duration);
+					curveValueTime += Time.deltaTime;
 					yield return null;
 				}
 
 				transform.localScale = Vector3.one * ScalingPhase.CurveValue.Evaluate(1.0f) * ScalingPhase.CurveValueAmplitude;
 				break;
 			case ScalingType.CurveIncreaseRate:
-				float vcTime = 0;
+				float curveRateTime = 0;
 				initialScale = transform.localScale;
 
-				while (vcTime < ScalingPhase.Duration)
+				while (curveRateTime < ScalingPhase.Duration)
 				{
-					transform.localScale = initialScale + Vector3.one * ScalingPhase.CurveIncreaseRateAmplitude * ScalingPhase.CurveIncreaseRate.Evaluate(vcTime/ScalingPhase.Duration) * ScalingPhase.Duration;
-					vcTime += Time.deltaTime;
+					transform.localScale = initialScale + Vector3.one * ScalingPhase.CurveIncreaseRateAmplitude * ScalingPhase.CurveIncreaseRate.Evaluate(curveRateTime/ScalingPhase.Duration) * ScalingPhase.Duration;
+					curveRateTime += Time.deltaTime;
 					yield return null;
 				}
 				break;

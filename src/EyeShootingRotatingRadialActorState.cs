@@ -58,15 +58,15 @@ public class EyeShootingRotatingRadialActorState : ActorState
 		while (time > 0)
 		{
 			float currentDuration = time;
-			FloatChangeData currentPRData = EyeRotatePhases[i];
+			FloatChangeData rotatePhase = EyeRotatePhases[i];
 			i = (i + 1) % EyeRotatePhases.Count;
-			time -= currentPRData.Duration;
+			time -= rotatePhase.Duration;
 			if (time <= 0)
 			{
-				result = currentPRData.GetValueChange(result, currentDuration, 30);
+				result = rotatePhase.GetValueChange(result, currentDuration, 30);
 				break;
 			}
-			result = currentPRData.GetValueChange(result, currentPRData.Duration, 30);
+			result = rotatePhase.GetValueChange(result, rotatePhase.Duration, 30);
 		}
 		return result;
 	}
@@ -79,7 +79,7 @@ public class EyeShootingRotatingRadialActorState : ActorState
 	{
 		yield return new WaitForSeconds(InitialRotationDelay);
 		_currentEyeRotationPhaseIndex = 0;
-		FloatChangeData _currentEyeRotationPhase = EyeRotatePhases[_currentEyeRotationPhaseIndex];
+		FloatChangeData currentEyeRotationPhase = EyeRotatePhases[_currentEyeRotationPhaseIndex];
 		while (true)
 		{
 			if (Time.timeScale < 0.01f)
@@ -89,8 +89,8 @@ public class EyeShootingRotatingRadialActorState : ActorState
 			}
 			
 			float currentTime = 0;
-			_currentEyeRotationPhase.Reset();
-			while (currentTime < _currentEyeRotationPhase.Duration)
+			currentEyeRotationPhase.Reset();
+			while (currentTime < currentEyeRotationPhase.Duration)
 			{
 				if (Time.timeScale < 0.01f)
 				{
@@ -98,14 +98,13 @@ public class EyeShootingRotatingRadialActorState : ActorState
 					continue;
 				}
 				
-				float t = currentTime;
-				float angle = _currentEyeRotationPhase.GetValue(t, transform.rotation.eulerAngles.z);
+				float angle = currentEyeRotationPhase.GetValue(currentTime, transform.rotation.eulerAngles.z);
 				transform.rotation = Quaternion.Euler(0, 0, angle);
 				currentTime += Time.deltaTime;
 				yield return null;
 			}
 			_currentEyeRotationPhaseIndex = (_currentEyeRotationPhaseIndex + 1) % EyeRotatePhases.Count;
-			_currentEyeRotationPhase = EyeRotatePhases[_currentEyeRotationPhaseIndex];
+			currentEyeRotationPhase = EyeRotatePhases[_currentEyeRotationPhaseIndex];
 		}
 	}
 
@@ -331,12 +330,12 @@ public class EyeShootingRotatingRadialActorState : ActorState
 		}
 
 		_currentPlayerRadiusPhaseIndex = 0;
-		FloatChangeData _currentPlayerRadiusPhase = PlayerRadiusPhases[_currentPlayerRadiusPhaseIndex];
+		FloatChangeData currentPlayerRadiusPhase = PlayerRadiusPhases[_currentPlayerRadiusPhaseIndex];
 		while (true)
 		{
 			float currentTime = 0;
-			_currentPlayerRadiusPhase.Reset();
-			while (currentTime < _currentPlayerRadiusPhase.Duration)
+			currentPlayerRadiusPhase.Reset();
+			while (currentTime < currentPlayerRadiusPhase.Duration)
 			{
 				currentTime += Time.deltaTime;
 				yield return null;
@@ -344,7 +343,7 @@ public class EyeShootingRotatingRadialActorState : ActorState
 			try
 			{
 				_currentPlayerRadiusPhaseIndex = (_currentPlayerRadiusPhaseIndex + 1) % PlayerRadiusPhases.Count;
-				_currentPlayerRadiusPhase = PlayerRadiusPhases[_currentPlayerRadiusPhaseIndex];
+				currentPlayerRadiusPhase = PlayerRadiusPhases[_currentPlayerRadiusPhaseIndex];
 			}
 			catch (Exception e)
 			{

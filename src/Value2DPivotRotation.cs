@@ -65,14 +65,14 @@ public class Value2DPivotRotation : MonoBehaviour
 
             // Angle and radius are re-read from the current position each phase, so a phase
             // continues from where the previous one stopped.
-            Vector3 MeToPivot = (MyTransform.position - _initialPivotPosition);
+            Vector3 pivotToMe = (MyTransform.position - _initialPivotPosition);
 
-            float initialAngle = Mathf.Rad2Deg * Mathf.Atan2(MeToPivot.y, MeToPivot.x);
+            float initialAngle = Mathf.Rad2Deg * Mathf.Atan2(pivotToMe.y, pivotToMe.x);
 
             // Z is cleared so the radius measures only the XY distance.
-            MeToPivot.z = 0f;
+            pivotToMe.z = 0f;
 
-            float initialRadius = MeToPivot.magnitude;
+            float initialRadius = pivotToMe.magnitude;
 
             yield return new WaitForSeconds(phase.StartDelay);
 

@@ -45,16 +45,16 @@ public class Value2DRotation : MonoBehaviour
 
         _currentPhaseIndex = 0;
 
-        FloatChangeData _currentPhase = Changes[_currentPhaseIndex];
+        FloatChangeData currentPhase = Changes[_currentPhaseIndex];
 
         while (true)
         {
             float currentTime = 0f;
 
             // Reset before every pass, so each change starts again from its own beginning.
-            _currentPhase.Reset();
+            currentPhase.Reset();
 
-            while (currentTime < _currentPhase.Duration)
+            while (currentTime < currentPhase.Duration)
             {
                 // While time is nearly paused, this waits without advancing currentTime.
                 if(Time.timeScale < 0.01f)
@@ -67,7 +67,7 @@ public class Value2DRotation : MonoBehaviour
                     // frame.
                     float t = currentTime;
 
-                    float angle = _currentPhase.GetValue(t, MyTransform.rotation.eulerAngles.z);
+                    float angle = currentPhase.GetValue(t, MyTransform.rotation.eulerAngles.z);
 
                     MyTransform.rotation = Quaternion.Euler(0f, 0f, angle);
 
@@ -79,13 +79,13 @@ public class Value2DRotation : MonoBehaviour
 
             // Applies the value at full Duration, so the pass ends exactly on its end angle even
             // if the last frame stepped past it.
-            float lastAngle = _currentPhase.GetValue(_currentPhase.Duration, MyTransform.rotation.eulerAngles.z);
+            float lastAngle = currentPhase.GetValue(currentPhase.Duration, MyTransform.rotation.eulerAngles.z);
 
             MyTransform.rotation = Quaternion.Euler(0f, 0f, lastAngle);
 
             _currentPhaseIndex = (_currentPhaseIndex + 1) % Changes.Count;
 
-            _currentPhase = Changes[_currentPhaseIndex];
+            currentPhase = Changes[_currentPhaseIndex];
         }
     }
 }
