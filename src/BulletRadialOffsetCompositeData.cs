@@ -81,7 +81,7 @@ public class BulletRadialOffsetCompositeData : BulletCompositeData
 		if (IsUsingSameAngleBetweenDirections && DirectionCount > 1)
 		{
 			// Spreads the directions evenly; for example, 4 directions are 90 degrees apart.
-			angleBetweenDirection = 360.0f / (float)(DirectionCount);
+			angleBetweenDirection = 360.0f / DirectionCount;
 		}
 
 		float radialOffsets = 0;

@@ -73,8 +73,7 @@ public class BulletSine : BulletBase
 	{
 		base.StateUpdate();
 
-		var pp = MyBulletActor.InitialPosition + MyBulletActor.InitialRight * Velocity * Duration;
-		var curPos = pp;
+		var curPos = MyBulletActor.InitialPosition + MyBulletActor.InitialRight * Velocity * Duration;
 		// applyPeriod multiplies seconds directly, so it is an angular rate in radians per second:
 		// Period 2 gives one wave every pi seconds. Offset is in degrees.
 		curPos += MyBulletActor.InitialUp*applyAmp*Mathf.Sin(Duration*applyPeriod + Mathf.Deg2Rad * applyOffset);

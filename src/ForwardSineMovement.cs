@@ -80,14 +80,13 @@ public class ForwardSineMovement : MonoBehaviour
         if (Time.timeScale < 0.01f) return;
 
         // Straight travel along the spawn-time right axis at Velocity units per second.
-        Vector3 v0 = initialPosition + initialRotation * Vector3.right * Velocity * Duration;
+        Vector3 position = initialPosition + initialRotation * Vector3.right * Velocity * Duration;
 
-        Vector3 vr = v0;
         // Sideways swing along the spawn-time up axis.
-        vr += initialRotation * Vector3.up *
+        position += initialRotation * Vector3.up *
               applyAmp * Mathf.Sin(Duration * applyPeriod + Mathf.Deg2Rad * applyOffset);
 
-        transform.position = vr;
+        transform.position = position;
 
         if (IsRotatingInMovementDirection)
         {

@@ -51,11 +51,10 @@ public class ParticleSystem2DPlayerCollider : MonoBehaviour
 					Vector3 right = MyTransform.rotation * Vector3.right;
 
 					Vector2 lineStart = right;
-					Vector2 dot = sourcePosition;
-					float signedDistanceToLeft = -lineStart.x * (dot.y - lineStart.y) - -lineStart.y * (dot.x - lineStart.x);
+					float signedDistanceToLeft = -lineStart.x * (sourcePosition.y - lineStart.y) - -lineStart.y * (sourcePosition.x - lineStart.x);
 
 					lineStart = colliderUp;
-					float signedDistanceToRight = -lineStart.x * (dot.y - lineStart.y) - -lineStart.y * (dot.x - lineStart.x);
+					float signedDistanceToRight = -lineStart.x * (sourcePosition.y - lineStart.y) - -lineStart.y * (sourcePosition.x - lineStart.x);
 					signedDistanceToRight = -signedDistanceToRight;
 					// Particles are tested only while the player is on the negative side of both
 					// lines through the world origin along this object's right and up axes.

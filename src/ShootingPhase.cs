@@ -89,7 +89,7 @@ public class ShootingPhase
     {
 		float angleCoverageNormal360 = AngleCoverage * 360;
         CompositeData.DirectionCount = UnityEngine.Random.Range(MinDirectionCount, MaxDirectionCount);
-		float angleBetweenDirections = (float)angleCoverageNormal360 / CompositeData.DirectionCount;
+		float angleBetweenDirections = angleCoverageNormal360 / CompositeData.DirectionCount;
 		int bulletsPerVolleyMaxByAngle = Mathf.RoundToInt(angleBetweenDirections / MinAngleBetweenBullets);
 		int bulletsPerVolleyMax = Mathf.Min(bulletsPerVolleyMaxByAngle, MaxBulletsPerVolley);
 		int bulletsPerVolleyMin = Mathf.Min(bulletsPerVolleyMaxByAngle, MinBulletsPerVolley);
