@@ -35,29 +35,28 @@ public class FPSUIDisplay : UnityEngine.MonoBehaviour, IPointerDownHandler
     /// </summary>
     private void Update()
     {
-        float tFPS = GetFPS(ShowType);
+        float fps = GetFPS(ShowType);
 
-        var tText = string.Format("{0:F2}", tFPS) + GetSuffix(ShowType);
-        UIText.text = tText;
+        UIText.text = string.Format("{0:F2}", fps) + GetSuffix(ShowType);
 
         if (Thresholds != null)
         {
-            bool noThreshold = false;
+            bool thresholdFound = false;
             for (int i = 0; i < Thresholds.Count; ++i)
             {
                 // The first entry whose Threshold is at or above the FPS wins, so entries must be
                 // in ascending order. With the defaults, 20 gives yellow and 45 gives green.
-                if (tFPS <= Thresholds[i].Threshold)
+                if (fps <= Thresholds[i].Threshold)
                 {
                     UIText.color = Thresholds[i].Color;
-                    noThreshold = true;
+                    thresholdFound = true;
                     break;
                 }
             }
 
             // Above every threshold, for example at 75, the last entry's colour applies. An empty
             // list leaves the colour unchanged.
-            if (!noThreshold && Thresholds.Count > 0)
+            if (!thresholdFound && Thresholds.Count > 0)
             {
                 UIText.color = Thresholds[Thresholds.Count - 1].Color;
             }
