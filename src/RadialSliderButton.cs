@@ -92,19 +92,19 @@ public class RadialSliderButton : MonoBehaviour {
             // Mouse position is only a placeholder: following stops unless the tracked finger is
             // still down.
             Vector2 position = Input.mousePosition;
-            bool flag = false;
+            bool fingerFound = false;
             for (int i = 0; i < Input.touchCount; i++)
             {
-                Touch touch2 = Input.GetTouch(i);
-                if (touch2.fingerId == TouchFingerId)
+                Touch touch = Input.GetTouch(i);
+                if (touch.fingerId == TouchFingerId)
                 {
-                    flag = true;
-                    position = touch2.position;
+                    fingerFound = true;
+                    position = touch.position;
                     break;
                 }
             }
 
-            if(!flag)
+            if(!fingerFound)
             {
                 IsFollowing = false;
             }
@@ -112,10 +112,10 @@ public class RadialSliderButton : MonoBehaviour {
             if (IsFollowing)
             {
                 // Angle is measured around the screen centre, not the dial's own position.
-                Vector2 vector2 = position - new Vector2((float)Screen.width, (float)Screen.height) * 0.5f;
+                Vector2 fromCentre = position - new Vector2(Screen.width, Screen.height) * 0.5f;
                 // 57.29578 converts radians to degrees; e.g. a touch straight above centre gives
                 // 90, then 0 after the default -90 offset.
-                float z = 57.29578f * Mathf.Atan2(vector2.y, vector2.x);
+                float z = 57.29578f * Mathf.Atan2(fromCentre.y, fromCentre.x);
                 
                 z += SampleAngleOffset;
                 // Wraps into 0..360 to match the range eulerAngles reports and MinAngle/MaxAngle
