@@ -35,7 +35,7 @@ namespace Advance.Unity.GoTweenExtension
 		}
 
 
-		private void SetRendererColor(Color color)
+		private void SetGraphicColor(Color color)
 		{	
 			MyGraphic.color = color;
 		}
@@ -49,7 +49,7 @@ namespace Advance.Unity.GoTweenExtension
 			set
 			{
 				_graphicColor = value;
-				SetRendererColor(_graphicColor);
+				SetGraphicColor(_graphicColor);
 			}
 		}
 
