@@ -36,7 +36,6 @@ public class GoTimedValueFloat : GoTimedValue<float>
         // A zero or negative InTime becomes a tiny positive duration, so the tween still lands on
         // Value.
         float duration = InTime < .000001f ? .000001f : InTime;
-        GoTween tween = new GoTween(objectToTween, duration, config);
-        return tween;
+        return new GoTween(objectToTween, duration, config);
     }
 }

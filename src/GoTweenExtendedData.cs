@@ -26,14 +26,12 @@ public abstract class GoTweenExtendedData
 
     public virtual GoTweenConfig SetupConfig()
     {
-        var cfgMain = new GoTweenConfig()
+        return new GoTweenConfig()
         {
             delay = Delay,
             easeType = EaseType,
             iterations = Iterations,
             loopType = LoopType
         };
-
-        return cfgMain;
     }
 }

@@ -44,8 +44,6 @@ public class TestUIScreenSpacePosition : MonoBehaviour {
 
 			corners[i] = v;
 		}
-		var result = new Rect(minX, minY, maxX - minX, maxY - minY);
-
-		return result;
+		return new Rect(minX, minY, maxX - minX, maxY - minY);
 	}
 }
