@@ -121,35 +121,35 @@ public static class ProceduralMeshUtilities
 	public static void CreateRingXY(float innerRadius, float outerRadius, int vertexAroundCount, out Vector3[] vertices, out int[] indices)
 	{
 		int vertexRadialCount = 2; 
-		int nr24 = vertexAroundCount + 1;
-		int nvv2 = 2 * nr24 - 1;
+		int rimVertexCount = vertexAroundCount + 1;
+		int lastVertexIndex = 2 * rimVertexCount - 1;
 		vertices = new Vector3[vertexAroundCount * vertexRadialCount + vertexRadialCount];
 		// The loop runs to i = n, which adds a duplicate seam vertex at angle 2π on each rim.
-		for (int i = 0; i < nr24; i++) 
+		for (int i = 0; i < rimVertexCount; i++) 
 		{
 			float rad = 2 * Mathf.PI * i / vertexAroundCount;
 			Vector3 v = new Vector3(Mathf.Cos(rad), Mathf.Sin(rad), 0f);
 			vertices[i] = v * innerRadius;
-			vertices[nvv2 - i] = v * outerRadius;
+			vertices[lastVertexIndex - i] = v * outerRadius;
 		}
 		// Overwrites each seam duplicate with an exact copy of the first rim point. Otherwise
 		// cos/sin of 2π would leave a tiny float gap.
-		vertices[nr24 - 1] = vertices[0];
-		vertices[nvv2] = vertices[nvv2 - nr24 + 1];
+		vertices[rimVertexCount - 1] = vertices[0];
+		vertices[lastVertexIndex] = vertices[lastVertexIndex - rimVertexCount + 1];
 		
 		indices = new int[6 * vertexAroundCount];
 		int indi = 0;
 		for (int i = 0; i < vertexAroundCount; i++) 
 		{
 			// Each quad between the rims is split into two triangles that share the edge (i+1,
-			// nvv2-i).
+			// lastVertexIndex-i).
 			indices[indi] = i;
 			indices[indi + 1] = i + 1;
-			indices[indi + 2] = nvv2 - i;
+			indices[indi + 2] = lastVertexIndex - i;
 			
-			indices[indi + 3] = nvv2 - i;
+			indices[indi + 3] = lastVertexIndex - i;
 			indices[indi + 4] = i + 1;
-			indices[indi + 5] = nvv2 - i - 1;
+			indices[indi + 5] = lastVertexIndex - i - 1;
 			indi += 6;
 		}	
 	}
@@ -171,19 +171,19 @@ public static class ProceduralMeshUtilities
 	
 	public static void UpdateRingXYConstVertices(float innerRadius, float outerRadius, ref Vector3[] vertices)
 	{
-		// Recovers n + 1 from the length. The angle step uses nr24 - 1, which equals the n used at
-		// creation.
-		int nr24 = vertices.Length / 2;
-		int nvv2 = 2 * nr24 - 1;
-		for (int i = 0; i < nr24; i++) 
+		// Recovers n + 1 from the length. The angle step uses rimVertexCount - 1, which equals the n
+		// used at creation.
+		int rimVertexCount = vertices.Length / 2;
+		int lastVertexIndex = 2 * rimVertexCount - 1;
+		for (int i = 0; i < rimVertexCount; i++) 
 		{
-			float rad = 2 * Mathf.PI * i / (nr24 - 1);
+			float rad = 2 * Mathf.PI * i / (rimVertexCount - 1);
 			Vector3 v = new Vector3(Mathf.Cos(rad), Mathf.Sin(rad), 0f);
 			vertices[i] = v * innerRadius;
-			vertices[nvv2 - i] = v * outerRadius;
+			vertices[lastVertexIndex - i] = v * outerRadius;
 		}
-		vertices[nr24 - 1] = vertices[0];
-		vertices[nvv2] = vertices[nvv2 - nr24 + 1];
+		vertices[rimVertexCount - 1] = vertices[0];
+		vertices[lastVertexIndex] = vertices[lastVertexIndex - rimVertexCount + 1];
 	}
 	
 	public static void UpdateRingXYConstVertices(float innerRadius, float outerRadius, ref Vector3[] vertices, ref Vector2[] polygonColliderPoints)
@@ -199,34 +199,34 @@ public static class ProceduralMeshUtilities
 	}
 	
 	/// <summary>
-	/// vertexMissingHalf steps are left out on each side of angle 0, giving nr24 = n - 2·half
+	/// vertexMissingHalf steps are left out on each side of angle 0, giving rimVertexCount = n - 2·half
 	/// vertices per rim. For n = 12 and half = 2 there are 8 per rim and 16 vertices, spanning 60°
-	/// to 270°. half must keep nr24 above 0.
+	/// to 270°. half must keep rimVertexCount above 0.
 	/// </summary>
 	public static void CreateRingCutoutXY(float innerRadius, float outerRadius, int vertexAroundCount, int vertexMissingHalf, out Vector3[] vertices, out int[] indices)
 	{
-		int nr24 = vertexAroundCount - vertexMissingHalf * 2;
-		int nvv2 = 2 * nr24 - 1;
-		vertices = new Vector3[nr24 * 2];
-		for (int i = 0; i < nr24; i++) 
+		int rimVertexCount = vertexAroundCount - vertexMissingHalf * 2;
+		int lastVertexIndex = 2 * rimVertexCount - 1;
+		vertices = new Vector3[rimVertexCount * 2];
+		for (int i = 0; i < rimVertexCount; i++) 
 		{
 			// Offsetting by vertexMissingHalf centres the gap on the +X axis.
 			float rad = 2 * Mathf.PI * (i + vertexMissingHalf) / vertexAroundCount;
 			Vector3 v = new Vector3(Mathf.Cos(rad), Mathf.Sin(rad), 0f);
 			vertices[i] = v * innerRadius;
-			vertices[nvv2 - i] = v * outerRadius;
+			vertices[lastVertexIndex - i] = v * outerRadius;
 		}
-		indices = new int[6 * nr24];
+		indices = new int[6 * rimVertexCount];
 		int indi = 0;
-		for (int i = 0; i < nr24 - 1; i++) 
+		for (int i = 0; i < rimVertexCount - 1; i++) 
 		{
 			indices[indi] = i;
 			indices[indi + 1] = i + 1;
-			indices[indi + 2] = nvv2 - i;
+			indices[indi + 2] = lastVertexIndex - i;
 			
-			indices[indi + 3] = nvv2 - i;
+			indices[indi + 3] = lastVertexIndex - i;
 			indices[indi + 4] = i + 1;
-			indices[indi + 5] = nvv2 - i - 1;
+			indices[indi + 5] = lastVertexIndex - i - 1;
 			indi += 6;
 		}	
 		// Only a full ring (no gap) gets the closing quad between the last radial pair and the
@@ -239,7 +239,7 @@ public static class ProceduralMeshUtilities
 			
 			indices[indi + 3] = vertexAroundCount;
 			indices[indi + 4] = 0;
-			indices[indi + 5] = nvv2;
+			indices[indi + 5] = lastVertexIndex;
 		}
 		
 	}
@@ -251,14 +251,14 @@ public static class ProceduralMeshUtilities
 		// already a single open loop, so the vertices alone form the outline.
 		if (vertexMissingHalf == 0)
 		{
-			int nr24 = vertexAroundCount - vertexMissingHalf * 2;
+			int rimVertexCount = vertexAroundCount - vertexMissingHalf * 2;
 			polygonColliderPoints = new Vector2[vertices.Length + 2];
 			for (int i = 0; i < vertices.Length; i++) 
 			{
 				polygonColliderPoints[i] = vertices[i];
 			}
-			polygonColliderPoints[vertices.Length] = vertices[nr24];
-			polygonColliderPoints[vertices.Length + 1] = vertices[nr24 - 1];
+			polygonColliderPoints[vertices.Length] = vertices[rimVertexCount];
+			polygonColliderPoints[vertices.Length + 1] = vertices[rimVertexCount - 1];
 		}
 		else
 		{
@@ -271,19 +271,19 @@ public static class ProceduralMeshUtilities
 	}
 	
 	/// <summary>
-	/// Writes positions only, so the array must already hold nr24 * 2 vertices built with the same
-	/// count and gap.
+	/// Writes positions only, so the array must already hold rimVertexCount * 2 vertices built with
+	/// the same count and gap.
 	/// </summary>
 	public static void UpdateRingCutoutXYConstVertices(float innerRadius, float outerRadius, int vertexAroundCount, int vertexMissingHalf, ref Vector3[] vertices)
 	{
-		int nr24 = vertexAroundCount - vertexMissingHalf * 2;
-		int nvv2 = 2 * nr24 - 1;
-		for (int i = 0; i < nr24; i++) 
+		int rimVertexCount = vertexAroundCount - vertexMissingHalf * 2;
+		int lastVertexIndex = 2 * rimVertexCount - 1;
+		for (int i = 0; i < rimVertexCount; i++) 
 		{
 			float rad = 2 * Mathf.PI * (i + vertexMissingHalf) / vertexAroundCount;
 			Vector3 v = new Vector3(Mathf.Cos(rad), Mathf.Sin(rad), 0f);
 			vertices[i] = v * innerRadius;
-			vertices[nvv2 - i] = v * outerRadius;
+			vertices[lastVertexIndex - i] = v * outerRadius;
 		}
 	}
 	
@@ -292,13 +292,13 @@ public static class ProceduralMeshUtilities
 		UpdateRingCutoutXYConstVertices(innerRadius, outerRadius, vertexAroundCount, vertexMissingHalf, ref vertices);
 		if (vertexMissingHalf == 0)
 		{
-			int nr24 = vertexAroundCount - vertexMissingHalf * 2;
+			int rimVertexCount = vertexAroundCount - vertexMissingHalf * 2;
 			for (int i = 0; i < vertices.Length; i++) 
 			{
 				polygonColliderPoints[i] = vertices[i];
 			}
-			polygonColliderPoints[vertices.Length] = vertices[nr24];
-			polygonColliderPoints[vertices.Length + 1] = vertices[nr24 - 1];
+			polygonColliderPoints[vertices.Length] = vertices[rimVertexCount];
+			polygonColliderPoints[vertices.Length + 1] = vertices[rimVertexCount - 1];
 		}
 		else
 		{
