@@ -316,14 +316,13 @@ public static class ProceduralMeshUtilities
 	/// </summary>
 	public static void CreateRandomTriangleXY(Vector2 minMaxRadius, Vector2 minMaxDeltaAngle, out Vector3[] vertices)
 	{
-		Vector3 v1 = Vector3.right * Random.Range(minMaxRadius.x, minMaxRadius.y);
 		vertices = new Vector3[3];
-		vertices[0] = v1; 
-		float deltarad = Random.Range(minMaxDeltaAngle.x, minMaxDeltaAngle.y);
+		vertices[0] = Vector3.right * Random.Range(minMaxRadius.x, minMaxRadius.y);
+		float angle = Random.Range(minMaxDeltaAngle.x, minMaxDeltaAngle.y);
 		
-		vertices[1] = Quaternion.Euler(0f, 0f, deltarad) * Vector3.right * Random.Range(minMaxRadius.x, minMaxRadius.y); 
-		deltarad += Random.Range(minMaxDeltaAngle.x, minMaxDeltaAngle.y);
-		vertices[2] = Quaternion.Euler(0f, 0f, deltarad) * Vector3.right * Random.Range(minMaxRadius.x, minMaxRadius.y); 
+		vertices[1] = Quaternion.Euler(0f, 0f, angle) * Vector3.right * Random.Range(minMaxRadius.x, minMaxRadius.y); 
+		angle += Random.Range(minMaxDeltaAngle.x, minMaxDeltaAngle.y);
+		vertices[2] = Quaternion.Euler(0f, 0f, angle) * Vector3.right * Random.Range(minMaxRadius.x, minMaxRadius.y); 
 	}
 	
 	public static void CreateRandomTriangleXY(Vector2 minMaxRadius, Vector2 minMaxDeltaAngle, out Vector3[] vertices, out Vector2[] polygonColliderPoints)
@@ -335,13 +334,12 @@ public static class ProceduralMeshUtilities
 	
 	public static void UpdateRandomTriangleXY(Vector2 minMaxRadius, Vector2 minMaxDeltaAngle, ref Vector3[] vertices)
 	{
-		Vector3 v1 = Vector3.right * Random.Range(minMaxRadius.x, minMaxRadius.y);
-		vertices[0] = v1; 
-		float deltarad = Random.Range(minMaxDeltaAngle.x, minMaxDeltaAngle.y);
+		vertices[0] = Vector3.right * Random.Range(minMaxRadius.x, minMaxRadius.y);
+		float angle = Random.Range(minMaxDeltaAngle.x, minMaxDeltaAngle.y);
 		
-		vertices[1] = Quaternion.Euler(0f, 0f, deltarad) * Vector3.right * Random.Range(minMaxRadius.x, minMaxRadius.y); 
-		deltarad += Random.Range(minMaxDeltaAngle.x, minMaxDeltaAngle.y);
-		vertices[2] = Quaternion.Euler(0f, 0f, deltarad) * Vector3.right * Random.Range(minMaxRadius.x, minMaxRadius.y); 
+		vertices[1] = Quaternion.Euler(0f, 0f, angle) * Vector3.right * Random.Range(minMaxRadius.x, minMaxRadius.y); 
+		angle += Random.Range(minMaxDeltaAngle.x, minMaxDeltaAngle.y);
+		vertices[2] = Quaternion.Euler(0f, 0f, angle) * Vector3.right * Random.Range(minMaxRadius.x, minMaxRadius.y); 
 	}
 		
 	public static void UpdateRandomTriangleXY(Vector2 minMaxRadius, Vector2 minMaxDeltaAngle, ref Vector3[] vertices, ref Vector2[] polygonColliderPoints)
