@@ -54,18 +54,14 @@ public class RandomTriangleMeshGenerator : MonoBehaviour
 
 			vertices = new Vector3[3];
 
-			Vector3 v1 = Vector3.right * Random.Range(MinMaxRadius.x, MinMaxRadius.y);
-			vertices[0] = v1;
+			vertices[0] = Vector3.right * Random.Range(MinMaxRadius.x, MinMaxRadius.y);
 
 			float angle = Random.Range(MinMaxDeltaAngle.x, MinMaxDeltaAngle.y);
 			// The corners sit at 0°, a, and a+b, each at its own random radius. With the defaults,
 			// the second lands at 90–150° and the third at 180–300°.
-			Vector3 v2 = Quaternion.Euler(0, 0, angle) * Vector3.right * Random.Range(MinMaxRadius.x, MinMaxRadius.y);
-			vertices[1] = v2;
+			vertices[1] = Quaternion.Euler(0, 0, angle) * Vector3.right * Random.Range(MinMaxRadius.x, MinMaxRadius.y);
 			angle += Random.Range(MinMaxDeltaAngle.x, MinMaxDeltaAngle.y);
-			Vector3 v3 = Quaternion.Euler(0, 0, angle) * Vector3.right * Random.Range(MinMaxRadius.x, MinMaxRadius.y);
-
-			vertices[2] = v3;
+			vertices[2] = Quaternion.Euler(0, 0, angle) * Vector3.right * Random.Range(MinMaxRadius.x, MinMaxRadius.y);
 
 			Mesh.vertices = vertices;
 			// The corners run counter-clockwise, so the order 0, 2, 1 gives the clockwise winding
