@@ -73,10 +73,10 @@ public class CircleMeshUpdater : MonoBehaviour
 
         // With the defaults, 96 - 12 = 84 positions per edge. Inner vertices are 0..83 and outer
         // vertices are mirrored at 167..84.
-        int scaledCount = VertexAroundCount - VertexMissingHalf * 2;
-        int scaledCount0 = scaledCount * 2 - 1;
+        int edgeVertexCount = VertexAroundCount - VertexMissingHalf * 2;
+        int lastVertexIndex = edgeVertexCount * 2 - 1;
 
-        for (int i = 0; i < scaledCount; i++)
+        for (int i = 0; i < edgeVertexCount; i++)
         {
             // The step divides by VertexAroundCount - 1. With the defaults the arc runs from 6/95
             // to 89/95 of a turn.
@@ -84,7 +84,7 @@ public class CircleMeshUpdater : MonoBehaviour
             Vector3 normalized = new Vector3(Mathf.Cos(progress), Mathf.Sin(progress), 0f);
             // Radii are clamped at zero so a shrinking ring never turns inside out.
             vertices[i] = normalized * Mathf.Max(_currentInnerRadius, 0f);
-            vertices[scaledCount0 - i] = normalized * Mathf.Max(_currentInnerRadius + DeltaRadius, 0f);
+            vertices[lastVertexIndex - i] = normalized * Mathf.Max(_currentInnerRadius + DeltaRadius, 0f);
         }
         Mesh.vertices = vertices;
     }
@@ -95,38 +95,38 @@ public class CircleMeshUpdater : MonoBehaviour
         {            
             filter.sharedMesh = Mesh = new Mesh();
 
-            int scaledCount = VertexAroundCount - VertexMissingHalf * 2;
-            int scaledCount0 = scaledCount * 2 - 1;
+            int edgeVertexCount = VertexAroundCount - VertexMissingHalf * 2;
+            int lastVertexIndex = edgeVertexCount * 2 - 1;
 
-            vertices = new Vector3[scaledCount * 2];
+            vertices = new Vector3[edgeVertexCount * 2];
             Vector2[] uv = new Vector2[vertices.Length];
             Color[] colors = new Color[vertices.Length];
 
-            for (int i = 0; i < scaledCount; i++)
+            for (int i = 0; i < edgeVertexCount; i++)
             {
                 float progress = (2 * Mathf.PI * (i + VertexMissingHalf) / (VertexAroundCount - 1));
                 Vector3 normalized = new Vector3(Mathf.Cos(progress), Mathf.Sin(progress), 0f);
                 vertices[i] = normalized * Mathf.Max(_currentInnerRadius, 0f);
-                vertices[scaledCount0 - i] = normalized * Mathf.Max(_currentInnerRadius + DeltaRadius, 0f);
-                colors[i] = colors[scaledCount0 - i] = Color.white;
+                vertices[lastVertexIndex - i] = normalized * Mathf.Max(_currentInnerRadius + DeltaRadius, 0f);
+                colors[i] = colors[lastVertexIndex - i] = Color.white;
                 // U runs along the arc, V is 0 on the inner edge and 1 on the outer edge.
-                uv[i] = new Vector2((float)i / (float)scaledCount, 0f);
-                uv[scaledCount0 - i] = new Vector2((float)i / (float)scaledCount, 1f);
+                uv[i] = new Vector2((float)i / edgeVertexCount, 0f);
+                uv[lastVertexIndex - i] = new Vector2((float)i / edgeVertexCount, 1f);
             }
 
             // Each pair of neighbouring positions makes one quad of two triangles. 84 positions
             // give 83 quads and 498 indices.
-            int[] triangles = new int[6 * (scaledCount - 1)];
+            int[] triangles = new int[6 * (edgeVertexCount - 1)];
             int offset = 0;
-            for (int i = 0; i < scaledCount - 1; i++)
+            for (int i = 0; i < edgeVertexCount - 1; i++)
             {
                 // on first vertex list
                 triangles[offset + 0] = i;
                 triangles[offset + 1] = i + 1;
-                triangles[offset + 2] = scaledCount0 - i;
+                triangles[offset + 2] = lastVertexIndex - i;
 
-                triangles[offset + 3] = scaledCount0 - i - 1;
-                triangles[offset + 4] = scaledCount0 - i;
+                triangles[offset + 3] = lastVertexIndex - i - 1;
+                triangles[offset + 4] = lastVertexIndex - i;
                 triangles[offset + 5] = i + 1;                
 
                 offset += 6;
