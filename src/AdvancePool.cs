@@ -86,7 +86,7 @@ public class AdvancePool : MonoBehaviour {
 		//if there is no pooled Transform, create a default initial item
 		if(_poolItems.ContainsKey(prefab.name) == false) {
 			// The first spawn of an unregistered prefab creates a pool of one.
-			AddItem(prefab, 1);
+			AddItem(prefab, DefaultPreloadCount);
 		}
 
 		//get a reference to the actual pooled Transform object
@@ -154,7 +154,7 @@ public class AdvancePoolItem
 		int toPreload = (_spawned.Count + _despawned.Count);
 
 		for(int i = toPreload; i < PreloadCount; i++){
-			Transform preloadedTransform = (Transform)GameObject.Instantiate(Prefab);
+			Transform preloadedTransform = GameObject.Instantiate(Prefab);
 			preloadedTransform.gameObject.SetActive(false);
 			// The clone takes the prefab's name, without Unity's "(Clone)" suffix, so Despawn can
 			// find its pool by name.
