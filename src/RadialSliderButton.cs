@@ -113,9 +113,8 @@ public class RadialSliderButton : MonoBehaviour {
             {
                 // Angle is measured around the screen centre, not the dial's own position.
                 Vector2 fromCentre = position - new Vector2(Screen.width, Screen.height) * 0.5f;
-                // 57.29578 converts radians to degrees; e.g. a touch straight above centre gives
-                // 90, then 0 after the default -90 offset.
-                float z = 57.29578f * Mathf.Atan2(fromCentre.y, fromCentre.x);
+                // E.g. a touch straight above centre gives 90, then 0 after the default -90 offset.
+                float z = Mathf.Rad2Deg * Mathf.Atan2(fromCentre.y, fromCentre.x);
                 
                 z += SampleAngleOffset;
                 // Wraps into 0..360 to match the range eulerAngles reports and MinAngle/MaxAngle
